@@ -1,0 +1,23 @@
+using System;
+using System.Threading;
+using UnityEngine;
+
+public class Driver : IDriver {
+
+  public Driver() {
+    // The loop runs on a background thread and never ends, so callbacks run off Unity's main
+    // thread every 100 ms.
+    var thread = new Thread(MainLoop);
+    thread.Start();
+  }
+
+  public Action<float> DriverLoop { get; set; }
+  void MainLoop() {
+    while(true) {
+      Thread.Sleep(100);
+      if(DriverLoop != null) {
+        DriverLoop(0.1f);
+      }
+    }
+  }
+}

@@ -1,0 +1,151 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using RENVARIX.Data.Timeline;
+using RENVARIX.Core.Player;
+
+namespace RENVARIX.UI.Panel
+{
+    public class UIMinMixedPlayer : UIBaseMixedPlayer
+    {
+        public Button btClose;
+        public Button btMax;
+
+        public GameObject dragArea;
+        public GameObject indexGroup;
+
+        PlayerStateRestore playerStateRestore;
+
+        bool normalClose;
+
+
+        public override void InitPanel(object o)
+        {
+            dataMixVideos = o as TimelineEventDataMixVideo;
+
+            CreatePlayer("PositionVideoPlayer");
+
+            this.playerStateRestore = new PlayerStateRestore();
+            // The player state is saved before any drag or close can change it.
+            playerStateRestore.SavePlayerState();
+
+            UEventListener.Get(dragArea).onBeginDrag = this.OnBeginDrag;
+            UEventListener.Get(dragArea).onEndDrag = this.OnEndDrag;
+
+            btClose.onClick.AddListener(OnBtCloseClick);
+
+            btMax.onClick.AddListener(OnBtMaxClick);
+
+            // On a null payload, drag and buttons are already wired; drag handlers then hit null
+            // dataMixVideos.
+            if (dataMixVideos == null)
+            {
+                Debug.Log("UI:视频打开失败");
+                return;
+            }
+
+            TotalCount = dataMixVideos.data.Length;
+            Index = dataMixVideos.curIndex;
+
+            indexGroup.SetActive(TotalCount > 1);
+
+            CheckPlayType();
+        }
+
+        Vector2 dragBeginVector;
+
+        private void OnBeginDrag(GameObject arg0, PointerEventData arg1)
+        {
+            dragBeginVector = arg1.position;
+        }
+
+        private void OnEndDrag(GameObject arg0, PointerEventData arg1)
+        {
+            Vector2 dir = arg1.position - dragBeginVector;
+            StopVideo();
+
+            dataMixVideos.reOpen = true;
+
+            // A rightward drag of more than 10 pixels goes to the next video. Anything else,
+            // including a short tap-drag, goes to the previous one.
+            if (dir.x > 10)
+            {
+                Debug.Log("向右");
+                ChangeNext();
+            }
+            else
+            {
+                Debug.Log("向左");
+                ChangePrevious();
+            }
+        }
+
+        void ChangePrevious()
+        {
+            // Both branches wrap from index 0 to the last one; for example, with 4 videos, 0 goes
+            // to 3.
+            if (Index == 0)
+            {
+                Index = TotalCount - 1;
+            }
+            else
+            {
+                Index = (Index - 1 + TotalCount) % TotalCount;
+            }
+            CheckPlayType();
+        }
+
+        void ChangeNext()
+        {
+            // With 4 videos, index 3 goes to 0. Adding TotalCount does not change the result for a
+            // non-negative Index.
+            Index = (Index + 1 + TotalCount) % TotalCount;
+            CheckPlayType();
+        }
+
+        void OnBtCloseClick()
+        {
+            dataMixVideos.reOpen = true;
+            // Closing resets the position so the next open starts from the first video.
+            dataMixVideos.curIndex = 0;
+            StopVideo();
+
+            playerStateRestore.LoadPlayerState();
+
+            DestroyPlayer();
+
+            Manager.Close("UIMinMixedPlayer", true);
+        }
+
+        private void OnDestroy()
+        {
+            // normalClose is set only by OnBtMaxClick, which skips the restore here because the
+            // large player takes over playback.
+            if (!normalClose)
+            {
+                playerStateRestore.LoadPlayerState();
+
+                DestroyPlayer();
+            }
+        }
+
+
+
+        void OnBtMaxClick()
+        {
+            // This must be set before Close, because Close can trigger OnDestroy.
+            normalClose = true;
+            Manager.Close("UIMinMixedPlayer", true);
+
+            dataMixVideos.reOpen = false;
+
+            dataMixVideos.curIndex = Index;
+
+            Debug.Log("minPlayerIndex:" + Index);
+
+            MsgCenter.Call(this, "AutoLockJoystickComponent_UnLock", null);
+
+            Manager.Open("UIMaxPositionPlayer", dataMixVideos, UILayer.Layer5);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Works only in an Android player, because AndroidJavaClass needs the Java runtime.
+/// </summary>
+public class UnityAndroidUtil : MonoBehaviour
+{
+    /// <summary>
+    /// Calls an instance method on the current Unity activity with a single argument. T must be a
+    /// type the Java bridge can return.
+    /// </summary>
+    public static T CallAndroid<T>(string methodName, object o)
+    {
+        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+
+        return jo.Call<T>(methodName, o);
+    }
+
+    public static T CallAndroidDetail<T>(string packageName, string fieldName, string methodName, object o)
+    {
+        AndroidJavaClass jc = new AndroidJavaClass(packageName);
+        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>(fieldName);
+        return jo.Call<T>(methodName, o);
+    }
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UpdateUserProto : MonoBehaviour {
+    string url = "https://oss.media.example/app/";
+    public Text txtFWXY;
+    public Text txtYSZC;
+
+	// Use this for initialization
+	void Start () {
+        WebRequestHelper.Get(url + "fwxy.txt", (b) => {
+            try
+            {
+                var str = b.downloadHandler.text;
+                // Shows the downloaded text as it is. If reading it throws, the text field keeps
+                // its previous content.
+                txtFWXY.text = str;
+            }
+            catch (System.Exception e)
+            {
+
+                Debug.Log(e.Message);
+            }
+        });
+        WebRequestHelper.Get(url + "yszc.txt", (b) => {
+            try
+            {
+                var str = b.downloadHandler.text;
+                txtYSZC.text = str;
+            }
+            catch (System.Exception e)
+            {
+
+                Debug.Log(e.Message);
+            }
+        });
+    }
+}
