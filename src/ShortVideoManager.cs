@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using RENVARIX.Data;
-using RENVARIX.SingleTon;
 using RenderHeads.Media.AVProVideo;
 using DG.Tweening;
 using Newtonsoft.Json;

@@ -7,7 +7,6 @@ using RENVARIX.Module.Business;
 using RENVARIX.UI;
 using RENVARIX.Module;
 using DG.Tweening;
-using RENVARIX.Utils;
 using Object = UnityEngine.Object;
 
 public class Test : MonoBehaviour

@@ -9,7 +9,6 @@ using RENVARIX.Module.Business;
 using RENVARIX.UI;
 using RENVARIX.Module;
 using DG.Tweening;
-using RENVARIX.Utils;
 using Object = UnityEngine.Object;
 
 public class Testing : MonoBehaviour

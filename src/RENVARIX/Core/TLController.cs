@@ -12,7 +12,6 @@ using UnityEngine.Networking;
 using UnityEngine.UI;
 using RENVARIX.Core;
 using RENVARIX.Core.Camera;
-using RENVARIX.Core.Journey;
 using RENVARIX.Core.Timeline;
 using RENVARIX.Core.Timeline.Event;
 using RENVARIX.Data;

@@ -16,7 +16,7 @@ namespace ZalraZo.Tools
         /// If the name is already in use, the existing timer restarts and the new arguments are
         /// ignored.
         /// </summary>
-        public Timer Start(string name, float spanTime, int times, Action ac, Action onEnd)
+        public Timer Start(string name, float spanTime, int times, Action ac, Action onEnd = null)
         {
             if (timeDic.ContainsKey(name))
             {

@@ -1,4 +1,3 @@
-using BezierSolution;
 using RenderHeads.Media.AVProVideo;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using RENVARIX.Module;
 using RENVARIX.UI;
-using RENVARIX.Graphic;
 using RENVARIX.Data;
 using RENVARIX.Core;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Video;
 using Animancer;
-using RENVARIX.Utility;
 using RENVARIX.Data.Timeline;
 using RENVARIX.Core;
 using RENVARIX.Data;

@@ -1,4 +1,3 @@
-using RENVARIX.Constant;
 using RENVARIX.Core;
 using RENVARIX.Data;
 using RENVARIX.Data.Timeline;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using RENVARIX.Module.Business;
-using RENVARIX.Utility;
 
 namespace RENVARIX.UI.Panel
 {

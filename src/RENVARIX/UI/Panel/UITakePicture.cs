@@ -1,5 +1,4 @@
 using UnityEngine.UI;
-using LoveTourNativePlugin;
 using UnityEngine;
 
 namespace RENVARIX.UI.Panel

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using RENVARIX.Core;
-using RENVARIX.Data.TourItem;
 using RENVARIX.Module;
 using RENVARIX.Module.Business;
 using UnityEngine.UI;

@@ -1,0 +1,23 @@
+// Scene builders: scenes are not files here, so each builder creates its scene's objects and components.
+using UnityEngine;
+
+namespace Example
+{
+    public static class Scenes
+    {
+        public const string First = "Start";
+
+        public static void Register()
+        {
+            StubEngine.RegisterScene(0, First, BuildStart);
+            StubEngine.RegisterScene(-1, "CrazyBall", () => { });
+            StubEngine.RegisterScene(-1, "Stack", () => { });
+        }
+
+        /// <summary>The first scene: the persistent Switcher.</summary>
+        static void BuildStart()
+        {
+            new GameObject("Switcher").AddComponent<Switcher>();
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System.Linq;
+using Example;
+using RENVARIX.Module;
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void StartMessageRunsItsLoaderOnceAndTellsTheNativeApp()
+    {
+        World.Fresh();
+        string msg = "{\"type1\":\"GameBall\",\"type2\":\"UnityGame\",\"para\":\"\"}";
+        string built = null;
+        Scenes.Register();
+        StubEngine.RegisterScene(-1, "CrazyBall", () => built = "CrazyBall");
+        Host.Start(msg);
+        StubEngine.Frame();
+        Assert.Equal("CrazyBall", built);
+        Assert.Equal(new[] { msg }, World.Native("SetStartUnityMsg"));
+        Assert.Equal("UnityGame", Switcher.msgObjectFromNative.type2);
+
+        built = null;
+        StubEngine.SendToAll("OnApplicationFocus", true);
+        StubEngine.Frame();
+        Assert.Null(built);
+        Assert.Single(World.Native("SetStartUnityMsg"));
+    }
+
+    [Fact]
+    public void ReturnAndShareReachTheNativeApp()
+    {
+        World.Fresh();
+        Switcher.ReturnToAndroid();
+        Switcher.Share(ShareType.qqShare, "http://x/s?id=1");
+        Assert.Equal(new[] { "", "{\"type1\":\"Share\",\"type2\":\"qqShare\",\"para\":\"http://x/s?id=1\"}" }, World.Native("returnAndroidNormal"));
+    }
+
+    [Fact]
+    public void ModulesAreCreatedOnceByNameAndReleased()
+    {
+        World.Fresh();
+        var mgr = Singleton<ModuleMgr>.Instance;
+        mgr.ReleaseAll();
+        BaseModule m = mgr.CreateModule("GameRandomEntry");
+        Assert.NotNull(m);
+        Assert.Null(mgr.CreateModule("GameRandomEntry"));
+        Assert.Same(m, mgr.GetModule("GameRandomEntry"));
+        mgr.ReleaseModule("GameRandomEntry");
+        Assert.Null(mgr.GetModule("GameRandomEntry"));
+    }
+}
