@@ -87,4 +87,14 @@ public partial class MouseRayClicker : MonoBehaviour
 
         return ret;
     }
+
+    /// <summary>
+    /// True on the frame a press starts, when it is not on the given UI canvas; pos is the
+    /// press's screen position.
+    /// </summary>
+    static bool ClickDown(out Vector3 pos, GameObject uiCanvas)
+    {
+        pos = Input.mousePosition;
+        return Input.GetMouseButtonDown(0) && !IsClickOnUI(uiCanvas);
+    }
 }

@@ -9,6 +9,11 @@ using UnityEngine;
 public class ResMgr : Singleton<ResMgr>//资源管理类
 {
     /// <summary>
+    /// 网络配置地址; its last folder is the config version.
+    /// </summary>
+    public static string BaseURI = ConfigVisibleFromServer.ConfigURL;
+
+    /// <summary>
     /// 同步加载物体
     /// </summary>
     /// <param name="path"></param>

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Android bridge. AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic("currentActivity")
 // gives the native app's activity: GetStartUnityMsg answers the host's start message, GetH5LoginInfo the setting
-// STUB_LOGIN_INFO (empty: not logged in), GetOSType 1; every other call is recorded and printed.
+// STUB_LOGIN_INFO (empty: not logged in), GetOSType 1, PickImage (the gallery) the file named by STUB_PICKED_IMAGE (empty: cancelled); every other call is recorded and printed.
 using System;
 using System.Collections.Generic;
 
@@ -40,6 +40,7 @@ namespace UnityEngine
                 case "GetStartUnityMsg": return StartMessage;
                 case "GetH5LoginInfo": return Environment.GetEnvironmentVariable("STUB_LOGIN_INFO") ?? "";
                 case "GetOSType": return 1;
+                case "PickImage": return Environment.GetEnvironmentVariable("STUB_PICKED_IMAGE") ?? "";
             }
             lock (NativeCalls) NativeCalls.Add((method, arg));
             StubEngine.Report("[Native] " + method + "(" + arg + ")");

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static UnityEngine.Object;
 using System.Collections;
 using RENVARIX.Module;
 using RENVARIX.UI;
