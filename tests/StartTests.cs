@@ -12,9 +12,8 @@ public class StartTests
         World.Fresh();
         string msg = "{\"type1\":\"GameBall\",\"type2\":\"UnityGame\",\"para\":\"\"}";
         string built = null;
-        Scenes.Register();
-        StubEngine.RegisterScene(-1, "CrazyBall", () => built = "CrazyBall");
         Host.Start(msg);
+        StubEngine.RegisterScene(-1, "CrazyBall", () => built = "CrazyBall");
         StubEngine.Frame();
         Assert.Equal("CrazyBall", built);
         Assert.Equal(new[] { msg }, World.Native("SetStartUnityMsg"));
