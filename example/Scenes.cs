@@ -10,8 +10,10 @@ namespace Example
         public static void Register()
         {
             StubEngine.RegisterScene(0, First, BuildStart);
-            StubEngine.RegisterScene(-1, "CrazyBall", () => { });
-            StubEngine.RegisterScene(-1, "Stack", () => { });
+            StubEngine.RegisterScene(1, "Scenic", ScenicScene.Build);
+            StubEngine.RegisterScene(2, "ShortVideo", ShortVideoScene.Build);
+            StubEngine.RegisterScene(-1, "CrazyBall", GameScenes.BuildCrazyBall);
+            StubEngine.RegisterScene(-1, "Stack", GameScenes.BuildStack);
         }
 
         /// <summary>The first scene: the persistent Switcher.</summary>

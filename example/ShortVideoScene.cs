@@ -1,0 +1,12 @@
+// Builder of scene 2, the short-video feed.
+using UnityEngine;
+
+namespace Example
+{
+    public static class ShortVideoScene
+    {
+        public static void Build()
+        {
+        }
+    }
+}
