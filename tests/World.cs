@@ -13,7 +13,10 @@ public static class World
     /// <summary>Clears the world, PlayerPrefs and what the host recorded; starts the server over a fresh data folder.</summary>
     public static string Fresh()
     {
-        StubEngine.Reset(false);
+        StubEngine.LogSink = Environment.GetEnvironmentVariable("TEST_LOG") is string log ? l => File.AppendAllText(log, l + "\n") : null;
+        StubEngine.Reset(go => go.name == "CoroutineMgr");
+        Singleton<RENVARIX.UI.UIMgr>.Instance.panels.Clear();
+        Singleton<RENVARIX.Module.ModuleMgr>.Instance.ReleaseAll();
         PlayerPrefs.DeleteAll();
         AndroidJavaObject.NativeCalls.Clear();
         Switcher.currentMsg = string.Empty;
@@ -21,6 +24,15 @@ public static class World
         Directory.CreateDirectory(data);
         Host.StartServer(data);
         return data;
+    }
+
+    /// <summary>A fresh world whose server answers from a copy of the sample data.</summary>
+    public static string FreshSample()
+    {
+        string dir = Fresh();
+        foreach (string f in Directory.GetFiles(Host.SampleData(), "*", SearchOption.AllDirectories))
+            Serve(dir, Path.GetRelativePath(Host.SampleData(), f), File.ReadAllText(f));
+        return dir;
     }
 
     /// <summary>Writes a data file for the server stand-in.</summary>

@@ -42,8 +42,9 @@ namespace UnityEngine
             if (single && m_GameObject.InWorld && m_GameObject.activeInHierarchy) StubEngine.Disable(this);
             if (m_Awoken) StubEngine.CallMessage(this, "OnDestroy");
             StubEngine.StopAll(this);
+            if (!single) return;
             m_Destroyed = true;
-            if (single) m_GameObject.m_Components.Remove(this);
+            m_GameObject.m_Components.Remove(this);
         }
     }
 

@@ -165,11 +165,19 @@ namespace UnityEngine
         {
             if (m_Destroyed) return;
             if (InWorld && activeInHierarchy) StubEngine.Deactivating(this);
-            foreach (Transform child in transform.m_Children.ToArray()) child.gameObject.DestroyNow();
-            foreach (Component c in m_Components.ToArray()) c.DestroyComponentNow(false);
+            var tree = new List<GameObject>();
+            void Collect(GameObject g) { tree.Add(g); foreach (Transform t in g.transform.m_Children.ToArray()) Collect(t.gameObject); }
+            Collect(this);
+            // OnDestroy runs for the whole tree, parents first, before any of it is gone.
+            foreach (GameObject g in tree)
+                foreach (Component c in g.m_Components.ToArray()) c.DestroyComponentNow(false);
             if (transform.parent != null) transform.parent.m_Children.Remove(transform);
             StubEngine.Roots.Remove(this);
-            m_Destroyed = true;
+            foreach (GameObject g in tree)
+            {
+                foreach (Component c in g.m_Components) c.m_Destroyed = true;
+                g.m_Destroyed = true;
+            }
         }
     }
 }

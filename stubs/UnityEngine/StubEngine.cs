@@ -94,13 +94,13 @@ namespace UnityEngine
             foreach (Component c in ActiveBehaviours()) if (Live(c)) CallMessage(c, message, arg);
         }
 
-        /// <summary>Destroys every object and forgets queued work; PlayerPrefs and statics of the app stay.</summary>
-        public static void Reset(bool keepDontDestroy = true)
+        /// <summary>Destroys every object but those kept, stops all coroutines and forgets queued work; PlayerPrefs and the app's statics stay.</summary>
+        public static void Reset(Func<GameObject, bool> keep)
         {
             foreach (GameObject go in Roots.ToArray())
-                if (!keepDontDestroy || go.scene.buildIndex != -1) go.DestroyNow();
+                if (!keep(go)) go.DestroyNow();
             s_Invokes.Clear(); s_Destroys.Clear(); FrameStartActions.Clear();
-            s_Coroutines.RemoveAll(c => !c.owner);
+            s_Coroutines.Clear();
             Logs.Clear(); Errors.Clear();
         }
 
