@@ -40,7 +40,7 @@ namespace Example
             StubEngine.SendToAll("OnApplicationFocus", true);
         }
 
-        /// <summary>One input step: "click:PATH", "stick:X,Y", "release", "key:NAME", "tap:X,Y", "add:TYPE", "focus".</summary>
+        /// <summary>One input step: "click:PATH", "stick:X,Y", "release", "key:NAME", "tap:X,Y", "add:TYPE", "focus", "webclose".</summary>
         public static void Step(string step)
         {
             string[] p = step.Split(new[] { ':' }, 2);
@@ -53,6 +53,7 @@ namespace Example
                 case "tap": StubEngine.Tap(xy[0], xy[1]); break;
                 case "add": new GameObject(arg).AddComponent(StubTypes.Find(arg)); break;
                 case "focus": StubEngine.SendToAll("OnApplicationFocus", true); break;
+                case "webclose": foreach (UniWebView w in UnityEngine.Object.FindObjectsOfType<UniWebView>()) w.StubClose(); break;
                 default: throw new ArgumentException("unknown step " + step);
             }
         }

@@ -301,6 +301,7 @@ public class ShortVideoManager : MonoBehaviour
             desText.text = UnityExtern.GetMaxLengthString(datas[index].description, 44);
             nameTextD.text = nameText.text;
             desTextD.text = desText.text;
+            curShortVideoInfo = datas[index];
 
             // index moves on to the next entry here, while the current video is still playing, so
             // the open at the bottom of the loop picks the next URL. With 3 entries it goes 0, 1,

@@ -14,6 +14,8 @@ public static class World
     public static string Fresh()
     {
         StubEngine.Reset(false);
+        // The reset took CoroutineMgr's hidden object too; a new one, as at app start.
+        CoroutineMgr.Instance = (CoroutineMgr)Activator.CreateInstance(typeof(CoroutineMgr), true);
         PlayerPrefs.DeleteAll();
         AndroidJavaObject.NativeCalls.Clear();
         Switcher.currentMsg = string.Empty;
