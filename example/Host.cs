@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -40,12 +41,13 @@ namespace Example
             StubEngine.SendToAll("OnApplicationFocus", true);
         }
 
-        /// <summary>One input step: "click:PATH", "stick:X,Y", "release", "key:NAME", "tap:X,Y", "add:TYPE", "focus".</summary>
+        /// <summary>One input step: "click:PATH", "stick:X,Y", "release", "key:NAME", "tap:X,Y", "add:TYPE", "focus",
+        /// "call:TYPE.METHOD(ARG,...)" or a static "call:TYPE.FIELD", "dump:ROOT".</summary>
         public static void Step(string step)
         {
             string[] p = step.Split(new[] { ':' }, 2);
             string arg = p.Length > 1 ? p[1] : "";
-            float[] xy = arg.Contains(",") ? arg.Split(',').Select(float.Parse).ToArray() : null;
+            float[] xy = p[0] != "call" && arg.Contains(",") ? arg.Split(',').Select(float.Parse).ToArray() : null;
             switch (p[0])
             {
                 case "click": StubInput.Click(arg); break;
@@ -53,8 +55,50 @@ namespace Example
                 case "tap": StubEngine.Tap(xy[0], xy[1]); break;
                 case "add": new GameObject(arg).AddComponent(StubTypes.Find(arg)); break;
                 case "focus": StubEngine.SendToAll("OnApplicationFocus", true); break;
+                case "call": Call(arg); break;
+                case "dump": Dump(StubInput.Find(arg), ""); break;
                 default: throw new ArgumentException("unknown step " + step);
             }
+        }
+
+        /// <summary>Calls a method as the code's callers do: static, on Singleton&lt;T&gt;.Instance or on the scene's T.
+        /// Arguments by parameter type; empty = default or null; an Action parameter reports when it runs.</summary>
+        static void Call(string call)
+        {
+            int open = call.IndexOf('('), dot = call.LastIndexOf('.', open < 0 ? call.Length - 1 : open);
+            Type type = StubTypes.Find(call.Substring(0, dot));
+            if (open < 0)
+            {
+                MemberInfo f = type.GetMember(call.Substring(dot + 1)).First();
+                StubEngine.Report("[Host] " + call + " = " + (f is FieldInfo fi ? fi.GetValue(null) : ((PropertyInfo)f).GetValue(null)));
+                return;
+            }
+            string name = call.Substring(dot + 1, open - dot - 1);
+            string[] args = call.Substring(open + 1, call.Length - open - 2).Split(',');
+            if (args.Length == 1 && args[0] == "") args = new string[0];
+            MethodInfo m = type.GetMethods().First(x => x.Name == name && x.GetParameters().Length >= args.Length);
+            object target = m.IsStatic ? null : typeof(Component).IsAssignableFrom(type) ? UnityEngine.Object.FindObjectOfType(type)
+                : type.BaseType.GetProperty("Instance").GetValue(null);
+            object[] values = m.GetParameters().Select((p, i) => Arg(p, i < args.Length ? args[i] : "")).ToArray();
+            object r = m.Invoke(target, values);
+            if (r != null) StubEngine.Report("[Host] " + name + " -> " + r);
+        }
+        static object Arg(ParameterInfo p, string a)
+        {
+            Type t = p.ParameterType;
+            if (t == typeof(Action)) return (Action)(() => StubEngine.Report("[Host] " + p.Name + " ran"));
+            if (a == "") return p.HasDefaultValue ? p.DefaultValue : t.IsValueType ? Activator.CreateInstance(t) : null;
+            if (t.IsEnum) return Enum.Parse(t, a);
+            return t == typeof(object) ? a : Convert.ChangeType(a, t, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Prints an object and its active children, with the text a Text shows.</summary>
+        static void Dump(GameObject go, string indent)
+        {
+            if (go == null || !go.activeInHierarchy) return;
+            var text = go.GetComponent<UnityEngine.UI.Text>();
+            StubEngine.Report("[Host] " + indent + go.name + (text != null ? " \"" + text.text + "\"" : ""));
+            foreach (Transform c in go.transform) Dump(c.gameObject, indent + "  ");
         }
     }
 

@@ -14,6 +14,9 @@ public static class World
     public static string Fresh()
     {
         StubEngine.Reset(false);
+        // The reset destroyed the coroutine host and the UI root; the app's statics would keep pointing at them.
+        CoroutineMgr.Instance = (CoroutineMgr)Activator.CreateInstance(typeof(CoroutineMgr), true);
+        Singleton<RENVARIX.UI.UIMgr>.Instance.panels.Clear();
         PlayerPrefs.DeleteAll();
         AndroidJavaObject.NativeCalls.Clear();
         Switcher.currentMsg = string.Empty;

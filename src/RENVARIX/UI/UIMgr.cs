@@ -169,7 +169,7 @@ namespace RENVARIX.UI
                 else
                 {
                     // The entry is kept, so Open reuses this panel.
-                    panels[panelName].Close();
+                    panels[panelName].Close(false);
                 }
             }
             else
