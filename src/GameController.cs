@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// 小游戏场景的驱动: the speed the scenery and balls move at, and the score ("AddScore").
@@ -9,7 +8,6 @@ public class GameController : MonoBehaviour
 {
     public static float moveSpeed = 1f;
     public int score;
-    public Text txtScore;
 
     private void OnEnable()
     {
@@ -24,7 +22,6 @@ public class GameController : MonoBehaviour
     private void AddScore(object obj)
     {
         score += Convert.ToInt32(obj);
-        if (txtScore != null)
-            txtScore.text = score.ToString();
+        Debug.Log("score " + score);
     }
 }

@@ -233,12 +233,13 @@ namespace RENVARIX.UI.Panel
 
         public void OnReturnClick()
         {
-            // When the previous scene is "EnterScenic", Return does nothing at all: no task report
-            // and no scene change.
+            // When the previous scene is "EnterScenic" a mini game is open over the route: Return
+            // only unloads it through its loader (Switcher's message is still the game's).
             string scene = Singleton<DataProxy>.Instance.enterScenicPara.previousScene;
             if (!string.IsNullOrEmpty(scene)&&scene.Equals("EnterScenic"))
             {
                 Debug.Log("EnterScenic====>123");
+                (System.Activator.CreateInstance(System.Type.GetType("RENVARIX.Loading.Loading" + Switcher.msgObjectFromNative.type1)) as RENVARIX.Loading.LoadingBase).UnLoad();
                 return;
             }
             // The return happens only after the task request's callback runs, so the watched time
