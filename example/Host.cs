@@ -53,6 +53,8 @@ namespace Example
                 case "click": StubInput.Click(arg); break;
                 case "key": StubEngine.Key((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
                 case "tap": StubEngine.Tap(xy[0], xy[1]); break;
+                case "stick": UnityEngine.Object.FindObjectOfType<ETCJoystick>().StubMove(new Vector2(xy[0], xy[1])); break;
+                case "release": UnityEngine.Object.FindObjectOfType<ETCJoystick>().StubRelease(); break;
                 case "add": new GameObject(arg).AddComponent(StubTypes.Find(arg)); break;
                 case "focus": StubEngine.SendToAll("OnApplicationFocus", true); break;
                 case "webclose": foreach (UniWebView w in UnityEngine.Object.FindObjectsOfType<UniWebView>()) w.StubClose(); break;
