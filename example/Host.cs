@@ -51,7 +51,7 @@ namespace Example
                 case "click": StubInput.Click(arg); break;
                 case "key": StubEngine.Key((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
                 case "tap": StubEngine.Tap(xy[0], xy[1]); break;
-                case "add": new GameObject(arg).AddComponent(StubTypes.Find(arg)); break;
+                case "add": DevScenes.Add(arg); break;
                 case "focus": StubEngine.SendToAll("OnApplicationFocus", true); break;
                 default: throw new ArgumentException("unknown step " + step);
             }

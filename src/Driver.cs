@@ -8,6 +8,7 @@ public class Driver : IDriver {
     // The loop runs on a background thread and never ends, so callbacks run off Unity's main
     // thread every 100 ms.
     var thread = new Thread(MainLoop);
+    thread.IsBackground = true;
     thread.Start();
   }
 

@@ -17,6 +17,10 @@ public static class World
         PlayerPrefs.DeleteAll();
         AndroidJavaObject.NativeCalls.Clear();
         Switcher.currentMsg = string.Empty;
+        // The app's own host objects died with the world; as on a fresh start they are made again on first use.
+        CoroutineMgr.Instance = (CoroutineMgr)Activator.CreateInstance(typeof(CoroutineMgr), true);
+        ZalraZo.Tools.TimeMgr.driver = null;
+        TimeLine.Driver = null;
         string data = Path.Combine(Path.GetTempPath(), "scenic-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
         Host.StartServer(data);

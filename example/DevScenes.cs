@@ -1,0 +1,81 @@
+// Builders of the development scenes: the objects a development script finds or is given in its scene, then the
+// script itself (its fields set before Awake, as a scene does). The "add:TYPE" step uses the builder for TYPE when
+// there is one. Buttons the scene wires are children of the script's object, named after the method they call.
+using System;
+using System.Collections.Generic;
+using RENVARIX.Data;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Video;
+
+namespace Example
+{
+    public static class DevScenes
+    {
+        static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>
+        {
+            ["TestingScript"] = () =>
+            {
+                new GameObject("SingleCube_Char");
+                new GameObject("NormalSunDirLight_yellow");
+                Make<TestingScript>(s => s.timelineHolder = new GameObject("Timeline"), "OnStart", "OnPause", "OnResume", "OnChangedChar", "OnChangedLight");
+            },
+            ["TestingPay"] = () => Make<TestingPay>(p => p.txtResult = new GameObject("txtResult").AddComponent<Text>(), "OnBtPay", "OnUserBuyVoiceID", "OnBtQueryOrder"),
+            // The road-end scene holds Test and Testing; the scenic area is the one the native app entered.
+            ["Test"] = () =>
+            {
+                if (Singleton<DataProxy>.Instance.enterScenicPara == null)
+                    Singleton<DataProxy>.Instance.enterScenicPara = new EnterScenicPara { ScenicID = 1 };
+                Make<Test>(t => t.gameObject.AddComponent<Testing>(), "OpenPanelBtnClick", "RoadEndBtnClick");
+            },
+            ["TestWeb"] = () => Make<TestWeb>(null, "OnCheck"),
+            ["TestFollow"] = () => Make<TestFollow>(f =>
+            {
+                f.worldCam = new GameObject("Camera").AddComponent<Camera>();
+                f.target = new GameObject("Target").transform;
+                f.ui = new GameObject("Follower").AddComponent<RectTransform>();
+            }),
+            ["TestLoopContent"] = () => Make<TestLoopContent>(l =>
+            {
+                l.prefab = new GameObject("Item", typeof(RectTransform));
+                new GameObject("Text").AddComponent<Text>().transform.SetParent(l.prefab.transform);
+                l.grid = new GameObject("Content", typeof(RectTransform)).AddComponent<Grid>();
+                l.wrap = l.grid.gameObject.AddComponent<WrapContent>();
+            }),
+            ["LockRotation"] = () =>
+            {
+                new GameObject("Camera").AddComponent<Camera>().transform.rotation = Quaternion.Euler(0, 90, 0);
+                Make<LockRotation>(null);
+            },
+            ["ArrowManager"] = () => Make<ArrowManager>(a => a.arrows.Add(new GameObject("Arrow", typeof(MeshRenderer)))),
+            ["EditorPlayVideo"] = () =>
+            {
+                new GameObject("Video").AddComponent<VideoPlayer>().url = "https://media.example/v.mp4";
+                Make<EditorPlayVideo>(null, "TestPlay", "TestStop");
+            },
+        };
+
+        /// <summary>Builds TYPE's development scene, or adds TYPE on a new object when it has none.</summary>
+        public static void Add(string type)
+        {
+            if (Builders.TryGetValue(type, out Action build)) build();
+            else new GameObject(type).AddComponent(StubTypes.Find(type));
+        }
+
+        static T Make<T>(Action<T> set, params string[] buttons) where T : MonoBehaviour
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            T c = go.AddComponent<T>();
+            set?.Invoke(c);
+            foreach (string m in buttons)
+            {
+                var b = new GameObject(m).AddComponent<Button>();
+                b.transform.SetParent(go.transform);
+                b.onClick.AddListener(() => c.SendMessage(m));
+            }
+            go.SetActive(true);
+            return c;
+        }
+    }
+}
