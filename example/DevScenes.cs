@@ -50,7 +50,9 @@ namespace Example
             ["ArrowManager"] = () => Make<ArrowManager>(a => a.arrows.Add(new GameObject("Arrow", typeof(MeshRenderer)))),
             ["EditorPlayVideo"] = () =>
             {
-                new GameObject("Video").AddComponent<VideoPlayer>().url = "https://media.example/v.mp4";
+                var video = new GameObject("Video").AddComponent<VideoPlayer>();
+                video.playOnAwake = false;
+                video.clip = new VideoClip();
                 Make<EditorPlayVideo>(null, "TestPlay", "TestStop");
             },
         };

@@ -17,7 +17,7 @@ public static class World
         PlayerPrefs.DeleteAll();
         AndroidJavaObject.NativeCalls.Clear();
         Switcher.currentMsg = string.Empty;
-        // The app's own host objects died with the world; as on a fresh start they are made again on first use.
+        // The app's host objects died with the world: CoroutineMgr's is made again, the drivers on their next use.
         CoroutineMgr.Instance = (CoroutineMgr)Activator.CreateInstance(typeof(CoroutineMgr), true);
         ZalraZo.Tools.TimeMgr.driver = null;
         TimeLine.Driver = null;
