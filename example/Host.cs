@@ -55,7 +55,7 @@ namespace Example
                 case "tap": StubEngine.Tap(xy[0], xy[1]); break;
                 case "stick": UnityEngine.Object.FindObjectOfType<ETCJoystick>().StubMove(new Vector2(xy[0], xy[1])); break;
                 case "release": UnityEngine.Object.FindObjectOfType<ETCJoystick>().StubRelease(); break;
-                case "add": new GameObject(arg).AddComponent(StubTypes.Find(arg)); break;
+                case "add": DevScenes.Add(arg); break;
                 case "focus": StubEngine.SendToAll("OnApplicationFocus", true); break;
                 case "webclose": foreach (UniWebView w in UnityEngine.Object.FindObjectsOfType<UniWebView>()) w.StubClose(); break;
                 case "call": Call(arg); break;

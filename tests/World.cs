@@ -20,6 +20,9 @@ public static class World
         PlayerPrefs.DeleteAll();
         AndroidJavaObject.NativeCalls.Clear();
         Switcher.currentMsg = string.Empty;
+        // The timer drivers died with the world; they are made again on their next use.
+        ZalraZo.Tools.TimeMgr.driver = null;
+        TimeLine.Driver = null;
         string data = Path.Combine(Path.GetTempPath(), "scenic-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
         Host.StartServer(data);
