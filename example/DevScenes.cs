@@ -55,6 +55,36 @@ namespace Example
                 video.clip = new VideoClip();
                 Make<EditorPlayVideo>(null, "TestPlay", "TestStop");
             },
+            ["LogRecord"] = () => Make<LogRecord>(l =>
+            {
+                l.Enable = true;
+                l.txtLog = Child(l.gameObject, "txtLog").AddComponent<Text>();
+                l.btShow = Child(l.gameObject, "btShow").AddComponent<Button>();
+            }),
+            // The consent page (child 0, saved hidden): the notice and the two agreement pages UpdateUserProto fills.
+            ["UserProtoPanel"] = () => Make<UserProtoPanel>(p =>
+            {
+                GameObject page = Child(p.gameObject, "Page");
+                page.SetActive(false);
+                p.panels = new[] { Child(page, "Notice"), Child(page, "FWXY"), Child(page, "YSZC") };
+                p.txtTitle = Child(page, "txtTitle").AddComponent<Text>();
+                p.BackButton = Child(page, "btBack");
+                p.BackButton.AddComponent<Button>().onClick.AddListener(p.btBack);
+                p.BackButton.SetActive(false);
+                Child(page, "btService").AddComponent<Button>().onClick.AddListener(() => p.btShow(1));
+                Child(page, "btPrivacy").AddComponent<Button>().onClick.AddListener(() => p.btShow(2));
+                var u = p.gameObject.AddComponent<UpdateUserProto>();
+                u.txtFWXY = Child(p.panels[1], "Text").AddComponent<Text>();
+                u.txtYSZC = Child(p.panels[2], "Text").AddComponent<Text>();
+                p.panels[1].SetActive(false);
+                p.panels[2].SetActive(false);
+            }, "btAcceptClick", "btQuitAppClick"),
+            // The objects the remote config shows (saved hidden).
+            ["ConfigVisibleFromServer"] = () => Make<ConfigVisibleFromServer>(c =>
+            {
+                c.controlObj = new[] { Child(c.gameObject, "btShop") };
+                c.controlObj[0].SetActive(false);
+            }),
         };
 
         /// <summary>Builds TYPE's development scene, or adds TYPE on a new object when it has none.</summary>
@@ -62,6 +92,13 @@ namespace Example
         {
             if (Builders.TryGetValue(type, out Action build)) build();
             else new GameObject(type).AddComponent(StubTypes.Find(type));
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform);
+            return go;
         }
 
         static T Make<T>(Action<T> set, params string[] buttons) where T : MonoBehaviour

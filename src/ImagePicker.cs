@@ -36,7 +36,7 @@ public class ImagePicker : MonoBehaviour
         }
         picked = new Texture2D(2, 2);
         picked.LoadImage(File.ReadAllBytes(path));
-        Singleton<UIMgr>.Instance.Open("UISavePicture", picked, UILayer.Layer5);
+        Singleton<UIMgr>.Instance.Open("UISavePicture", picked, UILayer.Layer6);
     }
 
     public void RePickImage()
