@@ -148,7 +148,9 @@ public class ItemGuideVoicePackage : MonoBehaviour
                 Debug.Log("已经选中包条目:现在播放");
                 SetTgPlayState();
                 
-                if (!handler.voiceIsPlaying)
+                // A paused voice resumes where it stopped; only a voice not started plays from
+                // the beginning.
+                if (!handler.voiceIsPlaying && !handler.voicePaused)
                 {
                     handler.PlayVoice(handler.CurrentVoice);
                 }

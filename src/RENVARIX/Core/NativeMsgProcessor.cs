@@ -41,6 +41,7 @@ namespace RENVARIX.Core
             gameObjectLoader.AddComponents(gameObject);
 
             moduleMgr.CreateModule("GuideVoiceHandler");
+            moduleMgr.CreateModule("TourVoiceHandler");
             moduleMgr.CreateModule("PlayerSwitchModule");
             moduleMgr.CreateModule("JoystickModule");
             moduleMgr.CreateModule("VideoSelector");
@@ -62,6 +63,7 @@ namespace RENVARIX.Core
         {
             moduleMgr.ReleaseModule("GameObjectLoader");
             moduleMgr.ReleaseModule("GuideVoiceHandler");
+            moduleMgr.ReleaseModule("TourVoiceHandler");
             moduleMgr.ReleaseModule("PlayerSwitchModule");
             moduleMgr.ReleaseModule("JoystickModule");
             moduleMgr.ReleaseModule("VideoSelector");

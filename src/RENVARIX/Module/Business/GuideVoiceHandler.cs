@@ -68,6 +68,8 @@ namespace RENVARIX.Module.Business
         public string CurrentVoiceID = string.Empty;
 
         public bool voiceIsPlaying;
+        // Set by PauseVoice, cleared by PlayVoice and ResumeVoice: a paused voice can be resumed.
+        public bool voicePaused;
         private List<TimelineEventDataAudio> voiceData = new List<TimelineEventDataAudio>();
 
         public override void Register()
@@ -125,17 +127,20 @@ namespace RENVARIX.Module.Business
             }
             CurrentPackage = GetVoiceInPackage(currentVoice);
             voiceIsPlaying = true;
+            voicePaused = false;
         }
 
         public void ResumeVoice()
         {
             Assets.Script.SoundManager.ResumeVoice();
             voiceIsPlaying = true;
+            voicePaused = false;
         }
 
         public void PauseVoice()
         {
             voiceIsPlaying = false;
+            voicePaused = true;
             Assets.Script.SoundManager.PauseVoice();
         }
 
@@ -297,8 +302,8 @@ namespace RENVARIX.Module.Business
                 if (voicePackage.price > 0.005)
                 {
                     // Goods type 2 is voice, matching PayHandler.CheckPayResult. The request is
-                    // not awaited, so the caller's yield can finish before doResult runs.
-                    WebRequestHelper.Get($"https://api.tour-service.example/order/goods?id={goodsID}&goods_type=2", a =>
+                    // awaited, so the caller's yield ends after doResult has run.
+                    yield return WebRequestHelper._Get($"https://api.tour-service.example/order/goods?id={goodsID}&goods_type=2", a =>
                     {
 
                         string enjson = a.downloadHandler.text;

@@ -119,8 +119,8 @@ namespace RENVARIX.UI.Panel
             // currentItemTourVoice is left unchanged.
             if (itemData.price > 0 && !itemData.hasBought)
             {
-                // Show Mua sắm Panel
-                Manager.Open("UIEventItemPay", new object[] { 2, itemData }, UILayer.Layer5);
+                // Show Mua sắm Panel: the pay prompt takes the row's package
+                Manager.Open("UIEventItemPay", new object[] { 2, Singleton<RENVARIX.Data.DataProxy>.Instance.VoicePackageInfo.First(p => p.id.ToString() == itemData.packageID) }, UILayer.Layer5);
                 this.gameObject.SetActive(false);
                 return;
             }

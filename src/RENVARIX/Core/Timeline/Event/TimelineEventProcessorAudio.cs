@@ -24,6 +24,7 @@ namespace RENVARIX.Core.Timeline.Event
                     // Failures from the voice handler are swallowed so the title call below still
                     // runs.
                     MsgCenter.Call(this, "GuideVoiceHandler_SetCurrentEventVoiceData", datas);
+                    MsgCenter.Call(this, "UIVoiceListPanel_SetCurrentEventVoiceData", datas);
                 }
                 catch (Exception)
                 {
