@@ -41,13 +41,13 @@ namespace Example
             StubEngine.SendToAll("OnApplicationFocus", true);
         }
 
-        /// <summary>One input step: "click:PATH", "stick:X,Y", "release", "key:NAME", "tap:X,Y", "add:TYPE", "focus",
+        /// <summary>One input step: "click:PATH", "stick:X,Y", "release", "drag:PATH,X1,Y1,X2,Y2", "key:NAME", "tap:X,Y", "add:TYPE", "focus",
         /// "call:TYPE.METHOD(ARG,...)" or a static "call:TYPE.FIELD", "dump:ROOT", "webclose".</summary>
         public static void Step(string step)
         {
             string[] p = step.Split(new[] { ':' }, 2);
             string arg = p.Length > 1 ? p[1] : "";
-            float[] xy = p[0] != "call" && arg.Contains(",") ? arg.Split(',').Select(float.Parse).ToArray() : null;
+            float[] xy = p[0] != "call" && p[0] != "drag" && arg.Contains(",") ? arg.Split(',').Select(float.Parse).ToArray() : null;
             switch (p[0])
             {
                 case "click": StubInput.Click(arg); break;
@@ -55,6 +55,8 @@ namespace Example
                 case "tap": StubEngine.Tap(xy[0], xy[1]); break;
                 case "stick": UnityEngine.Object.FindObjectOfType<ETCJoystick>().StubMove(new Vector2(xy[0], xy[1])); break;
                 case "release": UnityEngine.Object.FindObjectOfType<ETCJoystick>().StubRelease(); break;
+                case "drag": xy = arg.Split(',').Skip(1).Select(float.Parse).ToArray();
+                    StubInput.Drag(StubInput.Find(arg.Split(',')[0]), new Vector2(xy[0], xy[1]), new Vector2(xy[2], xy[3]), 4); break;
                 case "add": DevScenes.Add(arg); break;
                 case "focus": StubEngine.SendToAll("OnApplicationFocus", true); break;
                 case "webclose": foreach (UniWebView w in UnityEngine.Object.FindObjectsOfType<UniWebView>()) w.StubClose(); break;

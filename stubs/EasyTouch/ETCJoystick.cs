@@ -71,8 +71,13 @@ public class ETCJoystick : MonoBehaviour
         onTouchUp.Invoke();
     }
 
+    bool m_Tapped;
+
     void Update()
     {
+        // A screen press (StubEngine.Tap/Press) while the stick is free touches the stick's area without moving it.
+        if (Input.GetMouseButtonDown(0) && !m_Touched && activated) { m_Touched = m_Tapped = true; onTouchStart.Invoke(); }
+        else if (Input.GetMouseButtonUp(0) && m_Tapped) { m_Tapped = false; StubRelease(); }
         if (m_Moving && activated && m_LastMoveFrame != Time.frameCount) RaiseMove();
     }
 
