@@ -142,7 +142,8 @@ public class RouteTests
         ScenicTests.EnterArea();
         Stick.StubMove(new Vector2(0, 1));
         Assert.True(StubEngine.RunUntil(() => TLController.currentVideoID == 102, 700));
-        Assert.InRange(Object.FindObjectOfType<TLController>().lastOpenPath.Length, 1, 100);
+        Assert.Equal("https://media.example/v/102.mp4", Object.FindObjectOfType<TLController>().lastOpenPath);
+        Assert.True(StubEngine.RunUntil(() => !UILoadingPanel.isLoading && TLController.autoSwitchVideo, 300));
         Assert.Contains(StubEngine.Logs, l => l.Contains("open https://media.example/v/102_yy.mp4"));
     }
 
