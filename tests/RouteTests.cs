@@ -181,6 +181,20 @@ public class RouteTests
     }
 
     [Fact]
+    public void WithEverySpotPassedTheRoadEndShowsItsSecondPanel()
+    {
+        string dir = World.FreshSample();
+        World.Serve(dir, "scenic/spots@page=1&page_size=40&resort_id=7", "{\"list\":[{\"id\":72,\"name\":\"观景台\",\"video_info\":{\"video_id\":102,\"video_time\":12}}]}");
+        PlayerPrefs.SetInt("isFirstTime", 1);
+        Host.Start(ScenicTests.Enter);
+        Assert.True(StubEngine.RunUntil(() => TLController.autoSwitchVideo, 300));
+        Seek(102, 15);
+        Walk(0, 1, 150);
+        Assert.Null(GameObject.Find("Canvas/Layer5/UIRoadEndPanel/Panel1"));
+        Assert.NotNull(GameObject.Find("Canvas/Layer5/UIRoadEndPanel/Panel2"));
+    }
+
+    [Fact]
     public void TheScenicPointButtonGoesToTheCurrentRoadsPointAndFollowsSwitches()
     {
         string dir = World.FreshSample();
