@@ -42,7 +42,7 @@ namespace Example
         }
 
         /// <summary>One input step: "click:PATH", "stick:X,Y", "release", "key:NAME", "tap:X,Y", "add:TYPE", "focus",
-        /// "call:TYPE.METHOD(ARG,...)" or a static "call:TYPE.FIELD", "dump:ROOT", "webclose".</summary>
+        /// "call:TYPE.METHOD(ARG,...)" or a static "call:TYPE.FIELD", "dump:ROOT", "webclose", "drag:PATH>DX".</summary>
         public static void Step(string step)
         {
             string[] p = step.Split(new[] { ':' }, 2);
@@ -59,6 +59,7 @@ namespace Example
                 case "focus": StubEngine.SendToAll("OnApplicationFocus", true); break;
                 case "webclose": foreach (UniWebView w in UnityEngine.Object.FindObjectsOfType<UniWebView>()) w.StubClose(); break;
                 case "call": Call(arg); break;
+                case "drag": Drag(arg.Split('>')); break;
                 case "dump": Dump(StubInput.Find(arg), ""); break;
                 default: throw new ArgumentException("unknown step " + step);
             }
@@ -93,6 +94,14 @@ namespace Example
             if (a == "") return p.HasDefaultValue ? p.DefaultValue : t.IsValueType ? Activator.CreateInstance(t) : null;
             if (t.IsEnum) return Enum.Parse(t, a);
             return t == typeof(object) ? a : Convert.ChangeType(a, t, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>"PATH>DX": a horizontal swipe of DX pixels from the object's centre.</summary>
+        static void Drag(string[] a)
+        {
+            GameObject go = StubInput.Find(a[0]);
+            Vector2 from = StubInput.ScreenPosition(go);
+            StubInput.Drag(go, from, from + new Vector2(float.Parse(a[1]), 0), 3);
         }
 
         /// <summary>Prints an object and its active children, with the text a Text shows.</summary>

@@ -13,8 +13,7 @@ namespace RENVARIX.Core.Player
         MediaPlayer mp;
 
         /// <summary>
-        /// The MediaPlayer on this GameObject is fetched lazily. CurTime and DurationTime read mp
-        /// directly, so Player must be accessed first.
+        /// The MediaPlayer on this GameObject is fetched lazily.
         /// </summary>
         public MediaPlayer Player
         {
@@ -32,7 +31,7 @@ namespace RENVARIX.Core.Player
         {
             get
             {
-                return mp.Control.GetCurrentTimeMs() * 0.001f;
+                return Player.Control.GetCurrentTimeMs() * 0.001f;
             }
         }
 
@@ -40,7 +39,7 @@ namespace RENVARIX.Core.Player
         {
             get
             {
-                return mp.Info.GetDurationMs() * 0.001f;
+                return Player.Info.GetDurationMs() * 0.001f;
             }
         }
 

@@ -14,7 +14,8 @@ namespace RENVARIX.UI.Panel
         public GameObject dragArea;
         public GameObject indexGroup;
 
-        PlayerStateRestore playerStateRestore;
+        // Static: kept across Max and back, so the state saved before the first open is restored.
+        static PlayerStateRestore playerStateRestore;
 
         bool normalClose;
 
@@ -25,9 +26,13 @@ namespace RENVARIX.UI.Panel
 
             CreatePlayer("PositionVideoPlayer");
 
-            this.playerStateRestore = new PlayerStateRestore();
-            // The player state is saved before any drag or close can change it.
-            playerStateRestore.SavePlayerState();
+            // Saved only on an open from the label (reOpen); coming back from Max, BGM is already
+            // off and the first save is kept.
+            if (dataMixVideos == null || dataMixVideos.reOpen)
+            {
+                playerStateRestore = new PlayerStateRestore();
+                playerStateRestore.SavePlayerState();
+            }
 
             UEventListener.Get(dragArea).onBeginDrag = this.OnBeginDrag;
             UEventListener.Get(dragArea).onEndDrag = this.OnEndDrag;

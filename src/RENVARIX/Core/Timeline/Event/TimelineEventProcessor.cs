@@ -29,7 +29,8 @@ namespace RENVARIX.Core.Timeline.Event
                 "TimelineEventProcessorVideo2D", //2D视频
                 "TimelineEventProcessorSpecialVideo", //特写全景视频
                 "TimelineEventProcessorPositionVideo", //转角图片视频
-                "TimelineEventProcessorGameEntry" //游戏入口
+                "TimelineEventProcessorGameEntry", //游戏入口
+                "TimelineEventProcessorSwitchVideo" //路口分支
             };
 
             for (int i = 0; i < classNames.Length; i++)
@@ -57,6 +58,9 @@ namespace RENVARIX.Core.Timeline.Event
         public void ClearEvtRange(bool forward)
         {
             Debug.Log("UI:调头时清空事件:" + forward);
+            // 先退出已进入的事件, so their labels and tips close before the list is emptied.
+            foreach (var evt in evtRanged.ToArray())
+                ExitEvtRange(evt);
             evtRanged.Clear();
         }
 
