@@ -3,6 +3,7 @@
 // there is one. Buttons the scene wires are children of the script's object, named after the method they call.
 using System;
 using System.Collections.Generic;
+using InfinityCode.OnlineMapsExamples;
 using RENVARIX.Data;
 using UnityEngine;
 using UnityEngine.UI;
@@ -55,6 +56,22 @@ namespace Example
                 video.clip = new VideoClip();
                 Make<EditorPlayVideo>(null, "TestPlay", "TestStop");
             },
+            // The map scripts work on the scenic scene's map (MapUI); the typed search is given in the fields.
+            ["AMapSearch"] = () => Make<AMapSearch>(s =>
+            {
+                s.key = "dev";
+                (s.location = new GameObject("location").AddComponent<InputField>()).text = "tea";
+                (s.city = new GameObject("city").AddComponent<InputField>()).text = "330100";
+            }, "GoFind"),
+            ["CreateMarker"] = () => Make<CreateMarker>(c =>
+            {
+                c.gameObject.AddComponent<LocateMarker>().so = ScriptableObject.CreateInstance<SmoothMoveToMarker>();
+                var t = c.gameObject.AddComponent<MapTriggerUI>();
+                t.mapControl = OnlineMapsTileSetControl.instance;
+                t.uiPanel = UnityEngine.Object.FindObjectOfType<UILinkMapCamera>().GetComponent<RectTransform>();
+            }),
+            ["GPSMarker"] = () => { LocationService(); Make<GPSMarker>(null); },
+            ["GPSMarker3D"] = () => { LocationService(); Make<GPSMarker3D>(m => m.prefab = Resources.Load<GameObject>("Map/PlayerMarker")); },
         };
 
         /// <summary>Builds TYPE's development scene, or adds TYPE on a new object when it has none.</summary>
@@ -62,6 +79,11 @@ namespace Example
         {
             if (Builders.TryGetValue(type, out Action build)) build();
             else new GameObject(type).AddComponent(StubTypes.Find(type));
+        }
+
+        static void LocationService()
+        {
+            if (OnlineMapsLocationService.instance == null) new GameObject("LocationService").AddComponent<OnlineMapsLocationService>();
         }
 
         static T Make<T>(Action<T> set, params string[] buttons) where T : MonoBehaviour

@@ -42,7 +42,7 @@ namespace Example
         }
 
         /// <summary>One input step: "click:PATH", "stick:X,Y", "release", "key:NAME", "tap:X,Y", "add:TYPE", "focus",
-        /// "call:TYPE.METHOD(ARG,...)" or a static "call:TYPE.FIELD", "dump:ROOT", "webclose".</summary>
+        /// "call:TYPE.METHOD(ARG,...)" or "call:TYPE.FIELD" (a static, or the scene's TYPE's), "dump:ROOT", "webclose".</summary>
         public static void Step(string step)
         {
             string[] p = step.Split(new[] { ':' }, 2);
@@ -72,8 +72,10 @@ namespace Example
             Type type = StubTypes.Find(call.Substring(0, dot));
             if (open < 0)
             {
-                MemberInfo f = type.GetMember(call.Substring(dot + 1)).First();
-                StubEngine.Report("[Host] " + call + " = " + (f is FieldInfo fi ? fi.GetValue(null) : ((PropertyInfo)f).GetValue(null)));
+                MemberInfo f = type.GetMember(call.Substring(dot + 1), BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy).First();
+                object owner = f is FieldInfo fs && fs.IsStatic || f is PropertyInfo ps && ps.GetMethod.IsStatic ? null : UnityEngine.Object.FindObjectOfType(type);
+                object v = f is FieldInfo fi ? fi.GetValue(owner) : ((PropertyInfo)f).GetValue(owner);
+                StubEngine.Report("[Host] " + call + " = " + (v is System.Collections.IEnumerable e && !(v is string) ? string.Join("; ", e.Cast<object>()) : v));
                 return;
             }
             string name = call.Substring(dot + 1, open - dot - 1);

@@ -219,9 +219,9 @@ namespace InfinityCode.OnlineMapsExamples
 
             if (mapType == MapType.SmallMap)
             {
-                if (OnlineMaps.instance)
+                if (OnlineMaps.instance && nowMapType == MapType.BigMap)
                 {
-                    // Saved on the way to the small map and restored by DoShowBigMap.
+                    // Saved on the way from the big map to the small map and restored by DoShowBigMap.
                     saveBigMapZoom = OnlineMaps.instance.zoom;
                     Debug.Log("saveBigMapZoom = " + saveBigMapZoom);
                 }
@@ -535,7 +535,8 @@ namespace InfinityCode.OnlineMapsExamples
             walkRoute.Clear();
             // Mirrors ForwardWalk from the end. Example: times 0, 10, 20 and currentTime 15 give
             // walked point 20, i = 1, start 20, end 10, T = (15 - 20) / (10 - 20) = 0.5.
-            int i = 0;
+            // Past the last timestamp nothing is walked and the marker stays at the last point.
+            int i = fullRoute.Count - 1;
             for (int j = fullRoute.Count - 1; j >= 0; j--)
             {
                 Vector3 P = fullRoute[j];
