@@ -22,6 +22,7 @@ public static class World
         Switcher.currentMsg = string.Empty;
         // The timer drivers died with the world; they are made again on their next use.
         ZalraZo.Tools.TimeMgr.driver = null;
+        RENVARIX.Core.Camera.TCameraController.switching = false;
         TimeLine.Driver = null;
         string data = Path.Combine(Path.GetTempPath(), "scenic-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
