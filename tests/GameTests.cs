@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Animancer;
 using Example;
+using RENVARIX.Core;
 using RENVARIX.Data;
 using RENVARIX.UI.Panel;
 using UnityEngine;
@@ -12,26 +13,6 @@ using Xunit;
 
 public class GameTests
 {
-    const string Scenic = "{\"type1\":\"EnterScenic\",\"type2\":\"GoScenicBeginVideo\",\"para\":\"{\\\"ScenicID\\\":1,\\\"Token\\\":\\\"t\\\"}\"}";
-    static readonly List<bool> mainUI = new List<bool>();
-    static void OnShowAllMainUI(object o) => mainUI.Add((bool)o);
-
-    /// <summary>The route is entered, then the game label's play button is clicked.</summary>
-    static string EnterFromLabel<T>() where T : MonoBehaviour
-    {
-        string data = World.Fresh();
-        mainUI.Clear();
-        MsgCenter.RegisterMsg(typeof(GameTests), "GameObjectHandler_ShowAllMainUI", OnShowAllMainUI);
-        Host.Start(Scenic);
-        StubEngine.Frames(2);
-        var label = new GameObject(typeof(T).Name).AddComponent<T>();
-        var play = new GameObject("btPlay").AddComponent<Button>();
-        typeof(T).GetField("btPlay").SetValue(label, play);
-        StubEngine.Frame();
-        StubInput.Click(play.gameObject);
-        StubEngine.Frame();
-        return data;
-    }
 
     static void Tap(Camera cam, Vector3 world)
     {
@@ -41,17 +22,46 @@ public class GameTests
 
     static string Clip(Component player) => player.GetComponent<AnimancerComponent>().States.Current.Clip.name;
 
-    [Fact]
-    public void LabelLoadsTheGameOverTheRouteAndHidesTheMainUI()
+    /// <summary>The sample area is entered, road 102 opened and walked until its CrazyBall label shows; then its play button.</summary>
+    static void EnterFromRouteLabel()
     {
-        EnterFromLabel<UILabelGameCrazyBall>();
-        MsgCenter.UnRegisterMsg(typeof(GameTests), "GameObjectHandler_ShowAllMainUI", OnShowAllMainUI);
+        ScenicTests.EnterArea();
+        StubEngine.Frames(80);
+        MsgCenter.Call(typeof(GameTests), "VideoSelector_SelectVideoByVideoID", 102L);
+        Assert.True(StubEngine.RunUntil(() => TLController.currentVideoID == 102 && !RENVARIX.UI.UILoadingPanel.isLoading, 300));
+        Object.FindObjectOfType<ETCJoystick>().StubMove(new Vector2(0, 1));
+        Assert.True(StubEngine.RunUntil(() => Object.FindObjectOfType<UILabelGameCrazyBall>() != null, 300));
+        Object.FindObjectOfType<ETCJoystick>().StubRelease();
+        StubEngine.Frame();
+        StubInput.Click(Object.FindObjectOfType<UILabelGameCrazyBall>().btPlay.gameObject);
+        StubEngine.Frame();
+    }
+
+    [Fact]
+    public void TheRouteLabelLoadsTheGameOverTheRouteAndBackLeavesIt()
+    {
+        EnterFromRouteLabel();
+        var loader = Singleton<RENVARIX.Module.ModuleMgr>.Instance.GetModule("GameObjectLoader") as RENVARIX.Module.Business.GameObjectLoader;
         Assert.True(SceneManager.GetSceneByName("CrazyBall").isLoaded);
-        Assert.True(SceneManager.GetSceneByName("Scenic").isLoaded);
-        Assert.Equal(new[] { false }, mainUI);
         Assert.Equal("GameBall", Switcher.msgObjectFromNative.type1);
         Assert.Equal(Switcher.currentMsg, World.Native("SetStartUnityMsg").Last());
-        Assert.Equal("EnterScenic", Singleton<DataProxy>.Instance.enterScenicPara.previousScene);
+        Assert.False(RENVARIX.UI.UIMgr.UIRootCanvas.enabled);
+        Assert.False(loader.forwardCam.activeSelf);
+
+        StubEngine.Key(KeyCode.Escape);
+        StubEngine.Frame();
+        Assert.False(SceneManager.GetSceneByName("CrazyBall").isLoaded);
+        Assert.True(RENVARIX.UI.UIMgr.UIRootCanvas.enabled);
+        Assert.True(loader.forwardCam.activeSelf);
+        Assert.Equal("EnterScenic", Switcher.msgObjectFromNative.type1);
+        Assert.Empty(World.Native("returnAndroidNormal"));
+        float t = Object.FindObjectOfType<TLController>().videoPlayer.CurTime;
+        Object.FindObjectOfType<ETCJoystick>().StubMove(new Vector2(0, 1));
+        StubEngine.Frames(30);
+        Assert.True(Object.FindObjectOfType<TLController>().videoPlayer.CurTime > t + 0.5f);
+
+        StubEngine.Key(KeyCode.Escape);
+        Assert.True(StubEngine.RunUntil(() => World.Native("returnAndroidNormal").Length == 1));
     }
 
     [Fact]
@@ -116,28 +126,5 @@ public class GameTests
         Assert.Equal(350, game.score);
         Assert.Equal(33, player.heartNumber);
         Assert.Equal(33f, player.heartParticle.emission.rateOverTime.constant);
-    }
-
-    [Fact]
-    public void BackLeavesTheGameToTheRouteThenReturnsToTheNativeApp()
-    {
-        string data = EnterFromLabel<UILabelGameStack>();
-        World.Serve(data, "user/member/task", "{\"gain_exp\":0}");
-        var go = new GameObject("UIMainPanel");
-        go.SetActive(false);
-        var panel = go.AddComponent<UIMainPanel>();
-        panel.OnReturnClick();
-        StubEngine.Frame();
-        MsgCenter.UnRegisterMsg(typeof(GameTests), "GameObjectHandler_ShowAllMainUI", OnShowAllMainUI);
-        Assert.False(SceneManager.GetSceneByName("Stack").isLoaded);
-        Assert.True(SceneManager.GetSceneByName("Scenic").isLoaded);
-        Assert.Equal(new[] { false, true }, mainUI);
-        Assert.Equal("EnterScenic", Switcher.msgObjectFromNative.type1);
-        Assert.Equal("{\"ScenicID\":1,\"Token\":\"t\"}", Switcher.msgObjectFromNative.para);
-        Assert.Empty(Singleton<DataProxy>.Instance.enterScenicPara.previousScene);
-        Assert.Empty(World.Native("returnAndroidNormal"));
-
-        panel.OnReturnClick();
-        Assert.True(StubEngine.RunUntil(() => World.Native("returnAndroidNormal").Length == 1));
     }
 }
