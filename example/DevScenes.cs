@@ -108,7 +108,7 @@ namespace Example
         public static void Add(string type)
         {
             if (Builders.TryGetValue(type, out Action build)) build();
-            else new GameObject(type).AddComponent(StubTypes.Find(type));
+            else new GameObject(type).AddComponent(StubEngine.FindType(type) ?? throw new ArgumentException("no type " + type));
         }
 
         static GameObject Child(GameObject parent, string name)

@@ -72,7 +72,7 @@ namespace Example
         static void Call(string call)
         {
             int open = call.IndexOf('('), dot = call.LastIndexOf('.', open < 0 ? call.Length - 1 : open);
-            Type type = StubTypes.Find(call.Substring(0, dot));
+            Type type = (StubEngine.FindType(call.Substring(0, dot)) ?? throw new ArgumentException("no type " + call));
             if (open < 0)
             {
                 MemberInfo f = type.GetMember(call.Substring(dot + 1), BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy).First();
@@ -116,12 +116,5 @@ namespace Example
             StubEngine.Report("[Host] " + indent + go.name + (text != null ? " \"" + text.text + "\"" : ""));
             foreach (Transform c in go.transform) Dump(c.gameObject, indent + "  ");
         }
-    }
-
-    static class StubTypes
-    {
-        public static Type Find(string name) =>
-            AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
-            ?? throw new ArgumentException("no type " + name);
     }
 }

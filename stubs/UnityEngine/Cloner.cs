@@ -88,7 +88,7 @@ namespace UnityEngine
         {
             for (Type t = src.GetType(); t != stopAt && t != null; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    f.SetValue(dst, f.DeclaringType.Assembly == s_Stubs ? CloneValue(f.GetValue(src), map) : Serialized(f) ? CloneValue(f.GetValue(src), map) : f.GetValue(src));
+                    f.SetValue(dst, Serialized(f) ? CloneValue(f.GetValue(src), map) : f.GetValue(src));
         }
 
         /// <summary>Stand-in types keep all their state; the app's types only what Unity serializes.</summary>

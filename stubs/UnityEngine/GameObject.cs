@@ -57,7 +57,7 @@ namespace UnityEngine
         {
             if (m_ActiveSelf == value) return;
             bool was = activeInHierarchy;
-            if (!value && was) StubEngine.Deactivating(this);
+            if (!value && was) StubEngine.DisableTree(this);
             m_ActiveSelf = value;
             if (value && activeInHierarchy) StubEngine.Activated(this);
         }
@@ -164,7 +164,7 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             if (m_Destroyed) return;
-            if (InWorld && activeInHierarchy) StubEngine.Deactivating(this);
+            if (InWorld && activeInHierarchy) StubEngine.DisableTree(this);
             var tree = new List<GameObject>();
             void Collect(GameObject g) { tree.Add(g); foreach (Transform t in g.transform.m_Children.ToArray()) Collect(t.gameObject); }
             Collect(this);

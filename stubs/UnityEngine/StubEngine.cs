@@ -104,20 +104,22 @@ namespace UnityEngine
             Logs.Clear(); Errors.Clear();
         }
 
+        /// <summary>A type by full name in any loaded assembly (views, timelines and the host name types so).</summary>
+        public static Type FindType(string name)
+        {
+            Type t = Type.GetType(name);
+            if (t != null) return t;
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                t = a.GetType(name);
+                if (t != null) return t;
+            }
+            return null;
+        }
+
         static bool Live(Component c) => c && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
 
-        static List<Component> ActiveBehaviours()
-        {
-            var list = new List<Component>();
-            foreach (GameObject root in Roots.ToArray()) Walk(root, list);
-            return list;
-        }
-        static void Walk(GameObject go, List<Component> list)
-        {
-            if (!go.activeSelf || go.m_Destroyed) return;
-            foreach (Component c in go.m_Components) if (c is MonoBehaviour) list.Add(c);
-            foreach (Transform t in go.transform.m_Children.ToArray()) Walk(t.gameObject, list);
-        }
+        static List<Component> ActiveBehaviours() => AllObjects(false).SelectMany(g => g.m_Components.OfType<MonoBehaviour>()).ToList<Component>();
 
         internal static IEnumerable<GameObject> AllObjects(bool includeInactive)
         {
@@ -180,7 +182,6 @@ namespace UnityEngine
             }
             foreach (Transform t in go.transform.m_Children.ToArray()) Activated(t.gameObject);
         }
-        internal static void Deactivating(GameObject go) => DisableTree(go);
         internal static void DisableTree(GameObject go)
         {
             foreach (Transform t in go.transform.m_Children.ToArray()) DisableTree(t.gameObject);

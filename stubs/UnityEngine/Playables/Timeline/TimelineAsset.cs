@@ -62,7 +62,7 @@ namespace UnityEngine.Timeline
         TrackAsset MakeTrack(TrackJson tj)
         {
             string typeName = tj.type ?? "PlayableTrack";
-            Type t = Resources.FindType("UnityEngine.Timeline." + typeName) ?? Resources.FindType(typeName);
+            Type t = StubEngine.FindType("UnityEngine.Timeline." + typeName) ?? StubEngine.FindType(typeName);
             if (t == null || !typeof(TrackAsset).IsAssignableFrom(t)) throw new Exception("Timeline track type not found: " + typeName);
             var track = (TrackAsset)ScriptableObject.CreateInstance(t);
             track.name = tj.name ?? typeName;

@@ -84,7 +84,7 @@ namespace UnityEngine.Timeline
     [Serializable]
     public class AnimationTrack : TrackAsset
     {
-        internal override Type OutputTargetType => Resources.FindType("UnityEngine.Animator") ?? typeof(GameObject);
+        internal override Type OutputTargetType => StubEngine.FindType("UnityEngine.Animator") ?? typeof(GameObject);
 
         /// <summary>Sets the bound object's local position and rotation from the clip's keys, linearly between keys.</summary>
         internal override void ApplyClip(TimelineClip clip, double localTime, object binding)
