@@ -26,12 +26,12 @@ public class MapTests
     /// <summary>Enters the sample area (with two scenic points, or the given data) until the small map shows the start road.</summary>
     static string EnterWithMap(string hideMap = null, string route = null, string routeBody = null)
     {
-        string dir = World.FreshSample();
-        World.Serve(dir, "scenic/spots@page=1&page_size=40&resort_id=7", Spots);
-        if (route != null) World.Serve(dir, route, routeBody);
-        PlayerPrefs.SetInt("isFirstTime", 1);
-        if (hideMap != null) PlayerPrefs.SetInt("HideMap", int.Parse(hideMap));
-        Host.Start(ScenicTests.Enter);
+        string dir = ScenicTests.EnterArea(before: d =>
+        {
+            World.Serve(d, "scenic/spots@page=1&page_size=40&resort_id=7", Spots);
+            if (route != null) World.Serve(d, route, routeBody);
+            if (hideMap != null) PlayerPrefs.SetInt("HideMap", int.Parse(hideMap));
+        });
         Assert.True(StubEngine.RunUntil(() => Route != null && Route.fullRoute.Count > 0 && Map.zoom == 17, 300));
         StubEngine.Frames(35); // a video switch needs 2.5 s since the last one
         return dir;

@@ -16,11 +16,13 @@ public class ScenicTests
 {
     public const string Enter = "{\"type1\":\"EnterScenic\",\"type2\":\"GoScenicBeginVideo\",\"para\":\"{\\\"ScenicID\\\":7,\\\"Token\\\":\\\"t1\\\"}\"}";
 
-    /// <summary>A fresh world over the sample area's data, entered until the start video is open.</summary>
-    public static string EnterArea(bool firstRun = false)
+    /// <summary>A fresh world over the sample area's data, entered until the start video is open;
+    /// before runs first with the data folder (to serve other files or store settings).</summary>
+    public static string EnterArea(bool firstRun = false, System.Action<string> before = null)
     {
         string dir = World.FreshSample();
         if (!firstRun) PlayerPrefs.SetInt("isFirstTime", 1);
+        before?.Invoke(dir);
         Host.Start(Enter);
         Assert.True(StubEngine.RunUntil(() => SoundManager.IsBgmOn && !UILoadingPanel.isLoading && Object.FindObjectOfType<TLController>() != null && TLController.currentVideoID != 0, 300));
         return dir;
@@ -63,8 +65,7 @@ public class ScenicTests
         StubEngine.Frames(5);
         Assert.NotNull(GameObject.Find("ConfirmDialog(Clone)"));
         Assert.Null(Object.FindObjectOfType<TLController>());
-        foreach (string f in Directory.GetFiles(Host.SampleData(), "*", SearchOption.AllDirectories))
-            World.Serve(dir, Path.GetRelativePath(Host.SampleData(), f), File.ReadAllText(f));
+        World.ServeSample(dir);
         Assert.True(StubInput.Click("ConfirmDialog(Clone)/Dialog/Buttons/btCancel"));
         Assert.True(StubEngine.RunUntil(() => TLController.currentVideoID == 101, 300));
     }

@@ -16,14 +16,8 @@ using Xunit;
 public class TimelineEventTests
 {
     /// <summary>Enters area 7 over the sample data, with some files replaced first (path, body).</summary>
-    static void Enter(params string[] files)
-    {
-        string dir = World.FreshSample();
-        for (int i = 0; i < files.Length; i += 2) World.Serve(dir, files[i], files[i + 1]);
-        PlayerPrefs.SetInt("isFirstTime", 1);
-        Host.Start(ScenicTests.Enter);
-        Assert.True(StubEngine.RunUntil(() => SoundManager.IsBgmOn && !UILoadingPanel.isLoading && TLController.currentVideoID != 0, 300));
-    }
+    static void Enter(params string[] files) =>
+        ScenicTests.EnterArea(before: dir => { for (int i = 0; i < files.Length; i += 2) World.Serve(dir, files[i], files[i + 1]); });
 
     static float RoadTime => UnityEngine.Object.FindObjectOfType<TLController>().videoPlayer.CurTime;
     static GameObject Ui(string path) => StubInput.Find("Canvas/" + path);

@@ -20,17 +20,15 @@ public class VoicePayTests
     /// <summary>Enters area 7 with an audio event (key lake_gate of packages 202 and 201) on road 101 at 2 s.</summary>
     static string Enter(bool autoPlay, System.Action<string> data = null)
     {
-        string dir = World.FreshSample();
-        data?.Invoke(dir);
         UniWebView.StubLoaded.Clear();
-        var extra = JArray.Parse(File.ReadAllText(Path.Combine(dir, Extra)));
-        extra[0]["tl_evts"] = JArray.Parse("[{\"process_type\":\"TimelineEventProcessorAudio\",\"key_time\":2,\"span_time\":1.5,\"forward_flag\":true,\"evt_name\":\"湖边入口\",\"ext_value\":[{\"id\":202,\"key\":\"lake_gate\"},{\"id\":201,\"key\":\"lake_gate\"}]}]");
-        World.Serve(dir, Extra, extra.ToString());
-        PlayerPrefs.SetInt("isFirstTime", 1);
-        PlayerPrefs.SetInt("AutoPlayState", autoPlay ? 1 : 0);
-        Host.Start(ScenicTests.Enter);
-        Assert.True(StubEngine.RunUntil(() => TLController.currentVideoID == 101 && !UILoadingPanel.isLoading, 300));
-        return dir;
+        return ScenicTests.EnterArea(before: dir =>
+        {
+            data?.Invoke(dir);
+            var extra = JArray.Parse(File.ReadAllText(Path.Combine(dir, Extra)));
+            extra[0]["tl_evts"] = JArray.Parse("[{\"process_type\":\"TimelineEventProcessorAudio\",\"key_time\":2,\"span_time\":1.5,\"forward_flag\":true,\"evt_name\":\"湖边入口\",\"ext_value\":[{\"id\":202,\"key\":\"lake_gate\"},{\"id\":201,\"key\":\"lake_gate\"}]}]");
+            World.Serve(dir, Extra, extra.ToString());
+            PlayerPrefs.SetInt("AutoPlayState", autoPlay ? 1 : 0);
+        });
     }
 
     /// <summary>Walks into the audio event's window.</summary>

@@ -34,9 +34,16 @@ public static class World
     public static string FreshSample()
     {
         string dir = Fresh();
-        foreach (string f in Directory.GetFiles(Host.SampleData(), "*", SearchOption.AllDirectories))
-            Serve(dir, Path.GetRelativePath(Host.SampleData(), f), File.ReadAllText(f));
+        ServeSample(dir);
         return dir;
+    }
+
+    /// <summary>Copies the sample data into a server data folder.</summary>
+    public static void ServeSample(string dir)
+    {
+        string sample = Host.SampleData();
+        foreach (string f in Directory.GetFiles(sample, "*", SearchOption.AllDirectories))
+            Serve(dir, Path.GetRelativePath(sample, f), File.ReadAllText(f));
     }
 
     /// <summary>Writes a data file for the server stand-in.</summary>
