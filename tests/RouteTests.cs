@@ -4,6 +4,7 @@ using Example;
 using RENVARIX.Core;
 using RENVARIX.Core.Camera;
 using RENVARIX.Core.Character;
+using RENVARIX.Data;
 using RENVARIX.Module;
 using RENVARIX.Module.Business;
 using RENVARIX.UI;
@@ -126,7 +127,8 @@ public class RouteTests
         Assert.False(PlayerState.ForwardState);
         Assert.False(TCameraController.switching);
         Assert.Same(backCam, Cam);
-        Assert.False(forwardCam.gameObject.activeSelf);
+        Assert.True(backCam.gameObject.activeInHierarchy);
+        Assert.False(forwardCam.gameObject.activeInHierarchy);
         Assert.Equal(1, backCam.GetComponent<Camera>().depth);
         Assert.Equal(-1, forwardCam.GetComponent<Camera>().depth);
         Assert.Same(Loader.backwardChar.transform.GetChild(0), Object.FindObjectOfType<TCharacterController>().Character);
@@ -134,6 +136,84 @@ public class RouteTests
         Walk(0, 1, 30);
         Assert.False(PlayerState.ForwardPlay);
         Assert.InRange(Player.CurTime, at - 1.1f, at - 0.8f);
+        Stick.StubRelease();
+        Turn();
+        Assert.True(forwardCam.gameObject.activeInHierarchy);
+        Assert.False(backCam.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void AfterATurnTheScenicPointButtonWalksForwardAndTheNextTurnStillTurns()
+    {
+        ScenicTests.EnterArea();
+        StubEngine.Frames(60);
+        Turn();
+        Assert.True(StubInput.Click("Canvas/Layer2/UIButtonDefaultScenicPoint/btSwitchScenicPoint"));
+        Assert.True(StubEngine.RunUntil(() => TLController.autoSwitchVideo && !UILoadingPanel.isLoading, 300));
+        Assert.True(PlayerState.ForwardState);
+        Assert.Equal("正向", Object.FindObjectOfType<PlayerState>().txtForwardState.text);
+        Stick.StubMove(new Vector2(0, 1));
+        Assert.True(StubEngine.RunUntil(() => TLController.currentVideoID == 102, 600));
+        Stick.StubRelease();
+        Assert.True(StubEngine.RunUntil(() => TLController.autoSwitchVideo && !UILoadingPanel.isLoading, 300));
+        Turn();
+        Assert.False(TCameraController.switching);
+        Assert.False(PlayerState.ForwardState);
+    }
+
+    [Fact]
+    public void ASeekAfterTheLastRoadsEndPlaysFromThatTimeAndTheEndStaysClosed()
+    {
+        ScenicTests.EnterArea();
+        Seek(102, 15);
+        Walk(0, 1, 150);
+        Stick.StubRelease();
+        Assert.True(StubInput.Click("Canvas/Layer5/UIRoadEndPanel/btClose"));
+        Seek(102, 7.5f);
+        Assert.Null(GameObject.Find("Canvas/Layer5/UIRoadEndPanel"));
+        Assert.InRange(Player.CurTime, 7.5f, 8f);
+    }
+
+    [Fact]
+    public void ReleasingTheStickKeepsReportingTheTimeItStoppedAt()
+    {
+        ScenicTests.EnterArea();
+        Walk(0, 1, 60);
+        float at = Player.CurTime;
+        Stick.StubRelease();
+        for (int i = 0; i < 3; i++) { StubEngine.Frame(); Assert.InRange(Player.CurTime, at, at + 0.1f); }
+    }
+
+    [Fact]
+    public void WalkingBothRoadsCountsEachRoadsScenicPoint()
+    {
+        ScenicTests.EnterArea(before: _ => Singleton<DataProxy>.Instance.ScenicPointInfos.Clear());
+        Stick.StubMove(new Vector2(0, 1));
+        Assert.True(StubEngine.RunUntil(() => GameObject.Find("Canvas/Layer5/UIRoadEndPanel") != null, 1500));
+        Assert.Equal(new[] { "山顶" }, GameObject.Find("Canvas/Layer5/UIRoadEndPanel").GetComponentsInChildren<UnTourItem>().Select(i => i.sNameTex.text));
+    }
+
+    [Fact]
+    public void TheNextRoadPlaysAtTheChosenSpeed()
+    {
+        ScenicTests.EnterArea();
+        StubInput.Click(Main + "Top/tgSpeed2X");
+        Stick.StubMove(new Vector2(0, 1));
+        Assert.True(StubEngine.RunUntil(() => TLController.currentVideoID == 102 && TLController.autoSwitchVideo && !UILoadingPanel.isLoading, 600));
+        float at = Player.CurTime;
+        StubEngine.Frames(30);
+        Assert.InRange(Player.CurTime, at + 1.9f, at + 2.1f);
+    }
+
+    [Fact]
+    public void TheSampleSpotsShowOnTheBigMap()
+    {
+        ScenicTests.EnterArea();
+        Assert.True(StubEngine.RunUntil(() => TLController.gpsRoute != null && TLController.gpsRoute.fullRoute.Count > 0, 300));
+        Assert.True(StubInput.Click("MapUI(Clone)/Canvas/MaskPanel/Mask"));
+        StubEngine.Frames(3);
+        Assert.Equal(3, OnlineMapsMarkerManager.instance.ToArray().Length);
+        Assert.Empty(StubEngine.Errors);
     }
 
     [Fact]

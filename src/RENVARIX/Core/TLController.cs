@@ -161,6 +161,7 @@ namespace RENVARIX.Core
         /// </summary>
         public void TurnForward(bool forward) {
             state = forward ? stateCache[0] : stateCache[1];
+            PlayerState.ForwardState = forward;
             tlProcessor.ClearEvtRange(forward);
             Debug.Log("UI:TLController_TurnForward:" + forward + state.GetType().Name);
         }
@@ -206,6 +207,8 @@ namespace RENVARIX.Core
             }
             #endregion
             #region 风景点
+            // The spots may arrive after the road opened; the window is then worked out again.
+            if (curScenicTime != data.GetScenicPointTime(currentVideoID)) ReadyCheckScenic(currentVideoID);
             // The window defaults to (-1,-1) and is only widened when a scenic time is positive,
             // so clips without a point never match. The hasAddScenic flag makes the point count
             // once per open.

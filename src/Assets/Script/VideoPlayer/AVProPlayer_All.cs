@@ -148,7 +148,7 @@ namespace Assets.Script.VideoPlayer
                     }
                     else
                     {
-                        // When neither direction plays, the time saved by Pause_Dual is used.
+                        // When neither direction plays, the time saved by Pause_Dual or DualSeek is used.
                         nowTime = pauseTime;
                     }
                 }
@@ -291,6 +291,7 @@ namespace Assets.Script.VideoPlayer
             // Looping and autostart are turned off so playback only starts through Play or Rewind.
             forwardPlayer.Control.SetLooping(false);
             forwardPlayer.m_AutoStart = false;
+            SetSpeed(speed);
             return success;
         }
         /// <summary>
@@ -391,6 +392,7 @@ namespace Assets.Script.VideoPlayer
             backwardPlayer.Control.SetLooping(false);
             forwardPlayer.m_AutoStart = false;
             backwardPlayer.m_AutoStart = false;
+            SetSpeed(speed);
 
 
             // Parks the reversed clip at its end, which matches forward time zero; duration may
@@ -657,8 +659,9 @@ namespace Assets.Script.VideoPlayer
         {
             if (forwardPlaying)
             {
+                pauseTime = forwardPlayer.Control.GetCurrentTimeMs();
                 forwardPlaying = false;
-                // Waits one frame so the running sync loop ends before times are read.
+                // Waits one frame so the running sync loop ends before the final times are read.
                 yield return 0;
                 pauseTime = forwardPlayer.Control.GetCurrentTimeMs();
                 forwardPlayer.Control.Pause();
@@ -667,6 +670,7 @@ namespace Assets.Script.VideoPlayer
             }
             if (backwardPlaying)
             {
+                pauseTime = forwardPlayer.Info.GetDurationMs() - backwardPlayer.Control.GetCurrentTimeMs();
                 backwardPlaying = false;
                 yield return 0;
 
@@ -711,6 +715,7 @@ namespace Assets.Script.VideoPlayer
             forwardPlayer.Control.Seek(sec * 1000);
             // The reversed clip gets the mirrored position, e.g. 10 s of 60 s puts it at 50000 ms.
             backwardPlayer.Control.Seek(forwardPlayer.Info.GetDurationMs() - sec * 1000);
+            pauseTime = sec * 1000;
             forwardPlaying = false;
             backwardPlaying = false;
             forwardPlayer.Control.Pause();

@@ -134,6 +134,7 @@ namespace RENVARIX.Core.Camera
             // Stops joystick input while the switch runs.
             TLController.ControlState = JoystickSate.Stop;
 
+            back.parent.gameObject.SetActive(true);
             back.gameObject.SetActive(true);
             back.localRotation = Quaternion.identity;
 

@@ -356,7 +356,7 @@ namespace RENVARIX.UI.Panel
             // here blocks repeat taps until the camera controller clears it.
             if (!TCameraController.switching)
             {
-                forward = !forward;
+                forward = !PlayerState.ForwardState;
 
                 Debug.Log("UI:操作后 ForwardState为: " + forward);
 
