@@ -34,6 +34,8 @@ public class ItemGuideVoicePackage : MonoBehaviour
         // the handler never calls back into a destroyed row.
         handler = Singleton<ModuleMgr>.Instance.GetModule("GuideVoiceHandler") as GuideVoiceHandler;
         handler.OnCurrentVoiceChanged += CurrentVoiceChangeTo;
+        // A payment that succeeded asks the row to check again whether its package is bought.
+        MsgCenter.RegisterMsg(this, "AllPanel_HidePriceInfo", CheckBought);
         // Deselecting the package row also turns its play toggle off, so only the selected package
         // can show as playing.
         tgPackageItem.onValueChanged.AddListener((b) => {
@@ -47,6 +49,7 @@ public class ItemGuideVoicePackage : MonoBehaviour
     void OnDestroy()
     {
         handler.OnCurrentVoiceChanged -= CurrentVoiceChangeTo;
+        MsgCenter.UnRegisterMsg(this, "AllPanel_HidePriceInfo", CheckBought);
     }
 
     private void CurrentVoiceChangeTo(ItemVoiceData obj)
@@ -77,9 +80,25 @@ public class ItemGuideVoicePackage : MonoBehaviour
         txtPackageName.text = packageData.desp;
         txtCount.text = packageData.amount + "个景点";
 
+        CheckBought(null);
+
+        // This runs straight away, before the purchase result, so a row can show as playing before
+        // it turns out to be unpaid.
+        if (playing)
+        {
+            SetTgPlayState();
+        }
+        else
+        {
+            SetTgPauseState();
+        }
+    }
+
+    void CheckBought(object o)
+    {
         // The purchase check runs as a coroutine, so the price, hasBought and tgPlay.enabled
         // change only after it answers; until then hasBought stays true and a click plays.
-        CoroutineMgr.Start(handler.CheckHasBoughtOrFree(packageData.id, PayItemType.Voice, (res) =>
+        CoroutineMgr.Start(handler.CheckHasBoughtOrFree(voicePackageData.id, PayItemType.Voice, (res) =>
         {
             if (res)
             {
@@ -94,22 +113,11 @@ public class ItemGuideVoicePackage : MonoBehaviour
                     return;
                 }
                 txtPrice.gameObject.SetActive(true);
-                txtPrice.text = "￥" + packageData.price.ToString("f2");
+                txtPrice.text = "￥" + voicePackageData.price.ToString("f2");
                 hasBought = false;
                 tgPlay.enabled = false;
             }
         }));
-
-        // This runs straight away, before the purchase result, so a row can show as playing before
-        // it turns out to be unpaid.
-        if (playing)
-        {
-            SetTgPlayState();
-        }
-        else
-        {
-            SetTgPauseState();
-        }
     }
 
     public void SetTgPlayState()

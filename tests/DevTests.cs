@@ -141,6 +141,9 @@ public class DevTests
         mgr.Stop("T_ever");
         StubEngine.Frames(10);
         Assert.Equal(10, b);
+        mgr.Start("T_count", 0.1f, 3, () => a++);
+        StubEngine.Frames(30);
+        Assert.Equal(6, a);
         mgr.Start("T_again", 0.5f, 1, () => c++);
         StubEngine.Frames(10);
         mgr.Start("T_again", 9f, 5, () => c += 100);

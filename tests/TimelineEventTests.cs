@@ -72,6 +72,25 @@ public class TimelineEventTests
     }
 
     [Fact]
+    public void SwitchingToPortraitWithALabelOpenReopensEachPanelWithItsData()
+    {
+        Enter();
+        WalkToLabel("UILableKnowledgeVideo");
+        StubEngine.Tap(900, 500);
+        Assert.True(StubInput.Click("Canvas/Layer1/UIMainPanel/Top/btSetting"));
+        bool? raised = null;
+        Singleton<ScreenOriginChanger>.Instance.OnScreenChangeToLandscape += v => raised = v;
+        Singleton<ScreenOriginChanger>.Instance.IsLandscape = false;
+        Assert.True(StubEngine.RunUntil(() => raised == false, 10));
+        Assert.Equal("湖的由来", Text("Layer3/UILableKnowledgeVideo/txtTitle"));
+        Assert.NotNull(Ui("Layer1/UIMainPanel"));
+        Assert.NotNull(Ui("Layer5/UIParaSetting"));
+        Singleton<ScreenOriginChanger>.Instance.IsLandscape = true;
+        Assert.True(StubEngine.RunUntil(() => raised == true, 10));
+        Assert.Equal("湖的由来", Text("Layer3/UILableKnowledgeVideo/txtTitle"));
+    }
+
+    [Fact]
     public void ThePositionLabelOpensTheSmallPlayerThatSwipesMaximisesAndComesBack()
     {
         Enter();

@@ -141,7 +141,8 @@ public class VoicePayTests
         OpenGuidePanel();
         var hidden = new System.Collections.Generic.List<object>();
         MsgCenter.RegisterMsg(hidden, "AllPanel_HidePriceInfo", hidden.Add);
-        StubInput.Click(Object.FindObjectOfType<ItemGuideVoicePackage>().transform.Find("tgPlay").gameObject);
+        ItemGuideVoicePackage row = Object.FindObjectOfType<ItemGuideVoicePackage>();
+        StubInput.Click(row.transform.Find("tgPlay").gameObject);
         Assert.Equal("￥9.90", Text(Pay + "txtPrice"));
         if (paid) Host.Server.MarkPaid("202");
         int before = Polls("202");
@@ -151,11 +152,53 @@ public class VoicePayTests
         string result = paid ? "Success" : "Failed";
         Assert.True(StubEngine.RunUntil(() => Shown("Canvas/Layer5/UIPayResult/" + result), 400));
         StubEngine.Frames(60);
-        Assert.Equal(paid ? 1 : 4, Polls("202") - before);
+        // Paid: one poll, then the row asks again.
+        Assert.Equal(paid ? 2 : 4, Polls("202") - before);
+        Assert.Equal(!paid, row.txtPrice.gameObject.activeSelf);
         Assert.Equal(paid ? 1 : 0, hidden.Count);
         Assert.Equal(paid, Host.Server.Requests.Any(r => r.StartsWith("POST /user/member/task") && r.Contains("\"TaskBuyVoice\"") && r.Contains("\"resource_id\":7202")));
         Assert.Equal(paid ? 1 : 0, World.Native("NativeToast").Length);
         MsgCenter.UnRegisterMsg(hidden, "AllPanel_HidePriceInfo", hidden.Add);
+        if (!paid) return;
+        StubInput.Click("Canvas/Layer5/UIPayResult/btClose");
+        StubInput.Click(row.transform.Find("tgPlay").gameObject);
+        StubEngine.Frames(30);
+        Assert.True(Player(Voice(202, "lake_gate")).Control.IsPlaying());
+    }
+
+    [Fact]
+    public void APaymentAfterOneThatSucceededGetsItsFourPolls()
+    {
+        Enter(false);
+        int before = Polls("202");
+        MsgCenter.Call(this, "PayHandler_PayVoice", new RENVARIX.Data.VoicePackageInfo { id = 202 });
+        Assert.True(StubEngine.RunUntil(() => Polls("202") == before + 2, 200));
+        Host.Server.MarkPaid("202");
+        Assert.True(StubEngine.RunUntil(() => Shown("Canvas/Layer5/UIPayResult/Success"), 100));
+        MsgCenter.Call(this, "PayHandler_PayVoice", new RENVARIX.Data.VoicePackageInfo { id = 100 });
+        Assert.True(StubEngine.RunUntil(() => Shown("Canvas/Layer5/UIPayResult/Failed"), 400));
+        Assert.Equal(4, Polls("100"));
+    }
+
+    [Fact]
+    public void AutoPlayPlaysTheGuidesPickAndAnEventWithoutAVoiceLeavesItPlaying()
+    {
+        ScenicTests.EnterArea(before: dir =>
+        {
+            World.Serve(dir, "scenic/resort/voices@resort_id=7", "[" + string.Join(",", new[] { (202, 9.9), (201, 0.0), (203, 0.0) }.Select(p =>
+                "{\"id\":" + p.Item1 + ",\"price\":" + p.Item2 + ",\"amount\":1,\"comms\":[{\"name\":\"lake_gate\",\"url\":\"" + Voice(p.Item1, "lake_gate") + "\"}]}")) + "]");
+            var extra = JArray.Parse(File.ReadAllText(Path.Combine(dir, Extra)));
+            extra[0]["tl_evts"] = JArray.Parse("[{'process_type':'TimelineEventProcessorAudio','key_time':2,'span_time':1.5,'forward_flag':true,'evt_name':'a','ext_value':[{'id':203,'key':'lake_gate'},{'id':201,'key':'lake_gate'}]}," +
+                "{'process_type':'TimelineEventProcessorAudio','key_time':5.5,'span_time':1,'forward_flag':true,'evt_name':'b','ext_value':[{'id':201,'key':'none'}]}]");
+            World.Serve(dir, Extra, extra.ToString());
+            PlayerPrefs.SetInt("AutoPlayState", 1);
+        });
+        ReachAudioEvent();
+        MediaPlayer voice = Player(Voice(201, "lake_gate"));
+        Assert.True(StubEngine.RunUntil(() => StubEngine.Logs.Count(l => l.Contains("UI:显示导游语音")) == 2, 200));
+        StubEngine.Frames(30);
+        Assert.True(voice.Control.IsPlaying());
+        Assert.DoesNotContain(StubEngine.Logs, l => l.Contains("open " + Voice(203, "lake_gate")));
     }
 
     [Fact]

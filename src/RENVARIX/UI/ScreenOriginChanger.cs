@@ -20,6 +20,7 @@ namespace RENVARIX.UI
         private bool isLandscape;
 
         private Dictionary<string, UILayer> opendPanelLayer = new Dictionary<string, UILayer>();
+        private Dictionary<string, object> opendPanelData = new Dictionary<string, object>();
 
         public event Action<bool> OnScreenChangeToLandscape;
         public void Clear()
@@ -70,11 +71,13 @@ namespace RENVARIX.UI
         {
             UIMgr uiMgr = Singleton<UIMgr>.Instance;
             opendPanelLayer.Clear();
+            opendPanelData.Clear();
             foreach (var item in uiMgr.panels)
             {
                 // Add would throw on a duplicate key, so this assumes panel names in uiMgr.panels
                 // are unique.
                 opendPanelLayer.Add(item.Key, item.Value.parentLayer);
+                opendPanelData.Add(item.Key, item.Value.panelData);
             }
             Debug.Log("打开的面板数：" + opendPanelLayer.Count);
         }
@@ -135,9 +138,8 @@ namespace RENVARIX.UI
             Debug.Log("重新开打记录的面板.");
             foreach (var item in opendPanelLayer)
             {
-                // Panels are reopened with null data, so anything they were given when first
-                // opened is lost.
-                uiMgr.Open(item.Key, null, item.Value);
+                // Panels are reopened with the data they were built with.
+                uiMgr.Open(item.Key, opendPanelData[item.Key], item.Value);
             }
 
             if (OnScreenChangeToLandscape != null)
@@ -165,6 +167,7 @@ namespace RENVARIX.UI
             }
 
             //先初始化面板再打开
+            basePanel.panelData = o;
             basePanel.InitPanel(o);
             basePanel.Open(o, layer);
             return basePanel;

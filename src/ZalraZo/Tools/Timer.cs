@@ -30,13 +30,15 @@ namespace ZalraZo.Tools
         }
 
         /// <summary>
-        /// Resets the count and elapsed time. The pause state is unchanged, so a paused timer stays
-        /// paused.
+        /// Resets the count and elapsed time, and puts a timer that ran out back on the driver. The
+        /// pause state is unchanged, so a paused timer stays paused.
         /// </summary>
         public void ReStart()
         {
             times = resetTimes;
             passedTime = 0;
+            TimeMgr.driver.DriverLoop -= Update;
+            TimeMgr.driver.DriverLoop += Update;
         }
 
         public void Pause()

@@ -95,6 +95,7 @@ namespace RENVARIX.Module.Business
             WebView.gameObject.SetActive(true);
             WebView.Load(curPayUrl);
             WebView.gameObject.SetActive(false);// 这个的作用是隐藏支付宝的界面,以免卡住屏幕  
+            curRepeatTimes = 0;
             Singleton<ZalraZo.Tools.TimeMgr>.Instance.Start("CheckResult", 1.5f, totalRepeatTimes, () =>
             {
                 CheckPayResult();
@@ -136,8 +137,6 @@ namespace RENVARIX.Module.Business
                 else
                 {
                     Debug.Log("UI:回调结果:失败");
-                    // Failures add up across payments: the counter resets only on reaching the
-                    // limit, never on success.
                     curRepeatTimes++;
                     if (curRepeatTimes >= totalRepeatTimes)
                     {

@@ -114,10 +114,6 @@ namespace RENVARIX.Module.Business
             voiceData = o as List<TimelineEventDataAudio>;
             Debug.Log("=========>设置语音包数据");
             currentVoiceList = GetVoiceListFromAllPackage(voiceData);
-
-            // Purchase checks run first, and only after all of them does AutoPlayVoice run, so its
-            // bought flags are up to date.
-            CoroutineMgr.Start( CheckBought( AutoPlayVoice) );
         }
 
         public void ResetEventVoiceData() {

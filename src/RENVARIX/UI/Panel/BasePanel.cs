@@ -15,6 +15,10 @@ namespace RENVARIX.UI.Panel
         public UIPlayTween upt;
 
         public UILayer parentLayer;
+        /// <summary>
+        /// The data the panel was built with, given again when the orientation change rebuilds it.
+        /// </summary>
+        public object panelData;
 
         /// <summary>
         /// 打开面板
