@@ -6,13 +6,9 @@
 // PUT, ...) and headers do not matter. A trailing '/' on the path is dropped ("/public/" is looked
 // up as "/public"). For a request "/a/b/c?x=1&y=2" the answer is the first of these that exists:
 //   1. <data>/a/b/c@x=1&y=2   only when the query is not empty. The query is taken exactly as sent
-//                             (still percent-encoded as it came on the wire, same order), except
-//                             that characters a file name cannot hold - \ / : * ? " < > | and
-//                             control characters - are written as %XX (upper-case hex), so
-//                             "?p=a/b" is the file "c@p=a%2Fb". '%' itself is kept as is.
+//                             (still percent-encoded as it came on the wire, same order);
 //   2. <data>/a/b/c           a plain file;
-//   3. <data>/a/b/c/index.json when c is a folder;
-//   4. <data>/a/b/c.json
+//   3. <data>/a/b/c.json
 // otherwise 404. Path segments are percent-decoded ("/img/%E5%9B%BE.png" reads "img/图.png");
 // "." and ".." segments are refused (404).
 //
@@ -207,32 +203,15 @@ namespace StubServer
 
             if (query.Length > 0 && segments.Count > 0)
             {
-                string withQuery = basePath + "@" + EscapeForFileName(query);
+                string withQuery = basePath + "@" + query;
                 if (File.Exists(withQuery))
                     return withQuery;
             }
             if (segments.Count > 0 && File.Exists(basePath))
                 return basePath;
-            string index = Path.Combine(basePath, "index.json");
-            if (Directory.Exists(basePath) && File.Exists(index))
-                return index;
             if (segments.Count > 0 && File.Exists(basePath + ".json"))
                 return basePath + ".json";
             return null;
-        }
-
-        /// <summary>\ / : * ? " &lt; &gt; | and control characters become %XX; all else stays.</summary>
-        static string EscapeForFileName(string query)
-        {
-            var sb = new StringBuilder(query.Length);
-            foreach (char c in query)
-            {
-                if (c < ' ' || c == 0x7F || "\\/:*?\"<>|".IndexOf(c) >= 0)
-                    sb.Append('%').Append(((int)c).ToString("X2"));
-                else
-                    sb.Append(c);
-            }
-            return sb.ToString();
         }
     }
 }
