@@ -52,7 +52,7 @@ public class ScenicTests
         Assert.InRange(directorTime, 0.15, last);
         Assert.False(UILoadingPanel.isLoading);
         Assert.Contains(StubEngine.Logs, l => l.Contains("open https://media.example/bgm/7.mp3"));
-        Assert.DoesNotContain(StubEngine.Errors, e => !e.Contains("instantiate is null"));
+        Assert.Empty(StubEngine.Errors);
     }
 
     [Fact]

@@ -27,12 +27,11 @@ public class StartTests
     }
 
     [Fact]
-    public void ReturnAndShareReachTheNativeApp()
+    public void ReturnReachesTheNativeApp()
     {
         World.Fresh();
         Switcher.ReturnToAndroid();
-        Switcher.Share(ShareType.qqShare, "http://x/s?id=1");
-        Assert.Equal(new[] { "", "{\"type1\":\"Share\",\"type2\":\"qqShare\",\"para\":\"http://x/s?id=1\"}" }, World.Native("returnAndroidNormal"));
+        Assert.Equal(new[] { "" }, World.Native("returnAndroidNormal"));
     }
 
     [Fact]

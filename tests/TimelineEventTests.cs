@@ -121,7 +121,7 @@ public class TimelineEventTests
         StubEngine.Frame();
         Assert.Null(Ui("Layer5/UIMinMixedPlayer"));
         Assert.True(SoundManager.IsBgmOn);
-        Assert.DoesNotContain(StubEngine.Errors, e => !e.Contains("instantiate is null"));
+        Assert.Empty(StubEngine.Errors);
     }
 
     [Fact]
@@ -227,6 +227,6 @@ public class TimelineEventTests
         Walk(() => Text("Layer1/UIMainPanel/VoiceTip/txtVoiceTitle") == "纯文本");
         Assert.Equal(0, Ui("Layer3").transform.childCount);
         Assert.DoesNotContain(StubEngine.Logs, l => l.Contains("设置语音包数据"));
-        Assert.DoesNotContain(StubEngine.Errors, e => !e.Contains("instantiate is null"));
+        Assert.Empty(StubEngine.Errors);
     }
 }

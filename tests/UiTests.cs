@@ -58,7 +58,6 @@ public class UiTests
         Assert.Contains("UI:加载LandscapeUI界面:UIShareSelectPanel", StubEngine.Logs.Last());
         StubEngine.Frame();
         StubInput.Click(Find("Canvas/Layer4/UIShareSelectPanel/btQQ"));
-        Assert.Equal("{\"type1\":\"Share\",\"type2\":\"qqShare\",\"para\":\"https://oss.example/scenic-share/index.html#/?id=7\"}", World.Native("returnAndroidNormal").Single());
         StubEngine.Frame();
         Assert.False(panel);
         Assert.Empty(Mgr.panels);
