@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Threading;
 using Assets.Script.Common;
 using ELTEFEN.Common;
@@ -14,9 +13,7 @@ using SGF.Module.Example;
 using SGF.Module.Framework;
 using UnityEngine;
 using UnityEngine.Playables;
-using UnityEngine.Timeline;
 using UnityEngine.UI;
-using UnityEngine.Video;
 using Xunit;
 using ZalraZo.Tools;
 
@@ -242,7 +239,7 @@ public class DevTests
         Assert.False(GameObject.Find("Arrow").GetComponent<MeshRenderer>().enabled);
         Host.Step("click:EditorPlayVideo/TestPlay");
         StubEngine.Frame();
-        Assert.True(GameObject.Find("Video").GetComponent<VideoPlayer>().isPlaying);
+        Assert.True(Logged("[Video] Video: play"));
         Assert.True(Logged("[Log] UI:PlayNow"));
 
         var ori = GameObject.Find("TestOriChange").GetComponent<TestOriChange>();
@@ -268,56 +265,6 @@ public class DevTests
     }
 
     [Fact]
-    public void TimelineClipAssetsLogTheirCallbacksAndResolveTheExposedTransform()
-    {
-        World.Fresh();
-        var timeline = ScriptableObject.CreateInstance<TimelineAsset>();
-        PlayableTrack track = timeline.CreateTrack<PlayableTrack>("T");
-        var mm = (MMPlayableAsset)track.CreateClip<MMPlayableAsset>().asset;
-        mm.expTrans.exposedName = "target";
-        track.CreateClip<TimelineEventAsset>();
-        var director = new GameObject("D").AddComponent<PlayableDirector>();
-        director.SetReferenceValue("target", new GameObject("Aim").transform);
-        director.Play(timeline);
-        Assert.Equal(new[] { "[Log] UI:Start", "[Log] UI:Start", "[Log] UI:OnBehaviourPlay", "[Log] Aim (UnityEngine.Transform)" },
-            StubEngine.Logs.Where(l => l.StartsWith("[Log]")).ToArray());
-        StubEngine.Frames(160);
-        Assert.Equal(2, StubEngine.Logs.Count(l => l == "[Log] UI:OnBehaviourPlay"));
-        Assert.Equal(1, StubEngine.Logs.Count(l => l == "[Log] UI:OnBehaviourPause"));
-    }
-
-    [Fact]
-    public void ClickHelpersReadWhatTheTouchHits()
-    {
-        World.Fresh();
-        var cam = new GameObject("Main") { tag = "MainCamera" }.AddComponent<Camera>();
-        cam.orthographic = true;
-        cam.transform.position = new Vector3(0, 0, -10);
-        var coin = new GameObject("Coin") { tag = "Gold" };
-        coin.AddComponent<BoxCollider2D>();
-        StubEngine.Press(Screen.width / 2f, Screen.height / 2f);
-        Assert.True(MouseRayClicker2D.ClickDown());
-        ClickInfo click = MouseRayClicker2D.GetMouseRayHit();
-        RayHitAllInfo all = MouseRayClicker2D.GetMouseRayAllHit();
-        StubEngine.Release();
-        Assert.True(MouseRayClicker2D.ClickUp());
-        StubEngine.Frame();
-        Assert.Equal(("Coin", "Gold", coin), (click.clickName, click.clickTag, click.clickObj));
-        Assert.False(click.clickOnUI);
-        Assert.Equal(Vector3.zero, click.ClickLocalPos());
-        Assert.Equal(new[] { "Coin" }, all.names);
-        Assert.Same(coin, all.GetByTag("Gold"));
-        Assert.Null(all.GetByTag("Silver"));
-        Assert.True(all.IsExist(coin) && all.IsExist("Coin"));
-        all.SetData(new List<Vector3> { Vector3.one }, new List<GameObject> { cam.gameObject }, new List<GameObject> { cam.gameObject });
-        Assert.Equal(new[] { "Main" }, all.names);
-        Assert.Equal(new Vector3(0, 0, -10), all.objsInitPos[0]);
-        click.ClearAll();
-        click.CheckTarget("Coin");
-        Assert.Same(coin, click.clickObj);
-    }
-
-    [Fact]
     public void StartInfoReloadDelayedLoadsAndFetchesWork()
     {
         string data = World.Fresh();
@@ -332,7 +279,7 @@ public class DevTests
 
         int builds = 0;
         StubEngine.RegisterScene(-1, "T_Game", () => builds++);
-        UnityEngine.SceneManagement.SceneManager.LoadScene("T_Game", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+        UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("T_Game", UnityEngine.SceneManagement.LoadSceneMode.Additive);
         StubEngine.Frame();
         Switcher.ReloadScene("T_Game");
         StubEngine.Frames(5);

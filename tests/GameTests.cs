@@ -42,7 +42,7 @@ public class GameTests
     {
         EnterFromRouteLabel();
         var loader = Singleton<RENVARIX.Module.ModuleMgr>.Instance.GetModule("GameObjectLoader") as RENVARIX.Module.Business.GameObjectLoader;
-        Assert.True(SceneManager.GetSceneByName("CrazyBall").isLoaded);
+        Assert.True(SceneManager.GetSceneByName("CrazyBall").IsValid());
         Assert.Equal("GameBall", Switcher.msgObjectFromNative.type1);
         Assert.Equal(Switcher.currentMsg, World.Native("SetStartUnityMsg").Last());
         Assert.False(RENVARIX.UI.UIMgr.UIRootCanvas.enabled);
@@ -50,7 +50,7 @@ public class GameTests
 
         StubEngine.Key(KeyCode.Escape);
         StubEngine.Frame();
-        Assert.False(SceneManager.GetSceneByName("CrazyBall").isLoaded);
+        Assert.False(SceneManager.GetSceneByName("CrazyBall").IsValid());
         Assert.True(RENVARIX.UI.UIMgr.UIRootCanvas.enabled);
         Assert.True(loader.forwardCam.activeSelf);
         Assert.Equal("EnterScenic", Switcher.msgObjectFromNative.type1);

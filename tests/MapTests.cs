@@ -232,7 +232,8 @@ public class MapTests
         StubEngine.Frames(3);
         DevScenes.Add("CreateMarker");
         StubEngine.Frame();
-        Vector2 tapped = OnlineMapsControlBase.instance.GetCoords(new Vector2(1000, 400));
+        OnlineMapsControlBase.instance.GetCoords(new Vector2(1000, 400), out double lng, out double lat);
+        Vector2 tapped = new Vector2((float)lng, (float)lat);
         StubEngine.Tap(1000, 400);
         OnlineMapsMarker dropped = Markers.Last();
         Assert.Equal("Marker 3", dropped.label);

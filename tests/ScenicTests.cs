@@ -103,7 +103,7 @@ public class ScenicTests
         string top = "Canvas/Layer1/UIMainPanel/Top/";
         StubInput.Click(top + "tgSpeed2X");
         Assert.Equal(2, Singleton<DataProxy>.Instance.PlaySpeed);
-        Assert.Equal(2f, Object.FindObjectOfType<RenderHeads.Media.AVProVideo.MediaPlayer>().PlaybackRate);
+        Assert.Equal(2f, Object.FindObjectOfType<RenderHeads.Media.AVProVideo.MediaPlayer>().m_PlaybackRate);
         StubInput.Click(top + "tgSpeed2X");
         Assert.Equal(1, Singleton<DataProxy>.Instance.PlaySpeed);
 

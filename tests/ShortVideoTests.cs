@@ -69,7 +69,7 @@ public class ShortVideoTests
     {
         Data();
         var m = Started<ShortVideoManager>(Home);
-        Assert.True(StubEngine.RunUntil(() => m.player.VideoOpened));
+        Assert.True(StubEngine.RunUntil(() => m.player.Control.CanPlay()));
         Assert.Contains("GET /short-videos/random?gps=120.14628,30.242906", Requests());
     }
 
@@ -195,7 +195,7 @@ public class ShortVideoTests
         Assert.Equal("Home", Switcher.msgObjectFromNative.type2);
         ShortVideoManager home = null;
         Assert.True(StubEngine.RunUntil(() => (home = Object.FindObjectOfType<ShortVideoManager>()) != m));
-        Assert.True(StubEngine.RunUntil(() => home.player.VideoOpened));
+        Assert.True(StubEngine.RunUntil(() => home.player.Control.CanPlay()));
         Assert.Equal("Home", home.curSceneName);
         Assert.Empty(World.Native("returnAndroidNormal"));
     }
@@ -208,13 +208,13 @@ public class ShortVideoTests
         try
         {
             var m = Started<ShortVideoManager_2Player>(Home);
-            Assert.True(StubEngine.RunUntil(() => m.player1.VideoOpened));
+            Assert.True(StubEngine.RunUntil(() => m.player1.Control.CanPlay()));
             Assert.Equal(("http://m/11.mp4", "http://m/12.mp4"), (m.player.m_VideoPath, m.player1.m_VideoPath));
             Assert.True(m.player.Control.IsPlaying());
             Assert.Equal("Sunrise", m.nameText.text);
             Assert.True(StubEngine.RunUntil(() => m.player1.Control.IsPlaying()));
             Assert.True(m.sphere1.enabled && !m.sphere.enabled);
-            Assert.True(StubEngine.RunUntil(() => m.player.VideoOpened));
+            Assert.True(StubEngine.RunUntil(() => m.player.Control.CanPlay()));
             Assert.Equal("Bridge", m.nameText.text);
             Assert.Equal("http://m/11.mp4", m.player.m_VideoPath);
             Assert.False(m.player.Control.IsPlaying());
