@@ -6,18 +6,14 @@ namespace RenderHeads.Media.AVProVideo
     public class ApplyToMesh : MonoBehaviour
     {
         [SerializeField] MediaPlayer _media;
-        public Texture _defaultTexture;
 
         public MediaPlayer Player { get => _media; set => _media = value; }
-        public Texture DefaultTexture { get => _defaultTexture; set => _defaultTexture = value; }
     }
 
     /// <summary>A MonoBehaviour here (a uGUI Graphic in AVPro): the code only hands it its player.</summary>
     public class DisplayUGUI : MonoBehaviour
     {
         public MediaPlayer _mediaPlayer;
-        public Texture _defaultTexture;
-        public bool _noDefaultDisplay = true;
 
         public MediaPlayer CurrentMediaPlayer { get => _mediaPlayer; set => _mediaPlayer = value; }
     }

@@ -13,7 +13,7 @@ namespace RenderHeads.Media.AVProVideo
     {
         public enum FileLocation
         {
-            AbsolutePathOrURL, RelativeToProjectFolder, RelativeToStreamingAssetsFolder, RelativeToDataFolder, RelativeToPersistentDataFolder,
+            AbsolutePathOrURL, RelativeToStreamingAssetsFolder,
         }
 
         public FileLocation m_VideoLocation = FileLocation.RelativeToStreamingAssetsFolder;
@@ -36,8 +36,6 @@ namespace RenderHeads.Media.AVProVideo
         public IMediaControl Control => State;
         public IMediaInfo Info => State;
         public MediaPlayerEvent Events => m_events ??= new MediaPlayerEvent();
-        public bool VideoOpened => State.m_Open;
-        public float PlaybackRate { get => State.GetPlaybackRate(); set => State.SetPlaybackRate(value); }
 
         public bool OpenVideoFromFile(FileLocation location, string path, bool autoPlay = true)
         {
@@ -60,14 +58,7 @@ namespace RenderHeads.Media.AVProVideo
         }
 
         public void CloseVideo() => State.CloseVideo();
-        public void Play() => State.Play();
         public void Pause() => State.Pause();
-        public void Stop() => State.Stop();
-        public void Rewind(bool pause)
-        {
-            if (pause) Pause();
-            State.Rewind();
-        }
 
         void Start()
         {
@@ -189,8 +180,6 @@ namespace RenderHeads.Media.AVProVideo
                 m_Player.Report("close");
             }
             public void SetLooping(bool looping) => m_Player.m_Loop = looping;
-            public bool IsLooping() => m_Player.m_Loop;
-            public bool HasMetaData() => m_Ready;
             public bool CanPlay() => m_Ready;
             public bool IsPlaying() => m_Playing;
             public bool IsSeeking() => m_Seeking;
@@ -220,7 +209,6 @@ namespace RenderHeads.Media.AVProVideo
                 m_Playing = m_Paused = false;
                 m_Player.Report("stop");
             }
-            public void Rewind() => Seek(0);
             public void Seek(float timeMs)
             {
                 if (!m_Open) return;
@@ -236,20 +224,13 @@ namespace RenderHeads.Media.AVProVideo
                 m_Player.m_PlaybackRate = rate;
                 if (m_Open) m_Player.Report("rate " + rate.ToString(CultureInfo.InvariantCulture));
             }
-            public float GetPlaybackRate() => m_Player.m_PlaybackRate;
             public void MuteAudio(bool mute) => m_Player.m_Muted = mute;
-            public bool IsMuted() => m_Player.m_Muted;
             public void SetVolume(float volume) => m_Player.m_Volume = volume;
-            public float GetVolume() => m_Player.m_Volume;
-            public ErrorCode GetLastError() => ErrorCode.None;
 
             // ---- IMediaInfo ----
             public float GetDurationMs() => m_DurationMs;
             public int GetVideoWidth() => m_Ready ? 1920 : 0;
             public int GetVideoHeight() => m_Ready ? 1080 : 0;
-            public float GetVideoFrameRate() => m_Ready ? 30f : 0f;
-            public bool HasVideo() => m_Ready;
-            public bool HasAudio() => m_Ready;
         }
     }
 }

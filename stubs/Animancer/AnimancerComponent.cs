@@ -1,4 +1,4 @@
-// Stand-in for Animancer's AnimancerComponent: one state per clip, Play/CrossFade/Stop, advanced each frame by Time.deltaTime * Speed.
+// Stand-in for Animancer's AnimancerComponent: one state per clip, Play/CrossFade, advanced each frame by Time.deltaTime * Speed.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,10 +10,8 @@ namespace Animancer
     {
         public const float DefaultFadeDuration = 0.25f;
 
-        [SerializeField] Animator _Animator;
         [NonSerialized] StateDictionary m_States;
 
-        public Animator Animator { get => _Animator; set => _Animator = value; }
         /// <summary>Speed of every state (Animancer's Playable.Speed).</summary>
         public float Speed { get; set; } = 1f;
         public StateDictionary States => m_States ?? (m_States = new StateDictionary());
@@ -29,7 +27,6 @@ namespace Animancer
             States.Current = state;
             return state;
         }
-        public AnimancerState Play(AnimationClip clip, float fadeDuration) => CrossFade(clip, fadeDuration);
 
         /// <summary>Fades the clip in and the others out over fadeDuration seconds.</summary>
         public AnimancerState CrossFade(AnimationClip clip, float fadeDuration = DefaultFadeDuration)
@@ -43,24 +40,6 @@ namespace Animancer
             States.Current = state;
             return state;
         }
-
-        public void Stop()
-        {
-            foreach (AnimancerState s in States) s.Stop();
-        }
-        public AnimancerState Stop(AnimationClip clip)
-        {
-            if (!States.TryGet(clip, out AnimancerState state)) return null;
-            state.Stop();
-            return state;
-        }
-
-        public bool IsPlaying()
-        {
-            foreach (AnimancerState s in States) if (s.IsPlaying) return true;
-            return false;
-        }
-        public bool IsPlaying(AnimationClip clip) => States.TryGet(clip, out AnimancerState s) && s.IsPlaying;
 
         void Update()
         {
@@ -76,9 +55,6 @@ namespace Animancer
 
         /// <summary>The state last played.</summary>
         public AnimancerState Current { get; internal set; }
-        public int Count => m_States.Count;
-        public AnimancerState this[AnimationClip clip] => m_States[clip];
-        public bool TryGet(AnimationClip clip, out AnimancerState state) => m_States.TryGetValue(clip, out state);
         public AnimancerState GetOrCreate(AnimationClip clip)
         {
             if (clip == null) throw new ArgumentNullException(nameof(clip));

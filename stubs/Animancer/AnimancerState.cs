@@ -16,14 +16,8 @@ namespace Animancer
         public bool IsPlaying { get; set; }
         public float Speed { get; set; } = 1f;
         public float Time { get; set; }
-        public float NormalizedTime
-        {
-            get => Length > 0f ? Time / Length : 0f;
-            set => Time = value * Length;
-        }
         public float Weight { get; set; }
         public float TargetWeight { get; private set; }
-        public bool IsFading => m_FadeSpeed != 0f;
 
         /// <summary>Called once when a non-looping animation passes its end; cleared whenever the state is played again.</summary>
         public Action OnEnd { get; set; }

@@ -4,10 +4,5 @@ using System;
 namespace EasyEditor
 {
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method | AttributeTargets.Class)]
-    public class InspectorAttribute : Attribute
-    {
-        public string group = "";
-        public int order;
-        public string rendererType = "";
-    }
+    public class InspectorAttribute : Attribute { }
 }

@@ -1,4 +1,4 @@
-// Stand-in for EasyTouch Controls' joystick (ETCJoystick, ETCAxis, ETCInput): no touch area; the host moves it with StubMove/StubRelease and it raises ETC's events.
+// Stand-in for EasyTouch Controls' joystick (ETCJoystick, ETCAxis): no touch area; the host moves it with StubMove/StubRelease and it raises ETC's events.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -8,7 +8,6 @@ using UnityEngine.Events;
 public class ETCAxis
 {
     public string name;
-    public bool enable = true;
     /// <summary>-1..1 while the stick is held, 0 otherwise.</summary>
     public float axisValue;
     public ETCAxis(string axisName) { name = axisName; }
@@ -33,15 +32,10 @@ public class ETCJoystick : MonoBehaviour
     public ETCAxis axisY = new ETCAxis("Vertical");
     /// <summary>When false the stick ignores input.</summary>
     public bool activated = true;
-    /// <summary>Only a flag: nothing is drawn.</summary>
-    public bool visible = true;
 
     bool m_Touched, m_Moving;
     Vector2 m_Axis;
     int m_LastMoveFrame = -1;
-
-    public bool isTouched => m_Touched;
-    public Vector2 axis => m_Axis;
 
     /// <summary>
     /// Not an ETC member: the host holds the stick at axis (clamped to length 1). While the stick is
@@ -85,18 +79,5 @@ public class ETCJoystick : MonoBehaviour
     {
         m_LastMoveFrame = Time.frameCount;
         onMove.Invoke(m_Axis);
-    }
-}
-
-/// <summary>ETC's static access to the controls' axes by name.</summary>
-public static class ETCInput
-{
-    /// <summary>The value of the first enabled joystick axis with that name, or 0.</summary>
-    public static float GetAxis(string axisName)
-    {
-        foreach (ETCJoystick j in UnityEngine.Object.FindObjectsOfType<ETCJoystick>())
-            foreach (ETCAxis a in new[] { j.axisX, j.axisY })
-                if (a.enable && a.name == axisName) return a.axisValue;
-        return 0f;
     }
 }

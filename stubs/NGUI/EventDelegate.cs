@@ -16,12 +16,6 @@ public class EventDelegate : IRemapClone
 
     public EventDelegate() { }
     public EventDelegate(Callback call) { Set(call); }
-    public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
-
-    public MonoBehaviour target { get => mTarget; set { mTarget = value; mCallback = null; } }
-    public string methodName { get => mMethodName; set { mMethodName = value; mCallback = null; } }
-    public bool isValid => mCallback != null || mTarget != null && !string.IsNullOrEmpty(mMethodName);
-    public bool isEnabled => isValid && (mTarget == null || mTarget.enabled);
 
     public void Set(Callback call)
     {
@@ -29,8 +23,6 @@ public class EventDelegate : IRemapClone
         mTarget = call?.Target as MonoBehaviour;
         mMethodName = call?.Method.Name;
     }
-    public void Set(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; mCallback = null; }
-    public void Clear() { mTarget = null; mMethodName = null; mCallback = null; }
 
     public bool Execute()
     {
@@ -82,7 +74,6 @@ public class EventDelegate : IRemapClone
             ++i;
         }
     }
-    public static bool IsValid(List<EventDelegate> list) => list != null && list.Exists(d => d != null && d.isValid);
 
     /// <summary>Replaces the list's contents with this one callback.</summary>
     public static EventDelegate Set(List<EventDelegate> list, Callback callback)
@@ -93,14 +84,7 @@ public class EventDelegate : IRemapClone
         list.Add(del);
         return del;
     }
-    public static void Set(List<EventDelegate> list, EventDelegate del)
-    {
-        if (list == null) return;
-        list.Clear();
-        list.Add(del);
-    }
 
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback) => Add(list, callback, false);
     /// <summary>Adds the callback unless it is in the list already.</summary>
     public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
     {
@@ -110,28 +94,12 @@ public class EventDelegate : IRemapClone
         list.Add(del);
         return del;
     }
-    public static void Add(List<EventDelegate> list, EventDelegate ev) => Add(list, ev, ev.oneShot);
     public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
     {
         if (list == null || ev == null) return;
         foreach (EventDelegate d in list) if (d != null && d.Equals(ev)) return;
         var copy = new EventDelegate { mTarget = ev.mTarget, mMethodName = ev.mMethodName, mCallback = ev.mCallback, oneShot = oneShot };
         list.Add(copy);
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        int i = list?.FindIndex(d => d != null && d.Equals(callback)) ?? -1;
-        if (i < 0) return false;
-        list.RemoveAt(i);
-        return true;
-    }
-    public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-    {
-        int i = list?.FindIndex(d => d != null && d.Equals(ev)) ?? -1;
-        if (i < 0) return false;
-        list.RemoveAt(i);
-        return true;
     }
 
     /// <summary>Instantiate: as Unity serializes it, the copy keeps target and method, pointed at the copied object; a

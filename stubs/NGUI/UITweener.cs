@@ -6,8 +6,8 @@ using UnityEngine;
 namespace AnimationOrTween
 {
     public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
-    public enum EnableCondition { DoNothing = 0, EnableThenPlay, IgnoreDisabledState }
-    public enum DisableCondition { DisableAfterReverse = -1, DoNotDisable = 0, DisableAfterForward = 1 }
+    public enum EnableCondition { DoNothing = 0, EnableThenPlay }
+    public enum DisableCondition { DoNotDisable = 0 }
 }
 
 /// <summary>
@@ -51,7 +51,6 @@ public abstract class UITweener : MonoBehaviour
             return mAmountPerDelta;
         }
     }
-    public float tweenFactor { get => mFactor; set => mFactor = Mathf.Clamp01(value); }
     public Direction direction => amountPerDelta < 0f ? Direction.Reverse : Direction.Forward;
 
     protected virtual void Update() => DoUpdate();
@@ -126,8 +125,6 @@ public abstract class UITweener : MonoBehaviour
         }
         DoUpdate();
     }
-    public void PlayForward() => Play(true);
-    public void PlayReverse() => Play(false);
 
     /// <summary>Back to the start of the current direction (factor 0 forward, 1 in reverse), applied at once.</summary>
     public void ResetToBeginning()

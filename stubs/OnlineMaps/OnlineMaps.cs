@@ -58,10 +58,6 @@ public class OnlineMaps : MonoBehaviour
         set { m_ZoomRange = value; floatZoom = m_Zoom; }
     }
 
-    /// <summary>Size in screen pixels of the area the map is shown in (the control's).</summary>
-    public int width => (int)OnlineMapsControlBase.ScreenRectOf(this).width;
-    public int height => (int)OnlineMapsControlBase.ScreenRectOf(this).height;
-
     protected virtual void Awake()
     {
         _instance = this;
@@ -83,11 +79,6 @@ public class OnlineMaps : MonoBehaviour
         OnChangePosition?.Invoke();
     }
     public void GetPosition(out double lng, out double lat) { lng = m_Lng; lat = m_Lat; }
-    public void SetPositionAndZoom(double lng, double lat, float zoom = 0)
-    {
-        SetPosition(lng, lat);
-        if (zoom > 0) floatZoom = zoom;
-    }
 
     /// <summary>Nothing is drawn; raises OnMapUpdated.</summary>
     public void Redraw() => OnMapUpdated?.Invoke();

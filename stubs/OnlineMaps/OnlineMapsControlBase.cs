@@ -76,12 +76,6 @@ public abstract class OnlineMapsControlBase : MonoBehaviour
     }
     /// <summary>Coordinates under Input.mousePosition.</summary>
     public bool GetCoords(out double lng, out double lat) => GetCoords(Input.mousePosition, out lng, out lat);
-    public Vector2 GetCoords(Vector2 screenPosition)
-    {
-        GetCoords(screenPosition, out double lng, out double lat);
-        return new Vector2((float)lng, (float)lat);
-    }
-    public Vector2 GetCoords() => GetCoords(Input.mousePosition);
 
     /// <summary>
     /// Reads the runner's Input: a press inside screenRect (not over UI), drags pan (when allowUserControl),

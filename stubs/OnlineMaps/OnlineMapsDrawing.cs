@@ -1,14 +1,9 @@
 // Stand-in for the Online Maps plug-in's drawing elements (OnlineMapsDrawingElement, OnlineMapsDrawingLine): the line's points, colour and width; nothing is drawn.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class OnlineMapsDrawingElement : IOnlineMapsInteractiveElement
 {
-    public string name;
-    public bool visible = true;
-    public Action<OnlineMapsDrawingElement> OnClick;
-
     public virtual void DestroyInstance() { }
 }
 

@@ -11,15 +11,6 @@ public abstract class OnlineMapsLocationServiceBase : MonoBehaviour
     /// <summary>Called with the heading as a fraction of a turn (0..1; 0.25 = east).</summary>
     public Action<float> OnCompassChanged;
 
-    /// <summary>Last device location (x = longitude, y = latitude).</summary>
-    public Vector2 position;
-    /// <summary>Last heading in degrees.</summary>
-    public float trueHeading;
-
-    public static OnlineMapsLocationServiceBase baseInstance => _baseInstance;
-
-    public bool IsLocationServiceRunning() => true;
-
     protected virtual void Awake() => _baseInstance = this;
     protected virtual void OnEnable() => _baseInstance = this;
 
@@ -28,8 +19,7 @@ public abstract class OnlineMapsLocationServiceBase : MonoBehaviour
     {
         OnlineMapsLocationServiceBase s = _baseInstance;
         if (s == null) return;
-        s.position = new Vector2((float)lng, (float)lat);
-        s.OnLocationChanged?.Invoke(s.position);
+        s.OnLocationChanged?.Invoke(new Vector2((float)lng, (float)lat));
     }
 
     /// <summary>Not a plug-in member: the stand-in compass reports a heading in degrees; OnCompassChanged gets it / 360.</summary>
@@ -37,7 +27,6 @@ public abstract class OnlineMapsLocationServiceBase : MonoBehaviour
     {
         OnlineMapsLocationServiceBase s = _baseInstance;
         if (s == null) return;
-        s.trueHeading = headingDegrees;
         s.OnCompassChanged?.Invoke(headingDegrees / 360f);
     }
 }

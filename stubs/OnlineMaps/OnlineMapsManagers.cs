@@ -1,5 +1,4 @@
 // Stand-in for the Online Maps plug-in's item managers (OnlineMapsInteractiveElementManager, OnlineMapsMarkerManager, OnlineMapsMarker3DManager, OnlineMapsDrawingElementManager): components on the map that keep item lists.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,24 +26,12 @@ public abstract class OnlineMapsInteractiveElementManager<T, U> : MonoBehaviour,
     public static int CountItems => instance != null ? instance.items.Count : 0;
 
     public static U AddItem(U item) => instance.Add(item);
-    public static bool RemoveItem(U item, bool dispose = true) => instance != null && instance.Remove(item, dispose);
     public static void RemoveAllItems(bool dispose = true) { if (instance != null) instance.RemoveAll(dispose); }
-    public static void RemoveAllItems(Predicate<U> match, bool dispose = true)
-    {
-        if (instance == null) return;
-        foreach (U item in instance.items.ToArray()) if (match(item)) instance.Remove(item, dispose);
-    }
 
     public U Add(U item)
     {
         items.Add(item);
         return item;
-    }
-    public bool Remove(U item, bool dispose = true)
-    {
-        if (!items.Remove(item)) return false;
-        if (dispose) item.DestroyInstance();
-        return true;
     }
     public void RemoveAll(bool dispose = true)
     {
@@ -65,10 +52,8 @@ public class OnlineMapsMarkerManager : OnlineMapsInteractiveElementManager<Onlin
     public Texture2D defaultTexture;
     public OnlineMapsAlign defaultAlign = OnlineMapsAlign.Bottom;
 
-    public static OnlineMapsMarker CreateItem(Vector2 location, string label = "") => instance.Create(location.x, location.y, null, label);
     public static OnlineMapsMarker CreateItem(Vector2 location, Texture2D texture, string label = "") => instance.Create(location.x, location.y, texture, label);
     public static OnlineMapsMarker CreateItem(double longitude, double latitude, string label = "") => instance.Create(longitude, latitude, null, label);
-    public static OnlineMapsMarker CreateItem(double longitude, double latitude, Texture2D texture, string label = "") => instance.Create(longitude, latitude, texture, label);
 
     /// <summary>A marker with the texture (the default texture when null), added to the list.</summary>
     public OnlineMapsMarker Create(double longitude, double latitude, Texture2D texture = null, string label = "")
@@ -83,7 +68,6 @@ public class OnlineMapsMarker3DManager : OnlineMapsInteractiveElementManager<Onl
 {
     public static OnlineMapsMarker3D CreateItem(Vector2 location, GameObject prefab) => instance.Create(location.x, location.y, prefab, 1f);
     public static OnlineMapsMarker3D CreateItem(Vector2 location, GameObject prefab, float scale) => instance.Create(location.x, location.y, prefab, scale);
-    public static OnlineMapsMarker3D CreateItem(double longitude, double latitude, GameObject prefab) => instance.Create(longitude, latitude, prefab, 1f);
 
     /// <summary>A marker whose instance is a copy of the prefab under the map object, scaled by scale.</summary>
     public OnlineMapsMarker3D Create(double longitude, double latitude, GameObject prefab, float scale = 1f)
@@ -95,6 +79,4 @@ public class OnlineMapsMarker3DManager : OnlineMapsInteractiveElementManager<Onl
     }
 }
 
-public class OnlineMapsDrawingElementManager : OnlineMapsInteractiveElementManager<OnlineMapsDrawingElementManager, OnlineMapsDrawingElement>
-{
-}
+public class OnlineMapsDrawingElementManager : OnlineMapsInteractiveElementManager<OnlineMapsDrawingElementManager, OnlineMapsDrawingElement> { }

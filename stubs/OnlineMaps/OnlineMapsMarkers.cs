@@ -10,7 +10,7 @@ public interface IOnlineMapsInteractiveElement
     void DestroyInstance();
 }
 
-public enum OnlineMapsAlign { BottomLeft, Bottom, BottomRight, Left, Center, Right, TopLeft, Top, TopRight }
+public enum OnlineMapsAlign { BottomLeft, Bottom }
 
 public abstract class OnlineMapsMarkerBase : IOnlineMapsInteractiveElement
 {
@@ -24,8 +24,6 @@ public abstract class OnlineMapsMarkerBase : IOnlineMapsInteractiveElement
     public Action<OnlineMapsMarkerBase> OnEnabledChange;
     public string label;
     public float scale = 1f;
-    public object customData;
-    public List<string> tags = new List<string>();
     /// <summary>Zooms at which the marker shows.</summary>
     public OnlineMapsRange range = new OnlineMapsRange(OnlineMaps.MINZOOM, OnlineMaps.MAXZOOM);
 
@@ -58,7 +56,6 @@ public abstract class OnlineMapsMarkerBase : IOnlineMapsInteractiveElement
     }
 
     public virtual void DestroyInstance() { }
-    public void Dispose() { DestroyInstance(); OnClick = null; OnPositionChanged = null; OnEnabledChange = null; }
     public override string ToString() => GetType().Name + " " + label + " (" + longitude + ", " + latitude + ")";
 }
 
@@ -102,11 +99,6 @@ public class OnlineMapsMarker3D : OnlineMapsMarkerBase
     {
         get => m_Rotation;
         set { m_Rotation = value; if (instance != null) instance.transform.rotation = value; }
-    }
-    public float rotationY
-    {
-        get => m_Rotation.eulerAngles.y;
-        set => rotation = Quaternion.Euler(0f, value, 0f);
     }
 
     /// <summary>Shows or hides the instance.</summary>
