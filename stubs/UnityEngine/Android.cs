@@ -21,10 +21,6 @@ namespace UnityEngine
             object r = Answer(methodName, args);
             return r == null ? default : (T)Convert.ChangeType(r, typeof(T));
         }
-        public void Call(string methodName, params object[] args) => Answer(methodName, args);
-        public T CallStatic<T>(string methodName, params object[] args) => Call<T>(methodName, args);
-        public void CallStatic(string methodName, params object[] args) => Answer(methodName, args);
-        public T Get<T>(string fieldName) => default;
         public virtual T GetStatic<T>(string fieldName)
         {
             if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(fieldName);

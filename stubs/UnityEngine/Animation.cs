@@ -1,39 +1,17 @@
-// Stand-in for Unity's animation types: Animator (state name and parameters only), AnimatorStateInfo, AnimationClip, AnimationCurve, Keyframe, RuntimeAnimatorController, WrapMode.
+// Stand-in for Unity's animation types: Animator (state name and parameters only), AnimationClip, AnimationCurve, Keyframe, WrapMode.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Default = 0, Loop = 2, PingPong = 4 }
 
     /// <summary>An animation asset. Length and looping are settable here so a view or test can give them.</summary>
     public class AnimationClip : Object
     {
         public float length { get; set; } = 1f;
-        public float frameRate { get; set; } = 30f;
         public WrapMode wrapMode { get; set; }
         public bool isLooping { get => wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong; set => wrapMode = value ? WrapMode.Loop : WrapMode.Default; }
-        public bool legacy { get; set; }
-    }
-
-    public class RuntimeAnimatorController : Object
-    {
-        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
-    }
-
-    public struct AnimatorStateInfo
-    {
-        readonly string m_Name;
-        internal AnimatorStateInfo(string name, float normalizedTime, float speed)
-        {
-            m_Name = name; this.normalizedTime = normalizedTime; this.speed = speed;
-        }
-        /// <summary>The state's name, or "Layer.State" ending in it.</summary>
-        public bool IsName(string name) => m_Name != null && (name == m_Name || name.EndsWith("." + m_Name));
-        public float normalizedTime { get; }
-        public float speed { get; }
-        public float length => 1f;
-        public bool loop => false;
     }
 
     /// <summary>
@@ -46,34 +24,17 @@ namespace UnityEngine
         string m_State = "";
         float m_StateStart;
 
-        public float speed { get; set; } = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public bool applyRootMotion { get; set; }
         public float playbackTime { get; set; }
-        public bool isInitialized => true;
 
         public void Play(string stateName) => Play(stateName, -1, 0f);
-        public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
         public void Play(string stateName, int layer, float normalizedTime)
         {
             m_State = stateName;
             m_StateStart = Time.time - (float.IsInfinity(normalizedTime) ? 0f : normalizedTime);
         }
-        public void CrossFade(string stateName, float normalizedTransitionDuration) => Play(stateName);
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) => Play(stateName, layer);
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-            => new AnimatorStateInfo(m_State, (Time.time - m_StateStart) * speed, speed);
 
         public void SetBool(string name, bool value) => m_Params[name] = value;
-        public bool GetBool(string name) => m_Params.TryGetValue(name, out object v) && v is bool b && b;
         public void SetFloat(string name, float value) => m_Params[name] = value;
-        public float GetFloat(string name) => m_Params.TryGetValue(name, out object v) && v is float f ? f : 0f;
-        public void SetInteger(string name, int value) => m_Params[name] = value;
-        public int GetInteger(string name) => m_Params.TryGetValue(name, out object v) && v is int i ? i : 0;
-        public void SetTrigger(string name) => m_Params[name] = true;
-        public void ResetTrigger(string name) => m_Params[name] = false;
-        public void Rebind() { m_Params.Clear(); m_State = ""; m_StateStart = Time.time; }
     }
 
     [Serializable]
@@ -104,21 +65,9 @@ namespace UnityEngine
             get => (Keyframe[])m_Keys.Clone();
             set { m_Keys = (Keyframe[])(value ?? new Keyframe[0]).Clone(); Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time)); }
         }
-        public int length => m_Keys.Length;
-        public Keyframe this[int index] => m_Keys[index];
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
             => new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-        public int AddKey(Keyframe key)
-        {
-            if (Array.Exists(m_Keys, k => k.time == key.time)) return -1;
-            var list = new List<Keyframe>(m_Keys) { key };
-            list.Sort((a, b) => a.time.CompareTo(b.time));
-            m_Keys = list.ToArray();
-            return list.IndexOf(key);
-        }
 
         public float Evaluate(float time)
         {

@@ -2,7 +2,6 @@
 // in the form Resources reads (a view, or { "type": ..., "fields": ... } for a plain asset such as a timeline).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using Newtonsoft.Json.Linq;
 
@@ -18,12 +17,8 @@ namespace UnityEngine
             JObject json = JObject.Parse(Encoding.UTF8.GetString(binary));
             return new AssetBundle { name = (string)json["name"] ?? "", m_Assets = (JObject)json["assets"] ?? new JObject() };
         }
-        public static AssetBundle LoadFromFile(string path) => LoadFromMemory(System.IO.File.ReadAllBytes(path));
 
-        public string[] GetAllAssetNames() => m_Assets.Properties().Select(p => p.Name).ToArray();
-        public bool Contains(string name) => m_Assets[name] != null;
         public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
-        public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public Object LoadAsset(string name, Type type)
         {
             if (m_Loaded.TryGetValue(name, out Object o)) return type.IsInstanceOfType(o) ? o : null;
@@ -32,7 +27,6 @@ namespace UnityEngine
             m_Loaded[name] = o;
             return type.IsInstanceOfType(o) ? o : null;
         }
-        public Object[] LoadAllAssets() => GetAllAssetNames().Select(n => LoadAsset(n)).ToArray();
         public void Unload(bool unloadAllLoadedObjects)
         {
             if (unloadAllLoadedObjects) foreach (Object o in m_Loaded.Values) if (o) o.DestroyNow();

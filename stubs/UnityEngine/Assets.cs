@@ -3,16 +3,12 @@ using System;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     public class Texture2D : Texture
@@ -26,9 +22,6 @@ namespace UnityEngine
         }
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
         public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
-        public void SetPixel(int x, int y, Color color) { }
-        public Color GetPixel(int x, int y) => new Color(0, 0, 0, 0);
-        public bool Resize(int w, int h) { width = w; height = h; return true; }
         /// <summary>Keeps the bytes it was given; reads a PNG's size from its header.</summary>
         public bool LoadImage(byte[] data)
         {
@@ -42,10 +35,9 @@ namespace UnityEngine
         }
         /// <summary>A valid PNG of the texture's size, all pixels blank.</summary>
         public byte[] EncodeToPNG() => m_Encoded ?? BlankPng.Make(width, height);
-        public byte[] EncodeToJPG(int quality = 75) => EncodeToPNG();
     }
 
-    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, Default = 7 }
+    public enum RenderTextureFormat { ARGB32 = 0 }
 
     public class RenderTexture : Texture
     {
@@ -54,10 +46,6 @@ namespace UnityEngine
         public static RenderTexture active { get; set; }
         public int depth { get; set; }
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-        public static RenderTexture GetTemporary(int width, int height, int depth = 0) => new RenderTexture(width, height, depth);
-        public static void ReleaseTemporary(RenderTexture temp) { }
-        public void Release() { }
-        public bool Create() => true;
     }
 
     public class Sprite : Object
@@ -66,10 +54,9 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot };
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot);
     }
 
-    public enum AudioType { UNKNOWN = 0, MPEG = 13, OGGVORBIS = 14, WAV = 20 }
+    public enum AudioType { UNKNOWN = 0, MPEG = 13, WAV = 20 }
 
     public class AudioClip : Object
     {

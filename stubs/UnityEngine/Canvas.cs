@@ -2,7 +2,7 @@
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+    public enum RenderMode { ScreenSpaceOverlay = 0, WorldSpace = 2 }
 
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
@@ -11,10 +11,6 @@ namespace UnityEngine
         public Camera worldCamera { get; set; }
         public int sortingOrder { get; set; }
         public bool overrideSorting { get; set; }
-        public int sortingLayerID { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public float planeDistance { get; set; } = 100f;
-        public bool pixelPerfect { get; set; }
         public float referencePixelsPerUnit { get; set; } = 100f;
         float m_ScaleFactor = 1f;
         /// <summary>Only a root canvas has its own scale (set by a CanvasScaler); a nested one reports its root's.</summary>
@@ -45,8 +41,6 @@ namespace UnityEngine
                     if (c.enabled) return c;
             return null;
         }
-
-        public static void ForceUpdateCanvases() { }
     }
 
     /// <summary>alpha is kept for the code to read; interactable gates Selectables below it, blocksRaycasts gates UI raycasts.</summary>

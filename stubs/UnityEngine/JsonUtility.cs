@@ -51,10 +51,5 @@ namespace UnityEngine
             try { return JsonConvert.DeserializeObject(json, type, s_Settings); }
             catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
         }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (string.IsNullOrWhiteSpace(json)) return;
-            JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings);
-        }
     }
 }

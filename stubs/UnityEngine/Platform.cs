@@ -11,11 +11,8 @@ namespace UnityEngine
         public static float deltaTime => StubEngine.FrameStep * timeScale;
         public static float unscaledDeltaTime => StubEngine.FrameStep;
         public static float unscaledTime => time;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup => time;
-        public static float timeSinceLevelLoad => time;
         internal static void Advance() { frameCount++; time += StubEngine.FrameStep; }
     }
 
@@ -31,21 +28,9 @@ namespace UnityEngine
             Application.RaiseLog(text, type == LogType.Exception ? text : "", type);
         }
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + "\n" + exception.StackTrace);
-        public static void LogException(Exception exception, Object context) => LogException(exception);
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
     }
 
     public static class PlayerPrefs
@@ -53,17 +38,13 @@ namespace UnityEngine
         static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();
         public static void SetInt(string key, int value) => s_Values[key] = value;
         public static void SetFloat(string key, float value) => s_Values[key] = value;
-        public static void SetString(string key, string value) => s_Values[key] = value;
         public static int GetInt(string key, int defaultValue = 0) => s_Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => s_Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => s_Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => s_Values.ContainsKey(key);
         public static void DeleteKey(string key) => s_Values.Remove(key);
         public static void DeleteAll() => s_Values.Clear();
-        public static void Save() { }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
@@ -74,12 +55,6 @@ namespace UnityEngine
         internal static void RaiseLog(string c, string s, LogType t) => logMessageReceived?.Invoke(c, s, t);
 
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => true;
-        public static bool isPlaying => true;
-        public static string version => "1.0";
         /// <summary>From the setting STUB_NETWORK (NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork); default local area.</summary>
         public static NetworkReachability internetReachability =>
             Enum.TryParse(Environment.GetEnvironmentVariable("STUB_NETWORK"), out NetworkReachability r) ? r : NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -96,15 +71,10 @@ namespace UnityEngine
                 return s_DataPath;
             }
         }
-        public static string dataPath => persistentDataPath;
-        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-        public static string temporaryCachePath => Path.GetTempPath();
-        public static void Quit() => StubEngine.Report("[Application] Quit");
-        public static void OpenURL(string url) => StubEngine.Report("[Application] OpenURL " + url);
     }
 
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, Landscape = 3, LandscapeRight = 4, AutoRotation = 5 }
-    public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, Landscape = 3, LandscapeRight = 4 }
+    public enum DeviceOrientation { Unknown, Portrait, LandscapeLeft, LandscapeRight }
 
     public static class Screen
     {
@@ -119,14 +89,5 @@ namespace UnityEngine
         public static int width => Landscape ? Long : Short;
         public static int height => Landscape ? Short : Long;
         public static float dpi => 440f;
-        public static int sleepTimeout { get; set; }
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; }
-        public static bool autorotateToLandscapeRight { get; set; }
-        public static bool fullScreen { get; set; } = true;
-        public static Rect safeArea => new Rect(0, 0, width, height);
     }
-
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 }

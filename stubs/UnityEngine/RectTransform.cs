@@ -5,8 +5,7 @@
 // was resized moves its children. Code that writes localPosition or position directly is taken over into
 // anchoredPosition. A root Canvas (not world space) is driven like Unity's: its rect is the Screen size divided by its
 // scaleFactor, it sits at the screen centre with localScale = scaleFactor, so the world position of any element under it is
-// its position in screen pixels. Screen-space-camera canvases are laid out the same way (the stand-in has no camera
-// maths for them), so RectTransformUtility ignores the camera for rects under such canvases.
+// its position in screen pixels.
 using System;
 
 namespace UnityEngine
@@ -14,7 +13,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public enum Axis { Horizontal = 0, Vertical = 1 }
-        public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
 
         Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
@@ -48,17 +46,6 @@ namespace UnityEngine
         public Vector2 pivot { get { Sync(); return m_Pivot; } set { Sync(); m_Pivot = value; Derive(); } }
         public Vector2 sizeDelta { get { Sync(); return m_SizeDelta; } set { Sync(); m_SizeDelta = value; Derive(); } }
         public Vector2 anchoredPosition { get { Sync(); return m_AnchoredPosition; } set { Sync(); m_AnchoredPosition = value; Derive(); } }
-        public Vector3 anchoredPosition3D
-        {
-            get { Sync(); return new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, localPosition.z); }
-            set
-            {
-                Sync();
-                m_AnchoredPosition = new Vector2(value.x, value.y);
-                Vector3 lp = localPosition; lp.z = value.z; localPosition = lp; m_DerivedLocal = lp;
-                Derive();
-            }
-        }
         public Vector2 offsetMin
         {
             get { Sync(); return m_AnchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); }
@@ -103,19 +90,6 @@ namespace UnityEngine
             Derive();
         }
 
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            Sync();
-            int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            float anchor = end ? 1f : 0f;
-            Vector2 aMin = m_AnchorMin, aMax = m_AnchorMax, sd = m_SizeDelta, ap = m_AnchoredPosition;
-            aMin[axis] = anchor; aMax[axis] = anchor; sd[axis] = size;
-            ap[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
-            m_AnchorMin = aMin; m_AnchorMax = aMax; m_SizeDelta = sd; m_AnchoredPosition = ap;
-            Derive();
-        }
-
         /// <summary>Corners in local space: bottom-left, top-left, top-right, bottom-right.</summary>
         public void GetLocalCorners(Vector3[] fourCornersArray)
         {
@@ -132,8 +106,6 @@ namespace UnityEngine
             GetLocalCorners(fourCornersArray);
             for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
         }
-
-        public void ForceUpdateRectTransforms() => Sync();
 
         // ---- layout ----
         Canvas DrivingCanvas()
@@ -252,7 +224,6 @@ namespace UnityEngine
             return true;
         }
 
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => RectangleContainsScreenPoint(rect, screenPoint, null);
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
         {
             if (!ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out Vector2 local)) return false;

@@ -17,11 +17,7 @@ namespace UnityEngine.SceneManagement
         internal static Scene Create(string name, int buildIndex) => new Scene(++s_Next, name, buildIndex);
         public string name { get; }
         public int buildIndex { get; }
-        public int handle => m_Handle;
-        public string path => name;
-        public bool isLoaded => m_Handle != 0 && SceneManager.s_Loaded.Contains(this);
         public bool IsValid() => m_Handle != 0;
-        public int rootCount => GetRootGameObjects().Length;
         public GameObject[] GetRootGameObjects() { int h = m_Handle; return StubEngine.Roots.Where(g => g.scene.m_Handle == h).ToArray(); }
         public bool Equals(Scene o) => m_Handle == o.m_Handle;
         public override bool Equals(object o) => o is Scene s && Equals(s);
@@ -40,21 +36,14 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount => s_Loaded.Count;
-        public static int sceneCountInBuildSettings => s_Names.Count;
         public static Scene GetActiveScene() => s_Active;
-        public static bool SetActiveScene(Scene scene) { Scene old = s_Active; s_Active = scene; activeSceneChanged?.Invoke(old, scene); return true; }
-        public static Scene GetSceneAt(int index) => s_Loaded[index];
         public static Scene GetSceneByName(string name) => s_Loaded.FirstOrDefault(s => s.name == name);
-        public static Scene GetSceneByBuildIndex(int index) => s_Loaded.FirstOrDefault(s => s.buildIndex == index);
 
         static string NameOf(int index) => s_Names.TryGetValue(index, out string n) ? n : throw new ArgumentException("Scene with build index " + index + " is not registered.");
         static int IndexOf(string name) => s_Names.Where(p => p.Value == name).Select(p => p.Key).DefaultIfEmpty(-1).First();
 
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(NameOf(sceneBuildIndex), mode);
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(sceneName, mode);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(NameOf(sceneBuildIndex), mode);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
@@ -85,7 +74,6 @@ namespace UnityEngine.SceneManagement
             return scene;
         }
 
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
         public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {

@@ -79,7 +79,6 @@ namespace UnityEngine
 
         // ---- input for the coming frame ----
         public static void Press(float x, float y) => Input.Press(new Vector2(x, y));
-        public static void Drag(float x, float y) => Input.Move(new Vector2(x, y));
         public static void Release() => Input.Release();
         /// <summary>A tap: press in one frame, release in the next.</summary>
         public static void Tap(float x, float y) { Press(x, y); Frame(); Release(); Frame(); }
@@ -237,8 +236,6 @@ namespace UnityEngine
 
         // ---- Invoke ----
         internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat) => s_Invokes.Add((mb, method, Time.time + time, repeat));
-        internal static void CancelInvoke(MonoBehaviour mb, string method) => s_Invokes.RemoveAll(i => ReferenceEquals(i.mb, mb) && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) => s_Invokes.Any(i => ReferenceEquals(i.mb, mb) && (method == null || i.method == method));
         static void RunInvokes()
         {
             foreach (var i in s_Invokes.ToArray())
@@ -260,21 +257,13 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, root = routine };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             s_Coroutines.Add(co);
             Step(co);
             return co;
         }
         internal static void StopCoroutine(Coroutine co) { if (co != null) { co.done = true; s_Coroutines.Remove(co); } }
-        internal static void StopCoroutine(MonoBehaviour mb, IEnumerator routine)
-        {
-            foreach (Coroutine co in s_Coroutines.Where(c => ReferenceEquals(c.owner, mb) && ReferenceEquals(c.root, routine)).ToArray()) StopCoroutine(co);
-        }
-        internal static void StopCoroutine(MonoBehaviour mb, string method)
-        {
-            foreach (Coroutine co in s_Coroutines.Where(c => ReferenceEquals(c.owner, mb) && c.root.GetType().Name.StartsWith("<" + method + ">")).ToArray()) StopCoroutine(co);
-        }
         internal static void StopAll(Component mb)
         {
             foreach (Coroutine co in s_Coroutines.Where(c => ReferenceEquals(c.owner, mb)).ToArray()) StopCoroutine(co);

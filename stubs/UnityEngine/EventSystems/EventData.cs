@@ -8,18 +8,12 @@ namespace UnityEngine.EventSystems
         readonly EventSystem m_EventSystem;
         public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
         public bool used { get; private set; }
-        public void Use() { used = true; }
         public void Reset() { used = false; }
-        public GameObject selectedObject
-        {
-            get => m_EventSystem?.currentSelectedGameObject;
-            set => m_EventSystem?.SetSelectedGameObject(value, this);
-        }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum InputButton { Left = 0 }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
@@ -32,8 +26,6 @@ namespace UnityEngine.EventSystems
         public int clickCount { get; set; }
         public bool eligibleForClick { get; set; }
         public bool dragging { get; set; }
-        public bool useDragThreshold { get; set; } = true;
-        public Vector2 scrollDelta { get; set; }
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
         public GameObject rawPointerPress { get; set; }
@@ -42,10 +34,7 @@ namespace UnityEngine.EventSystems
         public RaycastResult pointerCurrentRaycast { get; set; }
         public RaycastResult pointerPressRaycast { get; set; }
         public List<GameObject> hovered { get; } = new List<GameObject>();
-        public Camera enterEventCamera => pointerCurrentRaycast.module?.eventCamera;
         public Camera pressEventCamera => pointerPressRaycast.module?.eventCamera;
-        public bool IsPointerMoving() => delta.sqrMagnitude > 0f;
-        public bool IsScrolling() => scrollDelta.sqrMagnitude > 0f;
 
         internal void SetPress(GameObject go) { if (pointerPress != go) lastPress = pointerPress; pointerPress = go; }
 
@@ -60,13 +49,11 @@ namespace UnityEngine.EventSystems
         public float distance;
         public float index;
         public int depth;
-        public int sortingLayer;
         public int sortingOrder;
         public Vector3 worldPosition;
         public Vector3 worldNormal;
         public Vector2 screenPosition;
         public bool isValid => module != null && gameObject != null;
-        public void Clear() { this = default; }
         public override string ToString() => isValid ? "Name: " + gameObject + "\nmodule: " + module + "\ndistance: " + distance + "\ndepth: " + depth : "";
     }
 }

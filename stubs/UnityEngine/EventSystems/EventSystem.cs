@@ -30,10 +30,6 @@ namespace UnityEngine.EventSystems
 
         public GameObject firstSelectedGameObject { get; set; }
         public GameObject currentSelectedGameObject => m_Selected;
-        public bool sendNavigationEvents { get; set; } = true;
-        public int pixelDragThreshold { get; set; } = 10;
-        public bool alreadySelecting => m_Selecting;
-        public bool isFocused => true;
 
         public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
         /// <summary>Sends OnDeselect to the old selection and OnSelect to the new one.</summary>
@@ -76,8 +72,6 @@ namespace UnityEngine.EventSystems
             RaycastAll(data, hits);
             return hits.Count > 0;
         }
-
-        public void UpdateModules() { }
 
         protected override void OnEnable()
         {

@@ -11,7 +11,6 @@ namespace UnityEngine.EventSystems
 
         /// <summary>Active and enabled in a live scene (a view that is still an asset is not active).</summary>
         public virtual bool IsActive() => isActiveAndEnabled && gameObject.InWorld;
-        public bool IsDestroyed() => this == null;
 
         /// <summary>True while the object lives in a scene, i.e. not a view asset waiting to be instantiated.</summary>
         internal bool IsLive => gameObject != null && gameObject.InWorld;

@@ -6,8 +6,6 @@ using System.Reflection;
 
 namespace UnityEngine.Events
 {
-    public enum PersistentListenerMode { EventDefined, Void, Object, Int, Float, String, Bool }
-
     [Serializable]
     public abstract class UnityEventBase : IRemapClone
     {
@@ -15,13 +13,9 @@ namespace UnityEngine.Events
         protected readonly List<Delegate> m_Listeners = new List<Delegate>();
 
         internal void AddPersistentCall(Object target, string method) => m_Persistent.Add((target, method));
-        public int GetPersistentEventCount() => m_Persistent.Count;
-        public string GetPersistentMethodName(int index) => m_Persistent[index].method;
-        public Object GetPersistentTarget(int index) => m_Persistent[index].target;
         public void RemoveAllListeners() => m_Listeners.Clear();
 
         protected void AddDelegate(Delegate d) { if (d != null) m_Listeners.Add(d); }
-        protected void RemoveDelegate(Delegate d) { int i = m_Listeners.FindIndex(x => x.Equals(d)); if (i >= 0) m_Listeners.RemoveAt(i); }
 
         protected void InvokeAll(params object[] args)
         {
@@ -64,28 +58,18 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => AddDelegate(call);
-        public void RemoveListener(UnityAction call) => RemoveDelegate(call);
         public void Invoke() => InvokeAll();
     }
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => AddDelegate(call);
-        public void RemoveListener(UnityAction<T0> call) => RemoveDelegate(call);
         public void Invoke(T0 arg0) => InvokeAll(arg0);
-    }
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => AddDelegate(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => RemoveDelegate(call);
-        public void Invoke(T0 arg0, T1 arg1) => InvokeAll(arg0, arg1);
     }
     [Serializable]
     public class UnityEvent<T0, T1, T2> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1, T2> call) => AddDelegate(call);
-        public void RemoveListener(UnityAction<T0, T1, T2> call) => RemoveDelegate(call);
         public void Invoke(T0 arg0, T1 arg1, T2 arg2) => InvokeAll(arg0, arg1, arg2);
     }
 }

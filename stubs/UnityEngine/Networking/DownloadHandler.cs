@@ -29,10 +29,7 @@ namespace UnityEngine.Networking
         public virtual void Dispose() { }
     }
 
-    public sealed class DownloadHandlerBuffer : DownloadHandler
-    {
-        public static string GetContent(UnityWebRequest www) => www.downloadHandler.text;
-    }
+    public sealed class DownloadHandlerBuffer : DownloadHandler { }
 
     public sealed class DownloadHandlerTexture : DownloadHandler
     {
@@ -53,7 +50,6 @@ namespace UnityEngine.Networking
                 return m_Texture;
             }
         }
-        public static Texture2D GetContent(UnityWebRequest www) => ((DownloadHandlerTexture)www.downloadHandler).texture;
     }
 
     public sealed class DownloadHandlerAudioClip : DownloadHandler
@@ -109,7 +105,6 @@ namespace UnityEngine.Networking
         AssetBundle m_Bundle;
         bool m_Loaded;
         public DownloadHandlerAssetBundle(string url, uint crc) { }
-        public DownloadHandlerAssetBundle(string url, uint version, uint crc) { }
         public AssetBundle assetBundle
         {
             get
@@ -126,6 +121,5 @@ namespace UnityEngine.Networking
         }
         protected override byte[] GetData() => throw new NotSupportedException("Raw data access is not supported for asset bundles");
         protected override string GetText() => throw new NotSupportedException("String access is not supported for asset bundles");
-        public static AssetBundle GetContent(UnityWebRequest www) => ((DownloadHandlerAssetBundle)www.downloadHandler).assetBundle;
     }
 }

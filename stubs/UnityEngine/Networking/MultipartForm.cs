@@ -1,4 +1,4 @@
-// Stand-ins for UnityEngine.Networking.IMultipartFormSection and MultipartFormDataSection, and the multipart/form-data body built from them.
+// Stand-in for UnityEngine.Networking.IMultipartFormSection, and the multipart/form-data body built from sections.
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -11,17 +11,6 @@ namespace UnityEngine.Networking
         byte[] sectionData { get; }
         string fileName { get; }
         string contentType { get; }
-    }
-
-    public class MultipartFormDataSection : IMultipartFormSection
-    {
-        public string sectionName { get; }
-        public byte[] sectionData { get; }
-        public string fileName => null;
-        public string contentType { get; }
-        public MultipartFormDataSection(string name, byte[] data, string contentType = null) { sectionName = name; sectionData = data; this.contentType = contentType; }
-        public MultipartFormDataSection(string name, string data) : this(name, Encoding.UTF8.GetBytes(data ?? ""), "text/plain; charset=utf-8") { }
-        public MultipartFormDataSection(string data) : this(null, data) { }
     }
 
     /// <summary>Not a Unity type: writes sections as a multipart/form-data body with a fixed boundary (runs repeat).</summary>

@@ -9,7 +9,6 @@ namespace UnityEngine.Networking
         public byte[] data => m_Data;
         /// <summary>Sent as Content-Type unless the request sets that header; null sends application/octet-stream, "" sends none.</summary>
         public string contentType { get; set; }
-        public float progress => 1f;
         public virtual void Dispose() { }
     }
 

@@ -12,7 +12,6 @@ namespace UnityEngine
         bool m_BundleLoaded;
 
         public WWW(string url) : this(UnityWebRequest.Get(url)) { }
-        public WWW(string url, WWWForm form) : this(UnityWebRequest.Post(url, form)) { }
         WWW(UnityWebRequest request)
         {
             m_Request = request;
@@ -20,9 +19,6 @@ namespace UnityEngine
         }
 
         public override bool keepWaiting => false;
-        public string url => m_Request.url;
-        public bool isDone => true;
-        public float progress => 1f;
         /// <summary>Null on success; the connection error, or "404 Not Found" for an HTTP error.</summary>
         public string error => m_Request.isNetworkError ? m_Request.error
             : m_Request.responseCode >= 400 ? m_Request.responseCode + " " + m_Request.m_Reason : null;

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Playables
 {
-    public enum PlayState { Paused, Playing, Delayed }
+    public enum PlayState { Paused, Playing }
 
     public struct FrameData
     {
@@ -29,7 +29,7 @@ namespace UnityEngine.Playables
     {
         internal GraphData graph;
         internal IPlayableBehaviour behaviour;
-        internal double time, duration = double.PositiveInfinity, speed = 1;
+        internal double time, duration = double.PositiveInfinity;
         internal PlayState state = PlayState.Playing;
         internal bool destroyed;
     }
@@ -73,16 +73,11 @@ namespace UnityEngine.Playables
     {
         internal GraphData m_Data;
 
-        public static PlayableGraph Create() => Create(null);
         public static PlayableGraph Create(string name) => new PlayableGraph { m_Data = new GraphData { name = name } };
         public bool IsValid() => m_Data != null && !m_Data.destroyed;
         public void Destroy() => m_Data?.Destroy();
         public IExposedPropertyTable GetResolver() => m_Data?.resolver;
         public void SetResolver(IExposedPropertyTable resolver) { if (m_Data != null) m_Data.resolver = resolver; }
-        public bool IsPlaying() => m_Data != null && m_Data.playing;
-        public bool IsDone() => false;
-        public string GetEditorName() => m_Data?.name;
-        public int GetPlayableCount() => m_Data?.nodes.Count ?? 0;
 
         internal PlayableNode AddNode(IPlayableBehaviour behaviour)
         {
@@ -96,8 +91,6 @@ namespace UnityEngine.Playables
     public struct PlayableHandle : IEquatable<PlayableHandle>
     {
         internal PlayableNode m_Node;
-        public static PlayableHandle Null => default;
-        public bool IsValid() => m_Node != null && !m_Node.destroyed;
         public bool Equals(PlayableHandle other) => ReferenceEquals(m_Node, other.m_Node);
         public override bool Equals(object obj) => obj is PlayableHandle h && Equals(h);
         public override int GetHashCode() => m_Node?.GetHashCode() ?? 0;
@@ -116,9 +109,6 @@ namespace UnityEngine.Playables
         public static Playable Null => default;
         public static Playable Create(PlayableGraph graph, int inputCount = 0) => new Playable(graph.AddNode(null));
         public PlayableHandle GetHandle() => m_Handle;
-        public Type GetPlayableType() => m_Handle.m_Node?.behaviour == null ? typeof(Playable) : typeof(ScriptPlayable<>).MakeGenericType(m_Handle.m_Node.behaviour.GetType());
-        public bool IsPlayableOfType<T>() where T : struct, IPlayable => GetPlayableType() == typeof(T);
-        internal PlayableNode Node => m_Handle.m_Node;
 
         public bool Equals(Playable other) => m_Handle == other.m_Handle;
         public override bool Equals(object obj) => obj is Playable p && Equals(p);
@@ -130,8 +120,6 @@ namespace UnityEngine.Playables
         readonly PlayableHandle m_Handle;
         ScriptPlayable(PlayableHandle handle) { m_Handle = handle; }
 
-        public static ScriptPlayable<T> Null => default;
-        public static ScriptPlayable<T> Create(PlayableGraph graph, int inputCount = 0) => Create(graph, null, inputCount);
         /// <summary>The behaviour is a copy of the template (ICloneable, as PlayableBehaviour is), or a new T without one.</summary>
         public static ScriptPlayable<T> Create(PlayableGraph graph, T template, int inputCount = 0)
         {
@@ -144,11 +132,6 @@ namespace UnityEngine.Playables
         public T GetBehaviour() => m_Handle.m_Node?.behaviour as T;
 
         public static implicit operator Playable(ScriptPlayable<T> playable) => new Playable(playable.m_Handle);
-        public static explicit operator ScriptPlayable<T>(Playable playable)
-        {
-            if (playable.Node != null && !(playable.Node.behaviour is T)) throw new InvalidCastException("Incompatible handle: Trying to assign a playable data of type " + playable.GetPlayableType() + " to ScriptPlayable<" + typeof(T).Name + ">");
-            return new ScriptPlayable<T>(playable.GetHandle());
-        }
         public bool Equals(ScriptPlayable<T> other) => m_Handle == other.m_Handle;
         public override bool Equals(object obj) => obj is ScriptPlayable<T> p && Equals(p);
         public override int GetHashCode() => m_Handle.GetHashCode();
@@ -157,18 +140,10 @@ namespace UnityEngine.Playables
     public static class PlayableExtensions
     {
         static PlayableNode N<U>(U p) where U : struct, IPlayable => p.GetHandle().m_Node;
-        public static bool IsNull<U>(this U playable) where U : struct, IPlayable => !playable.GetHandle().IsValid();
-        public static bool IsValid<U>(this U playable) where U : struct, IPlayable => playable.GetHandle().IsValid();
-        public static void Destroy<U>(this U playable) where U : struct, IPlayable { if (N(playable) != null) GraphData.DestroyNode(N(playable)); }
-        public static PlayableGraph GetGraph<U>(this U playable) where U : struct, IPlayable => new PlayableGraph { m_Data = N(playable)?.graph };
         public static double GetTime<U>(this U playable) where U : struct, IPlayable => N(playable)?.time ?? 0;
         public static void SetTime<U>(this U playable, double value) where U : struct, IPlayable { if (N(playable) != null) N(playable).time = value; }
-        public static double GetDuration<U>(this U playable) where U : struct, IPlayable => N(playable)?.duration ?? 0;
         public static void SetDuration<U>(this U playable, double value) where U : struct, IPlayable { if (N(playable) != null) N(playable).duration = value; }
-        public static PlayState GetPlayState<U>(this U playable) where U : struct, IPlayable => N(playable)?.state ?? PlayState.Paused;
         public static void Play<U>(this U playable) where U : struct, IPlayable { if (N(playable) != null) N(playable).state = PlayState.Playing; }
         public static void Pause<U>(this U playable) where U : struct, IPlayable { if (N(playable) != null) N(playable).state = PlayState.Paused; }
-        public static double GetSpeed<U>(this U playable) where U : struct, IPlayable => N(playable)?.speed ?? 0;
-        public static void SetSpeed<U>(this U playable, double value) where U : struct, IPlayable { if (N(playable) != null) N(playable).speed = value; }
     }
 }

@@ -61,8 +61,6 @@ namespace UnityEngine.Playables
         }
         public double time { get => m_Time; set { m_Time = value; m_Seeked = true; } }
         public double duration => m_PlayableAsset != null ? m_PlayableAsset.duration : 0;
-        public PlayState state => m_State;
-        public PlayableGraph playableGraph => m_Graph;
 
         public void Play()
         {
@@ -78,8 +76,6 @@ namespace UnityEngine.Playables
             }
             if (m_State == PlayState.Playing && m_Graph.IsValid()) EvaluateAt(m_Time, 0, FrameData.EvaluationType.Playback, false);
         }
-        public void Play(PlayableAsset asset) { playableAsset = asset; Play(); }
-        public void Play(PlayableAsset asset, DirectorWrapMode mode) { extrapolationMode = mode; Play(asset); }
 
         public void Pause()
         {
@@ -117,27 +113,14 @@ namespace UnityEngine.Playables
             EvaluateAt(m_Time, 0, FrameData.EvaluationType.Evaluate, false);
         }
 
-        /// <summary>Builds the graph again from the asset (after track or clip changes), keeping time and state.</summary>
-        public void RebuildGraph()
-        {
-            LeaveAll();
-            DestroyGraph();
-            if (m_PlayableAsset == null) return;
-            BuildGraph();
-            if (m_State == PlayState.Playing) { m_Graph.m_Data.playing = true; m_Graph.m_Data.Start(); }
-        }
-
         public void SetGenericBinding(Object key, Object value) { if (key != null) Bindings[key] = value; }
         public Object GetGenericBinding(Object key) => key != null && Bindings.TryGetValue(key, out Object v) ? v : null;
-        public void ClearGenericBinding(Object key) { if (key != null) Bindings.Remove(key); }
 
-        public void SetReferenceValue(PropertyName id, Object value) => References[id] = value;
         public Object GetReferenceValue(PropertyName id, out bool idValid)
         {
             idValid = References.TryGetValue(id, out Object v);
             return v;
         }
-        public void ClearReferenceValue(PropertyName id) => References.Remove(id);
 
         /// <summary>Plays at once when playOnAwake and the asset is already there (a view's or an instantiated copy's).</summary>
         void Awake()

@@ -12,7 +12,6 @@ namespace UnityEngine.UI
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
         public RectTransform rectTransform => transform as RectTransform;
-        public virtual Texture mainTexture => null;
 
         /// <summary>The nearest active and enabled Canvas up the parents.</summary>
         public Canvas canvas
@@ -25,15 +24,6 @@ namespace UnityEngine.UI
                 return null;
             }
         }
-
-        public virtual void SetNativeSize() { }
-        public virtual void SetAllDirty() { }
-        public virtual void SetLayoutDirty() { }
-        public virtual void SetVerticesDirty() { }
-        public virtual void SetMaterialDirty() { }
-        /// <summary>No fade is drawn: the colour takes the target at once.</summary>
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) => color = useAlpha ? targetColor : new Color(targetColor.r, targetColor.g, targetColor.b, color.a);
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => color = new Color(color.r, color.g, color.b, alpha);
 
         /// <summary>As Unity's Graphic.Raycast: false under a CanvasGroup that blocks no raycasts (up to one that ignores its parents' groups or a canvas with its own sorting).</summary>
         public virtual bool Raycast(Vector2 sp, Camera eventCamera)
@@ -58,9 +48,5 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-        [SerializeField] bool m_Maskable = true;
-        public bool maskable { get => m_Maskable; set => m_Maskable = value; }
-    }
+    public abstract class MaskableGraphic : Graphic { }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine.UI
 {
     public class InputField : Selectable, IPointerClickHandler
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
 
@@ -18,18 +17,10 @@ namespace UnityEngine.UI
         [SerializeField] Graphic m_Placeholder;
         [NonSerialized] bool m_Focused;
 
-        public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
-        public Text textComponent { get => m_TextComponent; set { m_TextComponent = value; UpdateLabel(); } }
-        public Graphic placeholder { get => m_Placeholder; set { m_Placeholder = value; UpdateLabel(); } }
         public int characterLimit { get; set; }
-        public ContentType contentType { get; set; }
-        public bool readOnly { get; set; }
-        public bool isFocused => m_Focused;
 
         /// <summary>Cut to characterLimit (when above 0); null is "".</summary>
         public string text { get => m_Text; set => SetText(value, true); }
-        public void SetTextWithoutNotify(string input) => SetText(input, false);
 
         void SetText(string value, bool sendCallback)
         {

@@ -15,12 +15,6 @@ namespace UnityEngine.UI
         public RectTransform viewport;
         public bool horizontal = true;
         public bool vertical = true;
-        public bool inertia = true;
-        public float scrollSensitivity = 1f;
-
-        public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public Vector2 velocity { get; set; }
-        public void StopMovement() => velocity = Vector2.zero;
 
         RectTransform viewRect => viewport != null ? viewport : transform as RectTransform;
 

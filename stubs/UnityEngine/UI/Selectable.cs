@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Selectable: interactable (also gated by CanvasGroups above it), target graphic, selection on press.
+// Stand-in for UnityEngine.UI.Selectable: interactable (also gated by CanvasGroups above it), selection on press.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -6,11 +6,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
         [SerializeField] bool m_Interactable = true;
-        [SerializeField] Graphic m_TargetGraphic;
-
-        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
-        public Image image { get => m_TargetGraphic as Image; set => m_TargetGraphic = value; }
 
         /// <summary>interactable, and no CanvasGroup above (up to one that ignores its parents) forbids interaction.</summary>
         public virtual bool IsInteractable()
@@ -24,13 +19,6 @@ namespace UnityEngine.UI
                     if (g.ignoreParentGroups) return true;
                 }
             return true;
-        }
-
-        public virtual void Select()
-        {
-            EventSystem es = EventSystem.current;
-            if (es == null || es.alreadySelecting) return;
-            es.SetSelectedGameObject(gameObject);
         }
 
         public virtual void OnPointerDown(PointerEventData eventData)

@@ -9,14 +9,11 @@ namespace UnityEngine.UI
 {
     public class Toggle : Selectable, IPointerClickHandler
     {
-        public enum ToggleTransition { None, Fade }
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
         [SerializeField] bool m_IsOn;
         [SerializeField] ToggleGroup m_Group;
         [SerializeField] ToggleEvent m_OnValueChanged = new ToggleEvent();
-        public Graphic graphic;
-        public ToggleTransition toggleTransition = ToggleTransition.Fade;
 
         public ToggleEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public bool isOn { get => m_IsOn; set => Set(value); }

@@ -8,16 +8,10 @@ using System.Globalization;
 namespace UnityEngine.Video
 {
     public enum VideoSource { VideoClip, Url }
-    public enum VideoRenderMode { CameraFarPlane, CameraNearPlane, RenderTexture, MaterialOverride, APIOnly }
 
     public class VideoClip : Object
     {
-        public string originalPath { get; set; }
         public double length { get; set; } = VideoPlayer.MediaSeconds;
-        public double frameRate { get; set; } = 30;
-        public ulong frameCount => (ulong)Math.Round(length * frameRate);
-        public uint width { get; set; } = 1920;
-        public uint height { get; set; } = 1080;
     }
 
     public class VideoPlayer : MonoBehaviour
@@ -31,8 +25,6 @@ namespace UnityEngine.Video
         public bool playOnAwake = true;
         public bool isLooping;
         public float playbackSpeed = 1f;
-        public VideoRenderMode renderMode = VideoRenderMode.MaterialOverride;
-        public RenderTexture targetTexture;
 
         [NonSerialized] bool m_Preparing, m_Prepared, m_Playing, m_Paused, m_StartPending;
         [NonSerialized] double m_Time, m_Length;
@@ -44,16 +36,6 @@ namespace UnityEngine.Video
 
         internal static float MediaSeconds =>
             float.TryParse(Environment.GetEnvironmentVariable("STUB_MEDIA_SECONDS"), NumberStyles.Float, CultureInfo.InvariantCulture, out float s) && s > 0 ? s : 20f;
-
-        public bool isPrepared => m_Prepared;
-        public bool isPlaying => m_Playing;
-        public bool isPaused => m_Paused;
-        public double length => m_Prepared ? m_Length : 0;
-        public double frameRate => m_Prepared ? (source == VideoSource.VideoClip && clip ? clip.frameRate : 30) : 0;
-        public ulong frameCount => (ulong)Math.Round(length * frameRate);
-        public double time { get => m_Time; set => m_Time = Math.Max(0, m_Prepared ? Math.Min(value, m_Length) : value); }
-        public long frame { get => (long)Math.Floor(m_Time * frameRate); set => time = frameRate > 0 ? value / frameRate : 0; }
-        public Texture texture => m_Prepared ? targetTexture : null;
 
         bool HasSource => source == VideoSource.Url ? !string.IsNullOrEmpty(url) : clip;
         string SourceName => source == VideoSource.Url ? url : clip ? clip.name : "";
@@ -79,16 +61,6 @@ namespace UnityEngine.Video
             m_Paused = false;
             StubEngine.Report("[Video] " + name + ": play");
             started?.Invoke(this);
-        }
-
-        public void Pause()
-        {
-            if (!m_Prepared && !m_Preparing) return;
-            m_StartPending = false;
-            if (!m_Playing) return;
-            m_Playing = false;
-            m_Paused = true;
-            StubEngine.Report("[Video] " + name + ": pause");
         }
 
         /// <summary>Stops, forgets the preparation and goes back to time 0.</summary>

@@ -4,8 +4,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public class Camera : Behaviour
     {
         float? m_Aspect;
@@ -14,20 +12,13 @@ namespace UnityEngine
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public RenderTexture targetTexture { get; set; }
         /// <summary>Normalized viewport rect on the screen (or the target texture).</summary>
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
         /// <summary>The first enabled camera tagged "MainCamera" in an active object, or null.</summary>
         public static Camera main => Live().FirstOrDefault(c => c.CompareTag("MainCamera"));
-        /// <summary>Enabled cameras in active objects, by depth.</summary>
-        public static Camera[] allCameras => Live().OrderBy(c => c.depth).ToArray();
-        public static int allCamerasCount => Live().Count();
         static IEnumerable<Camera> Live() => StubEngine.FindAll(typeof(Camera), false).Cast<Camera>().Where(c => c.isActiveAndEnabled);
 
         public Rect pixelRect
@@ -46,15 +37,12 @@ namespace UnityEngine
                 rect = new Rect(value.x / w, value.y / h, value.width / w, value.height / h);
             }
         }
-        public int pixelWidth => (int)pixelRect.width;
-        public int pixelHeight => (int)pixelRect.height;
         /// <summary>Width over height of the pixel rect unless set.</summary>
         public float aspect
         {
             get { Rect p = pixelRect; return m_Aspect ?? (p.height > 0 ? p.width / p.height : 1f); }
             set => m_Aspect = value;
         }
-        public void ResetAspect() => m_Aspect = null;
 
         /// <summary>Nothing is drawn.</summary>
         public void Render() { }

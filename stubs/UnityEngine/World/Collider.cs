@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Collider, BoxCollider, SphereCollider, CapsuleCollider and MeshCollider: a shape whose world bounds the ray tests use.
+// Stand-in for UnityEngine.Collider, BoxCollider, SphereCollider and CapsuleCollider: a shape whose world bounds the ray tests use.
 using System;
 
 namespace UnityEngine
@@ -21,8 +21,6 @@ namespace UnityEngine
             hitInfo = new RaycastHit { point = p, distance = d, normal = WorldShape.FaceNormal(b, p), collider = this };
             return true;
         }
-
-        public Vector3 ClosestPoint(Vector3 position) => bounds.ClosestPoint(position);
     }
 
     public class BoxCollider : Collider
@@ -61,22 +59,6 @@ namespace UnityEngine
                 Vector3 size = Vector3.one * (2f * radius);
                 size[direction] = Math.Max(height, 2f * radius);
                 return WorldShape.Box(transform, center, size);
-            }
-        }
-    }
-
-    public class MeshCollider : Collider
-    {
-        Mesh m_Mesh;
-        /// <summary>The object's MeshFilter mesh until set.</summary>
-        public Mesh sharedMesh { get => m_Mesh ?? GetComponent<MeshFilter>()?.sharedMesh; set => m_Mesh = value; }
-        public bool convex { get; set; }
-        public override Bounds bounds
-        {
-            get
-            {
-                Mesh m = sharedMesh;
-                return m != null ? WorldShape.Box(transform, m.bounds.center, m.bounds.size) : base.bounds;
             }
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Physics2D, RaycastHit2D, Collider2D, BoxCollider2D and CircleCollider2D: 2D casts tested against the colliders' world rectangles (x, y).
+// Stand-in for UnityEngine.Physics2D, RaycastHit2D and Collider2D: 2D casts tested against the colliders' world rectangles (x, y).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,34 +11,6 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
         /// <summary>Axis-aligned world box around the shape (z size 0).</summary>
         public virtual Bounds bounds => new Bounds(transform.TransformPoint(offset), Vector3.zero);
-        public bool OverlapPoint(Vector2 point)
-        {
-            Bounds b = bounds;
-            return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
-        }
-    }
-
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size { get; set; } = Vector2.one;
-        public override Bounds bounds
-        {
-            get { Bounds b = WorldShape.Box(transform, offset, new Vector3(size.x, size.y, 0f)); b.extents = new Vector3(b.extents.x, b.extents.y, 0f); return b; }
-        }
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                float r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
-                return new Bounds(transform.TransformPoint(offset), new Vector3(2f * r, 2f * r, 0f));
-            }
-        }
     }
 
     public struct RaycastHit2D
@@ -50,15 +22,11 @@ namespace UnityEngine
         public float fraction { get; set; }
         public Collider2D collider { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
-        /// <summary>True when something was hit.</summary>
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
     {
-        public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
         public static bool queriesHitTriggers { get; set; } = true;
         /// <summary>A cast that starts inside a collider hits it at distance 0 (so a zero direction is a point test).</summary>
         public static bool queriesStartInColliders { get; set; } = true;
@@ -71,10 +39,6 @@ namespace UnityEngine
         /// <summary>A circle swept along the direction; each collider's rectangle is grown by the radius.</summary>
         public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
             => Cast(origin, radius, direction, distance, layerMask, minDepth, maxDepth);
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-            => Cast(origin, radius, direction, distance, layerMask, minDepth, maxDepth).FirstOrDefault();
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
-            => Cast(point, 0f, Vector2.zero, 0f, layerMask, float.NegativeInfinity, float.PositiveInfinity).FirstOrDefault().collider;
 
         static RaycastHit2D[] Cast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask, float minDepth, float maxDepth)
         {

@@ -11,10 +11,10 @@
 //       { "name": "MyPlayableTrack", "type": "PlayableTrack",
 //         "clips": [ { "name": "AddObjScript", "start": 1, "duration": 2, "clipIn": 0, "timeScale": 1,
 //                      "asset": { "type": "TestingPlayableAsset", "fields": { "Name": "Add", "Msg": "hi" } } } ] } ] } }
-// Track "type" is AnimationTrack, ActivationTrack, AudioTrack, PlayableTrack or a full type name. A clip's "asset" is
+// Track "type" is AnimationTrack, ActivationTrack, PlayableTrack or a full type name. A clip's "asset" is
 // a plain asset (type + fields; object fields only as "@Res/Path"); its PlayableAsset.CreatePlayable gives the clip's
 // behaviour. "keys" (clip-local time, position and Euler rotation, each optional) pose an AnimationTrack's bound object.
-// The tracks are made from "tracks" on first use; CreateTrack adds more in code.
+// The tracks are made from "tracks" on first use.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -87,24 +87,7 @@ namespace UnityEngine.Timeline
 
         public override double duration => fixedDuration > 0 ? fixedDuration : Tracks.Where(t => t.hasClips).Select(t => t.end).DefaultIfEmpty(0).Max();
         public override IEnumerable<PlayableBinding> outputs => Tracks.SelectMany(t => t.outputs).ToList();
-        public int outputTrackCount => Tracks.Count;
-        public int rootTrackCount => Tracks.Count;
         public IEnumerable<TrackAsset> GetOutputTracks() => Tracks.ToList();
-        public IEnumerable<TrackAsset> GetRootTracks() => Tracks.ToList();
-        public TrackAsset GetOutputTrack(int index) => Tracks[index];
-        public TrackAsset GetRootTrack(int index) => Tracks[index];
-
-        public T CreateTrack<T>(string name) where T : TrackAsset, new() => (T)CreateTrack(typeof(T), null, name);
-        public T CreateTrack<T>(TrackAsset parent, string name) where T : TrackAsset, new() => (T)CreateTrack(typeof(T), parent, name);
-        public TrackAsset CreateTrack(Type type, TrackAsset parent, string name)
-        {
-            var track = (TrackAsset)ScriptableObject.CreateInstance(type);
-            track.name = name ?? type.Name;
-            track.timelineAsset = this;
-            Tracks.Add(track);
-            return track;
-        }
-        public bool DeleteTrack(TrackAsset track) => Tracks.Remove(track);
 
         /// <summary>The timeline's own (root) playable; the clips come from BuildClips.</summary>
         public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => Playable.Create(graph);

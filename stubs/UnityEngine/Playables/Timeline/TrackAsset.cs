@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Timeline's TrackAsset, TimelineClip and the track kinds (AnimationTrack, ActivationTrack,
-// AudioTrack, PlayableTrack). A track's output binding is the track itself, streamed under the track's name. What a
+// PlayableTrack). A track's output binding is the track itself, streamed under the track's name. What a
 // director does with a bound object: an AnimationTrack poses it from its clip's keys (see PoseKey), an ActivationTrack
 // keeps it active while one of its clips holds the time; the others only hand it to their clips as player data.
 using System;
@@ -34,7 +34,6 @@ namespace UnityEngine.Timeline
         /// <summary>This stand-in's pose curve for an AnimationTrack clip (in time order); null when none.</summary>
         public List<PoseKey> keys { get; set; }
 
-        public double ToLocalTime(double time) => (time - start) * timeScale + clipIn;
         public override string ToString() => displayName;
     }
 
@@ -47,7 +46,6 @@ namespace UnityEngine.Timeline
         public TimelineAsset timelineAsset { get; internal set; }
         public IEnumerable<TimelineClip> GetClips() => m_Clips.ToList();
         public bool hasClips => m_Clips.Count > 0;
-        public bool isEmpty => !hasClips;
         public double start => hasClips ? m_Clips.Min(c => c.start) : 0;
         public double end => hasClips ? m_Clips.Max(c => c.end) : 0;
         public override double duration => end - start;
@@ -55,16 +53,6 @@ namespace UnityEngine.Timeline
         internal virtual Type OutputTargetType => null;
 
         public override Playable CreatePlayable(PlayableGraph graph, GameObject owner) => Playable.Create(graph);
-
-        public TimelineClip CreateDefaultClip() => AddClip(new TimelineClip { displayName = name, start = end, duration = TimelineClip.kDefaultClipDurationInSeconds });
-        public TimelineClip CreateClip<T>() where T : ScriptableObject, IPlayableAsset
-        {
-            T asset = ScriptableObject.CreateInstance<T>();
-            asset.name = typeof(T).Name;
-            double d = asset.duration;
-            return AddClip(new TimelineClip { asset = asset, displayName = asset.name, start = end, duration = d > 0 && !double.IsInfinity(d) ? d : TimelineClip.kDefaultClipDurationInSeconds });
-        }
-        public bool DeleteClip(TimelineClip clip) => m_Clips.Remove(clip);
 
         internal TimelineClip AddClip(TimelineClip clip)
         {
@@ -113,12 +101,6 @@ namespace UnityEngine.Timeline
             GameObject go = binding as GameObject ?? (binding is Component c && c ? c.gameObject : null);
             if (go) go.SetActive(anyClipActive);
         }
-    }
-
-    [Serializable]
-    public class AudioTrack : TrackAsset
-    {
-        internal override Type OutputTargetType => typeof(AudioSource);
     }
 
     [Serializable]
