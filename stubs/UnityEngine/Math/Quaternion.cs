@@ -7,40 +7,12 @@ namespace UnityEngine
     [Serializable]
     public struct Quaternion : IEquatable<Quaternion>
     {
-        public const float kEpsilon = 0.000001f;
-
         public float x;
         public float y;
         public float z;
         public float w;
 
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    case 2: return z;
-                    case 3: return w;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    case 3: w = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-        }
 
         public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
 
@@ -52,24 +24,6 @@ namespace UnityEngine
         {
             get => ToEuler(this);
             set => this = Euler(value);
-        }
-
-        [JsonIgnore] public Quaternion normalized => Normalize(this);
-
-        public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
-        public void Normalize() { this = Normalize(this); }
-        public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-        public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
-        public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection) { this = FromToRotation(fromDirection, toDirection); }
-
-        public void ToAngleAxis(out float angle, out Vector3 axis)
-        {
-            Quaternion q = Normalize(this);
-            if (q.w < 0f) q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-            double half = Math.Acos(Math.Min(1.0, q.w));
-            double s = Math.Sin(half);
-            angle = (float)(half * 2.0 * Mathf.Rad2Deg);
-            axis = s > 1e-6 ? new Vector3((float)(q.x / s), (float)(q.y / s), (float)(q.z / s)) : new Vector3(1f, 0f, 0f);
         }
 
         public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
@@ -222,11 +176,12 @@ namespace UnityEngine
             return AngleAxis((float)(Math.Acos(dot) * Mathf.Rad2Deg), axis);
         }
 
-        /// <summary>Angle in degrees (0..180) between two rotations.</summary>
+        /// <summary>Angle in degrees (0..180) between two rotations; 0 when their dot product is within 1e-6 of 1.</summary>
         public static float Angle(Quaternion a, Quaternion b)
         {
-            float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return dot > 1f - kEpsilon ? 0f : (float)(Math.Acos(dot) * 2.0 * Mathf.Rad2Deg);
+            float cosHalf = Math.Min(Math.Abs(Dot(a, b)), 1f);
+            if (cosHalf > 1f - 1e-6f) return 0f;
+            return (float)(Math.Acos(cosHalf) * 2.0 * Mathf.Rad2Deg);
         }
 
         /// <summary>Turns from towards to by at most maxDegreesDelta degrees; never overshoots.</summary>
@@ -293,13 +248,9 @@ namespace UnityEngine
                 point.z + rotation.w * tz + (rotation.x * ty - rotation.y * tx));
         }
 
-        /// <summary>True when the two describe (nearly) the same rotation with the same sign.</summary>
-        public static bool operator ==(Quaternion lhs, Quaternion rhs) => Dot(lhs, rhs) > 1f - kEpsilon;
-        public static bool operator !=(Quaternion lhs, Quaternion rhs) => !(lhs == rhs);
-
         public override bool Equals(object other) => other is Quaternion q && Equals(q);
         public bool Equals(Quaternion other) => x == other.x && y == other.y && z == other.z && w == other.w;
-        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
+        public override int GetHashCode() => HashCode.Combine(x, y, z, w);
 
         public override string ToString() => ToString("F1");
         public string ToString(string format)
