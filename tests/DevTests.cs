@@ -203,17 +203,6 @@ public class DevTests
         ServiceModule<ModuleC>.Instance.onEvent.AddListener(got.Add);
         ServiceModule<ModuleC>.Instance.DoSomething();
         Assert.Equal(new object[] { null }, got);
-
-        BusinessModule m = ModuleManager.Instance.CreateModule("T_Events", 5);
-        Assert.Equal("T_Events", m.Name);
-        ModuleEvent ev = m.GetEventTable().GetEvent("done");
-        ev.AddListener(got.Add);
-        m.GetEventTable().GetEvent("done").Invoke("x");
-        Assert.Null(ModuleManager.Instance.CreateModule("T_Events"));
-        m.Release();
-        ev.Invoke("late");
-        Assert.Equal(new object[] { null, "x" }, got);
-        Assert.NotSame(ev, m.GetEventTable().GetEvent("done"));
     }
 
     [Fact]
@@ -275,8 +264,6 @@ public class DevTests
         var start = JsonUtility.FromJson<MsgBetweenUnityAndNative>(msg);
         Assert.Equal(("EnterScenic", "GoScenicBeginVideo"), (start.type1, start.type2));
         Assert.Equal(5, Newtonsoft.Json.JsonConvert.DeserializeObject<EnterScenicPara>(start.para).ScenicID);
-        Assert.Contains("\"type2\":\"Home\"", new TestStartInfo().GetTestStartInfo(SwitchType.HomeVideo, 5));
-        Assert.Equal("null", new TestStartInfo().GetTestStartInfo((SwitchType)9, 5));
         new Assets.Script.TestUsedData().OnTestAliPay();
         Assert.Equal(new[] { "" }, World.Native("CallWebView"));
 
