@@ -4,7 +4,6 @@ using Example;
 using RENVARIX.Core;
 using RENVARIX.Core.Camera;
 using RENVARIX.Core.Character;
-using RENVARIX.Data;
 using RENVARIX.Module;
 using RENVARIX.Module.Business;
 using RENVARIX.UI;
@@ -187,7 +186,7 @@ public class RouteTests
     [Fact]
     public void WalkingBothRoadsCountsEachRoadsScenicPoint()
     {
-        ScenicTests.EnterArea(before: _ => Singleton<DataProxy>.Instance.ScenicPointInfos.Clear());
+        ScenicTests.EnterArea();
         Stick.StubMove(new Vector2(0, 1));
         Assert.True(StubEngine.RunUntil(() => GameObject.Find("Canvas/Layer5/UIRoadEndPanel") != null, 1500));
         Assert.Equal(new[] { "山顶" }, GameObject.Find("Canvas/Layer5/UIRoadEndPanel").GetComponentsInChildren<UnTourItem>().Select(i => i.sNameTex.text));

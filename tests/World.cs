@@ -17,6 +17,7 @@ public static class World
         StubEngine.Reset(go => go.name == "CoroutineMgr");
         Singleton<RENVARIX.UI.UIMgr>.Instance.panels.Clear();
         Singleton<RENVARIX.Module.ModuleMgr>.Instance.ReleaseAll();
+        Singleton<RENVARIX.Data.DataProxy>.Instance.Clear();
         PlayerPrefs.DeleteAll();
         AndroidJavaObject.NativeCalls.Clear();
         Switcher.currentMsg = string.Empty;
