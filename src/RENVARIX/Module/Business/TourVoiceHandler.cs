@@ -130,19 +130,6 @@ namespace RENVARIX.Module.Business
                 MsgCenter.Call( this, "UIMainPanel_SetVoiceButtonAutoPlayState", value );
             }
         }
-        void AutoPlayVoice() {
-            if (AutoPlayState) {
-                //先检测是否有是免费且已经购买的
-                var freeAndBought = currentVoiceList.FirstOrDefault( p => p.hasBought || p.price == 0 );
-                if (null != freeAndBought) {
-                    Debug.Log( "UI:找到免费语音,播放" );
-                    PlayVoice( freeAndBought );
-                } else if (voiceIsPlaying) {
-                    PauseVoice();
-                    currentVoice = null;
-                }
-            }
-        }
         #endregion
 
         /// <summary>
