@@ -10,7 +10,7 @@ public class ConfigVisibleFromServer : MonoBehaviour
 { 
 
     public GameObject[] controlObj;
-    public const string ConfigURL = "http://www.config.example:8011/sconfig/V1.21/";
+    public const string ConfigURL = "https://www.config.example:8011/sconfig/V1.21/";
     public  static string shopURL = "https://h5.media.example/#/home";
 
     // Use this for initialization
@@ -37,15 +37,16 @@ public class ConfigVisibleFromServer : MonoBehaviour
                 Debug.Log(e.Message);
             }
         });
-        // Replaces the shop link with the raw response text. If reading the text throws, the
-        // built-in default stays.
+        // Replaces the shop link with the raw response text. If the request fails or reading the
+        // text throws, the built-in default stays.
         WebRequestHelper.Get(ConfigURL + "ShopUrl.txt", (b) =>
         {
             try
             {
                 var str = b.downloadHandler.text;
                 Debug.Log(str);
-                shopURL = str;
+                if (!b.isNetworkError && !b.isHttpError)
+                    shopURL = str;
             }
             catch (Exception e)
             {

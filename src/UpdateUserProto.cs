@@ -12,9 +12,10 @@ public class UpdateUserProto : MonoBehaviour {
             try
             {
                 var str = b.downloadHandler.text;
-                // Shows the downloaded text as it is. If reading it throws, the text field keeps
-                // its previous content.
-                txtFWXY.text = str;
+                // Shows the downloaded text as it is. If the request fails or reading it throws,
+                // the text field keeps its previous content.
+                if (!b.isNetworkError && !b.isHttpError)
+                    txtFWXY.text = str;
             }
             catch (System.Exception e)
             {
@@ -26,7 +27,8 @@ public class UpdateUserProto : MonoBehaviour {
             try
             {
                 var str = b.downloadHandler.text;
-                txtYSZC.text = str;
+                if (!b.isNetworkError && !b.isHttpError)
+                    txtYSZC.text = str;
             }
             catch (System.Exception e)
             {

@@ -245,8 +245,10 @@ public class SettingsTests
         var config = UnityEngine.Object.FindObjectOfType<ConfigVisibleFromServer>();
         Assert.True(StubEngine.RunUntil(() => config.controlObj[0].activeSelf, 100));
         Assert.True(StubEngine.RunUntil(() => ConfigVisibleFromServer.shopURL == "https://h5.media.example/#/shop", 100));
+        Assert.Contains("[Web] GET https://www.config.example:8011/sconfig/V1.21/ShopUrl.txt -> 200", StubEngine.Logs);
 
         World.Serve(data, "sconfig/V1.21/ConfigVisibleData.txt", "{\"visible\":false}");
+        File.Delete(Path.Combine(data, "sconfig/V1.21/ShopUrl.txt"));
         UnityEngine.Object.Destroy(config.gameObject);
         StubEngine.Frame();
         DevScenes.Add("ConfigVisibleFromServer");
@@ -254,6 +256,7 @@ public class SettingsTests
         StubEngine.Frames(20);
         Assert.Contains(StubEngine.Logs, l => l.Contains("{\"visible\":false}"));
         Assert.False(config.controlObj[0].activeSelf);
+        Assert.Equal("https://h5.media.example/#/shop", ConfigVisibleFromServer.shopURL);
     }
 
     [Fact]
