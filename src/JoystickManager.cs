@@ -86,6 +86,13 @@ public class JoystickManager : MonoBehaviour
         joystick.onTouchUp.AddListener(this.OnTouchUp);
         if (arrow != null)
             upt = arrow.GetComponent<UIPlayTween>();
+        if (useMovingVisible)
+        {
+            // OnMove and OnMoveEnd show and hide the stick through a CanvasGroup on this object.
+            cgroup = GetComponent<CanvasGroup>();
+            if (cgroup == null)
+                cgroup = gameObject.AddComponent<CanvasGroup>();
+        }
         ScreenOriginChanger.Instance.OnScreenChangeToLandscape += OnScreenChangeToLandscape;
     }
 

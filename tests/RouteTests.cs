@@ -58,6 +58,19 @@ public class RouteTests
     }
 
     [Fact]
+    public void WithMovingVisibleTheStickShowsWhileItMovesAndHidesOnRelease()
+    {
+        ScenicTests.EnterArea(before: _ => ((GameObject)Resources.Load("UI/DynamicJoystickN")).GetComponent<JoystickManager>().useMovingVisible = true);
+        ((GameObject)Resources.Load("UI/DynamicJoystickN")).GetComponent<JoystickManager>().useMovingVisible = false;
+        var group = Object.FindObjectOfType<JoystickManager>().GetComponent<CanvasGroup>();
+        Walk(0, 1, 5);
+        Assert.Equal((1f, JoystickSate.Up), (group.alpha, TLController.ControlState));
+        Stick.StubRelease();
+        StubEngine.Frames(3);
+        Assert.Equal(0f, group.alpha);
+    }
+
+    [Fact]
     public void StickDownTurnsTheCharacterAndPlaysTheRouteBack()
     {
         ScenicTests.EnterArea();
