@@ -22,12 +22,13 @@ public class ClickInfo : ScriptableObject
     // 若目标名非空，查找目标物体并记录其位置
     public void CheckTarget(string targetName)
     {
-        // A null name passes this check too. Find runs twice, and a missing object makes the
-        // second call throw rather than leave clickObj null.
+        // A null name passes this check too. A missing object leaves clickObj null and
+        // objInitPos as it was.
         if (targetName != string.Empty)
         {
             clickObj = GameObject.Find(targetName);
-            objInitPos = GameObject.Find(targetName).transform.position;
+            if (clickObj != null)
+                objInitPos = clickObj.transform.position;
         }
     }
 
@@ -37,6 +38,7 @@ public class ClickInfo : ScriptableObject
         clickPos = Vector3.zero;
         objInitPos = Vector3.zero;
         clickName = string.Empty;
+        clickTag = string.Empty;
         clickObj = null;
         clickOnUI = false;
         LocalVec = Vector3.zero;

@@ -16,8 +16,9 @@ public class Driver : IDriver {
   void MainLoop() {
     while(true) {
       Thread.Sleep(100);
-      if(DriverLoop != null) {
-        DriverLoop(0.1f);
+      var loop = DriverLoop;
+      if(loop != null) {
+        loop(0.1f);
       }
     }
   }

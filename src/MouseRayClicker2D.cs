@@ -50,6 +50,7 @@ public class MouseRayClicker2D : MonoBehaviour
         {
             clickInfo = ScriptableObject.CreateInstance<ClickInfo>();
         }
+        clickInfo.ClearAll();
 
         Vector3 initScreenPos = GetInputPos(); // 返回屏幕坐标(w=0, h=0)
         Vector3 inputWorldPos = Camera.main.ScreenToWorldPoint(initScreenPos); // 手指/鼠标坐标——转为透视投影下的世界坐标
@@ -93,6 +94,10 @@ public class MouseRayClicker2D : MonoBehaviour
         {
             Vector2 pos = Input.GetTouch(0).position;
             initScreenPos = new Vector3(pos.x, pos.y, 0);
+        }
+        else
+        {
+            initScreenPos = Input.mousePosition;
         }
 #else
         if (Input.touchCount > 0)

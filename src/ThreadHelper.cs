@@ -53,10 +53,12 @@ public class ThreadHelper : MonoBehaviour
             if (currentAction != null)
             {
                 // Queued actions run while the lock is held, so Execute calls from other threads
-                // wait until they finish.
-                currentAction();
+                // wait until they finish. The queue is emptied first, so an action that throws
+                // does not run again, and work an action queues runs in the next Update.
+                Action action = currentAction;
+                currentAction = null;
+                action();
             }
-            currentAction = null;
         }
     }
 }

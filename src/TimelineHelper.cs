@@ -68,8 +68,13 @@ public class TimelineHelper
         {
             www = new WWW(path);
             yield return www;
-            ab = www.assetBundle;
-            data.TLAB.Add(path, ab);
+            // A load of the same path that finished meanwhile has cached its bundle already. A
+            // failed download caches nothing and ends here, without onLoad.
+            ab = data.TLAB.ContainsKey(path) ? data.TLAB[path] : www.assetBundle;
+            www.Dispose();
+            if (ab == null)
+                yield break;
+            data.TLAB[path] = ab;
             asset = ab.LoadAsset<PlayableAsset>(assetName);
         }
         

@@ -72,9 +72,9 @@ public static class UIExtern
 
         if (uiCamera == null)
             Debug.Log("UI:<color =red>!!!!请设置UICamera的标签为UICamera</color>");
-        // No camera is passed, which matches a Screen Space - Overlay canvas. The result is
-        // relative to the rect's pivot, so a centred pivot gives (0, 0) at the centre.
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(rect.GetComponent<RectTransform>(), screenPoint, null, out localPoint);
+        // The UI camera found above renders the canvas. The result is relative to the rect's
+        // pivot, so a centred pivot gives (0, 0) at the centre.
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(rect.GetComponent<RectTransform>(), screenPoint, uiCamera, out localPoint);
         return localPoint;
     }
 

@@ -192,7 +192,7 @@ public class WebRequestHelper
     static IEnumerator _GetAssetBundle(string url, Action<AssetBundle> actionResult)
     {
         var www = new UnityWebRequest(url);
-        var handler = new DownloadHandlerAssetBundle(www.url, uint.MaxValue);
+        var handler = new DownloadHandlerAssetBundle(www.url, 0);
         www.downloadHandler = handler;
         yield return www.SendWebRequest();
         // Null is passed to the callback when the download fails.
@@ -267,7 +267,7 @@ public class WebRequestHelper
             uwr.SetRequestHeader("Token", userToken);
             Debug.Log("应用了Token");
         }
-        uwr.SetRequestHeader("Content-Type", "application/json");
+        uwr.SetRequestHeader("Content-Type", "application/x-www-form-urlencoded");
         uwr.SetRequestHeader("accept", "application/json");
         yield return uwr.SendWebRequest();
 

@@ -162,12 +162,59 @@ public class DevTests
         Assert.Equal(0, ran);
         StubEngine.Frame();
         Assert.Equal(-main, ran);
+        helper.Execute(() => { ran = 1; helper.Execute(() => ran += 10); throw new InvalidOperationException("queued"); });
+        StubEngine.Frames(3);
+        Assert.Equal(11, ran);
         int other = main;
         var ticked = new ManualResetEventSlim();
         var driver = new Driver { DriverLoop = dt => { other = Environment.CurrentManagedThreadId; ticked.Set(); } };
         Assert.True(ticked.Wait(3000));
         driver.DriverLoop = null;
         Assert.NotEqual(main, other);
+    }
+
+    [Fact]
+    public void AClickOnEmptySpaceClearsTheLastHitAndScreenPointsGoThroughTheUiCamera()
+    {
+        World.Fresh();
+        new GameObject("Cam") { tag = "MainCamera" }.AddComponent<Camera>().orthographic = true;
+        var target = new GameObject("Target") { tag = "Player" };
+        target.AddComponent<Collider2D>();
+        StubEngine.Press(Screen.width / 2f, Screen.height / 2f);
+        ClickInfo info = MouseRayClicker2D.GetMouseRayHit();
+        Assert.Equal((target, "Target", "Player"), (info.clickObj, info.clickName, info.clickTag));
+        StubEngine.Press(1, 1);
+        Assert.Same(info, MouseRayClicker2D.GetMouseRayHit(info));
+        Assert.Equal(((GameObject)null, "", ""), (info.clickObj, info.clickName, info.clickTag));
+
+        var ui = new GameObject("UICam") { tag = "UICamera" }.AddComponent<Camera>();
+        ui.orthographic = true;
+        ui.transform.position = new Vector3(0, 0, -10);
+        Transform panel = new GameObject("Panel", typeof(RectTransform)).transform;
+        Assert.Equal(Vector2.zero, panel.ConvertScreenPointToUI(new Vector2(Screen.width / 2f, Screen.height / 2f)));
+    }
+
+    [Fact]
+    public void TimelineBundlesLoadedTogetherBothArriveAFailedOneIsNotKeptAndFormPostsSayForm()
+    {
+        string data = World.Fresh();
+        const string url = "https://media.example/tl/t21.bundle";
+        var loaded = new List<TimelineProxy>();
+        TimelineHelper.AddTimelineBundle(new GameObject("A"), "t21", url, loaded.Add);
+        StubEngine.Frames(3);
+        Assert.Empty(loaded);
+        World.Serve(data, "tl/t21.bundle", File.ReadAllText(Path.Combine(Host.SampleData(), "tl/road101.bundle")).Replace("road101", "t21"));
+        TimelineHelper.AddTimelineBundle(new GameObject("A"), "t21", url, loaded.Add);
+        TimelineHelper.AddTimelineBundle(new GameObject("B"), "t21", url, loaded.Add);
+        StubEngine.Frames(3);
+        Assert.Equal(2, loaded.Count);
+        Assert.All(loaded, p => Assert.NotNull(p.Director.playableAsset));
+
+        string type = null;
+        WebRequestHelper.Post("https://api.example/form", new Dictionary<string, string> { ["a"] = "1" }, r => type = r.GetRequestHeader("Content-Type"));
+        Assert.True(StubEngine.RunUntil(() => type != null, 10));
+        Assert.Equal("application/x-www-form-urlencoded", type);
+        Assert.Contains("POST /form a=1", Host.Server.Requests);
     }
 
     [Fact]
