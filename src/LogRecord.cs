@@ -45,6 +45,11 @@ public class LogRecord : MonoBehaviour {
         Application.logMessageReceived += Application_logMessageReceived;
 	}
 
+    void OnDestroy()
+    {
+        Application.logMessageReceived -= Application_logMessageReceived;
+    }
+
     private void Application_logMessageReceived(string condition, string stackTrace, LogType type)
     {
         switch (type)

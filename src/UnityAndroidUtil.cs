@@ -11,16 +11,19 @@ public class UnityAndroidUtil : MonoBehaviour
     /// </summary>
     public static T CallAndroid<T>(string methodName, object o)
     {
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-
-        return jo.Call<T>(methodName, o);
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+        {
+            return jo.Call<T>(methodName, o);
+        }
     }
 
     public static T CallAndroidDetail<T>(string packageName, string fieldName, string methodName, object o)
     {
-        AndroidJavaClass jc = new AndroidJavaClass(packageName);
-        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>(fieldName);
-        return jo.Call<T>(methodName, o);
+        using (AndroidJavaClass jc = new AndroidJavaClass(packageName))
+        using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>(fieldName))
+        {
+            return jo.Call<T>(methodName, o);
+        }
     }
 }

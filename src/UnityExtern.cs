@@ -43,11 +43,11 @@ public static class UnityExtern
         return result;
     }
     /// <summary>
-    /// For example, "abcdef" with 3 gives "abc...". A maxLen larger than the string returns it
-    /// unchanged.
+    /// For example, "abcdef" with 3 gives "abc...". A maxLen not smaller than the string returns
+    /// it unchanged.
     /// </summary>
     public static string GetMaxLengthString(this string origin,int maxLen) {
-        if (maxLen > origin.Length)
+        if (maxLen >= origin.Length)
         {
             return origin;
         }
