@@ -341,6 +341,29 @@ public class RouteTests
     }
 
     [Fact]
+    public void ThePlayerRefusesARewindAtTheStartRewindsASingleClipAndStaysStopped()
+    {
+        World.Fresh();
+        var p = Object.Instantiate(Resources.Load<GameObject>("AVProPlayer_All")).GetComponent<AVProPlayer_All>();
+        p.OpenPath("https://media.example/v/1.mp4", "");
+        StubEngine.Frames(2);
+        p.Seek(5);
+        p.Rewind();
+        StubEngine.Frames(30);
+        Assert.InRange(p.CurTime, 3.9f, 4.1f);
+        float at = p.CurTime;
+        p.Stop();
+        StubEngine.Frames(5);
+        Assert.Equal(at, p.CurTime);
+        p.OpenPath("https://media.example/v/1_yy.mp4", "https://media.example/v/1_yy_r.mp4");
+        p.Rewind();
+        StubEngine.Frames(10);
+        Assert.True(p.CanPlay());
+        Assert.Equal(0.01f, p.CurTime);
+        Assert.Empty(StubEngine.Errors);
+    }
+
+    [Fact]
     public void ShortPushesAndTheStopBandPauseAndLockedSidesOnlyPan()
     {
         ScenicTests.EnterArea();

@@ -530,8 +530,10 @@ namespace Assets.Script.VideoPlayer
         /// </summary>
         public void DoRewind()
         {
-            // Uses the reverse clip even in single mode, so backwardPlayer must exist here.
-            float restTime = forwardPlayer.Info.GetDurationMs() - backwardPlayer.Control.GetCurrentTimeMs();
+            // Refuses within 0.3 s of the start. The forward clip holds that time in both modes;
+            // single mode has no reversed clip, and right after a dual open it is parked before the
+            // duration is known.
+            float restTime = forwardPlayer.Control.GetCurrentTimeMs();
             if (restTime * 0.001F <= 0.3f)
             {
                 return;
@@ -735,6 +737,8 @@ namespace Assets.Script.VideoPlayer
             forwardPlaying = false;
             backwardPlaying = false;
             pauseTime = 0;
+            // Clears the command, so Update does not start playback again.
+            inputValue = 0;
         }
 
 
@@ -771,8 +775,8 @@ namespace Assets.Script.VideoPlayer
         /// <returns></returns>
         public bool CanPlay()
         {
-            // Returns true while buffering, i.e. the opposite of what the name suggests.
-            return IsBuffer;
+            // The opposite of IsBuffer: true once the clips are ready and not seeking.
+            return !IsBuffer;
         }
         [Inspector]
         public static bool IsUrl(string str)

@@ -68,6 +68,8 @@ namespace Assets.Script.VideoPlayer
         {
             rewindFlag = true;
             mp.Control.Pause();
+            // Only one rewind loop runs; an earlier one, still waiting, is stopped.
+            StopAllCoroutines();
             StartCoroutine(RewindTimeline());
         }
 
