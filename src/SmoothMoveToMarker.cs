@@ -33,6 +33,8 @@ public class SmoothMoveToMarker : ScriptableObject
         }
         else
         {
+            // Ends a slide still running, so Update does not move the map off the jump.
+            isMovement = false;
             OnlineMaps.instance.position = toPosition;
         }
     }

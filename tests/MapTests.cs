@@ -134,6 +134,28 @@ public class MapTests
     }
 
     [Fact]
+    public void EachShowLeavesOneMarkerLoopAndABigMapShownFirstWalksToo()
+    {
+        EnterWithMap();
+        StubInput.Click(Mask);
+        StubEngine.Frames(3);
+        StubInput.Click("MapUI(Clone)/Canvas/btSmall");
+        StubEngine.Frames(3);
+        int redraws = 0;
+        Map.OnMapUpdated += () => redraws++;
+        StubEngine.Frames(60);
+        Assert.InRange(redraws, 3, 4); // one walk every 0.6 s
+
+        var big = Route.gameObject.AddComponent<GPSRoute>();
+        big.prefab = Route.prefab;
+        big.walkRoute.Add(Vector3.zero);
+        big.fullRoute.AddRange(Route.fullRoute);
+        big.ShowBigMap();
+        StubEngine.Frames(30);
+        Assert.Empty(StubEngine.Errors);
+    }
+
+    [Fact]
     public void TheBigMapReopensAtTheUsersZoomAfterAVideoSwitch()
     {
         EnterWithMap();

@@ -156,7 +156,7 @@ namespace InfinityCode.OnlineMapsExamples
         public void InitScenicPoint(object data)
         {
             scenePoints.Clear();
-            scenePoints = data as List<ScenicPoint>;
+            scenePoints = new List<ScenicPoint>(data as List<ScenicPoint>);
             Debug.Log(scenePoints.Count + "====================>>>>>>>>>>>>");
         }
 
@@ -238,8 +238,10 @@ namespace InfinityCode.OnlineMapsExamples
 
         public void ClearMap()
         {
-            // LoopNow exits at its next check of stop.
+            // LoopNow exits at its next check of stop; the running one is also stopped here, as
+            // ShowMap clears stop again before that check.
             stop = true;
+            CoroutineMgr.Stop("GPSRoute_LoopNow");
             foreach (var item in marker_tips)
             {
                 Destroy(item.Value);
@@ -295,7 +297,7 @@ namespace InfinityCode.OnlineMapsExamples
 
             Vector2 pos = Vec3ToVec2(walkRoute[walkRoute.Count - 1]);
             playerMarker = OnlineMapsMarker3DManager.CreateItem(pos, prefab, prefab.transform.localScale.x);           //绘制定位点
-            CoroutineMgr.Start(LoopNow());
+            CoroutineMgr.Start("GPSRoute_LoopNow", LoopNow());
 
             for (int i = 0; i < routes.Count; i++)
             {
@@ -400,7 +402,7 @@ namespace InfinityCode.OnlineMapsExamples
             yield return 0;
             Vector2 pos = Vec3ToVec2(walkRoute[walkRoute.Count - 1]);
             playerMarker = OnlineMapsMarker3DManager.CreateItem(pos, prefab, prefab.transform.localScale.x);
-            CoroutineMgr.Start(LoopNow());
+            CoroutineMgr.Start("GPSRoute_LoopNow", LoopNow());
 
             // Restores the zoom saved when the small map was last shown, or 16 if it never was.
             GetComponent<LocateMarker>().CenterViewMarkers(saveBigMapZoom, true);
@@ -516,7 +518,8 @@ namespace InfinityCode.OnlineMapsExamples
             currentPoint = Vector3.Lerp(startP, endP, T);
             walkRoute.Add(currentPoint);
 
-            walk_Line.points = Vec3ToVec2(walkRoute);
+            // The big map draws no walked line; walk_Line exists once a small map was shown.
+            if (walk_Line != null) walk_Line.points = Vec3ToVec2(walkRoute);
             Vector2 pos = Vec3ToVec2(walkRoute[walkRoute.Count - 1]);
             playerMarker.SetPosition(pos.x, pos.y);
             // Longitude maps to x and latitude to z. The vector points from endP back to the
@@ -557,7 +560,7 @@ namespace InfinityCode.OnlineMapsExamples
             currentPoint = Vector3.Lerp(startP, endP, T);
             walkRoute.Add(currentPoint);
 
-            walk_Line.points = Vec3ToVec2(walkRoute);
+            if (walk_Line != null) walk_Line.points = Vec3ToVec2(walkRoute);
             Vector2 pos = Vec3ToVec2(walkRoute[walkRoute.Count - 1]);
             playerMarker.SetPosition(pos.x, pos.y);
             Vector3 rotP = currentPoint - endP;
