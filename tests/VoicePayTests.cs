@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using Assets.Script;
 using Example;
 using Newtonsoft.Json.Linq;
 using RenderHeads.Media.AVProVideo;
@@ -76,6 +77,11 @@ public class VoicePayTests
         voice.Control.Seek(19900);
         StubEngine.Frames(30);
         Assert.True(voice.Control.IsFinished());
+        Assert.True(bgm.Control.IsPlaying());
+        SoundManager.ReplayVoice();
+        Assert.False(bgm.Control.IsPlaying());
+        voice.Control.Seek(19900);
+        StubEngine.Frames(30);
         Assert.True(bgm.Control.IsPlaying());
     }
 

@@ -46,8 +46,9 @@ namespace Assets.Script
             }
             set
             {
-                // Only a change is saved, announced through OnBgmMute and applied to the volume.
-                if (isBgmOn == value)
+                // Only a change is saved, announced through OnBgmMute and applied to the volume; the
+                // getter reads the saved setting first.
+                if (IsBgmOn == value)
                     return;
 
                 isBgmOn = value;
@@ -140,10 +141,15 @@ namespace Assets.Script
         //播放当前音频（可以复制原来的音频）
         public static void ReplayVoice()
         {
-            // Stop then Play restarts from the beginning. No new loop is started and OnVoiceStart
-            // is not raised.
+            // Stop then Play restarts from the beginning, with a new loop to detect the end.
+            // OnVoiceStart is not raised.
+            if (voicePlayer == null)
+                return;
+            voicePlayer.StopAllCoroutines();
             voicePlayer.Control.Stop();
             voicePlayer.Control.Play();
+            playFlag = true;
+            voicePlayer.StartCoroutine(SoundLoop());
             if (bgmPlayer)
             {
                 bgmPlayer.Control.Pause();
@@ -156,6 +162,8 @@ namespace Assets.Script
         /// </summary>
         public static void StopVoice()
         {
+            if (voicePlayer == null)
+                return;
             voicePlayer.Control.Stop();
 
             if (OnVoiceEnd != null)
@@ -242,12 +250,16 @@ namespace Assets.Script
 
         public static void ReplayBGM()
         {
+            if (bgmPlayer == null)
+                return;
             bgmPlayer.Control.Stop();
             bgmPlayer.Control.Play();
         }
 
         public static void StopBGM()
         {
+            if (bgmPlayer == null)
+                return;
             bgmPlayer.Control.Stop();
         }
 
