@@ -151,6 +151,8 @@ public class ShortVideoManager : MonoBehaviour
                 Debug.Log(www.downloadHandler.text);
                 ResponseData response = JsonConvert.DeserializeObject<ResponseData>(www.downloadHandler.text);
                 logoShortVideoInfo = response.data;
+                if (logoShortVideoInfo == null || logoShortVideoInfo.Count == 0)
+                    return;
                 Debug.Log(logoShortVideoInfo.Count);
                 FirstShortVideo(logoShortVideoInfo);
             });
@@ -376,7 +378,7 @@ public class ShortVideoManager : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log(www.error);
-            yield return null;
+            yield break;
         }
         else
         {

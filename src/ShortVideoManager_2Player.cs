@@ -111,7 +111,7 @@ public class ShortVideoManager_2Player : MonoBehaviour
     void Awake()
     {
         AndroidStatusBar.statusBarState = AndroidStatusBar.States.Visible;
-        Screen.orientation = ScreenOrientation.PortraitUpsideDown;
+        Screen.orientation = ScreenOrientation.Portrait;
     }
 
     void Start()
@@ -138,9 +138,11 @@ public class ShortVideoManager_2Player : MonoBehaviour
             a =>
             {
                 Debug.Log(a.downloadHandler.text);
-                // A missing or empty data list reaches FirstShortVideo unchecked.
+                // A missing or empty data list plays nothing.
                 ResponseData rData = JsonConvert.DeserializeObject<ResponseData>(a.downloadHandler.text);
                 logoShortVideoInfo = rData.data;
+                if (logoShortVideoInfo == null || logoShortVideoInfo.Count == 0)
+                    return;
                 Debug.Log(logoShortVideoInfo.Count);
 
                 FirstShortVideo(logoShortVideoInfo);
@@ -287,7 +289,7 @@ public class ShortVideoManager_2Player : MonoBehaviour
         prepareMR.enabled = true;
 
         p = GetPlayer();
-        // Needs at least one entry; an empty list throws on videoUrls[0].
+        // Needs at least one entry; the caller passes none when the list is empty.
         open = p.OpenVideoFromFile(MediaPlayer.FileLocation.AbsolutePathOrURL, videoUrls[index], false);
         Msg.Log("open = " + open + " index: " + index + " url: " + videoUrls[index]);
         nameText.text = datas[index].name;
@@ -355,12 +357,11 @@ public class ShortVideoManager_2Player : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log(www.error);
-            yield return null;
+            yield break;
         }
         else
             downloaded = true;
 
-        // Runs on error too, so the prepare material may get the texture from a failed request.
         prepareMR.sharedMaterial.mainTexture = www.texture;
     }
 

@@ -208,6 +208,7 @@ public class ShortVideoTests
         try
         {
             var m = Started<ShortVideoManager_2Player>(Home);
+            Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
             Assert.True(StubEngine.RunUntil(() => m.player1.Control.CanPlay()));
             Assert.Equal(("http://m/11.mp4", "http://m/12.mp4"), (m.player.m_VideoPath, m.player1.m_VideoPath));
             Assert.True(m.player.Control.IsPlaying());
