@@ -42,9 +42,15 @@ public class StartTests
         mgr.ReleaseAll();
         BaseModule m = mgr.CreateModule("GameRandomEntry");
         Assert.NotNull(m);
+        Assert.Null(mgr.CreateModule("NoSuchModule"));
         Assert.Null(mgr.CreateModule("GameRandomEntry"));
         Assert.Same(m, mgr.GetModule("GameRandomEntry"));
         mgr.ReleaseModule("GameRandomEntry");
+        Assert.Null(mgr.GetModule("GameRandomEntry"));
+        // A name whose type does not resolve is not kept, so releasing it or all goes through.
+        mgr.ReleaseModule("NoSuchModule");
+        mgr.CreateModule("GameRandomEntry");
+        mgr.ReleaseAll();
         Assert.Null(mgr.GetModule("GameRandomEntry"));
     }
 }

@@ -42,8 +42,9 @@ namespace RENVARIX.Module
             if (t != null)
                 module = System.Activator.CreateInstance(t) as BaseModule;
 
-            // The name is added even when no type resolved, so that name then maps to null.
-            this.m_mapModules.Add(name, module);
+            // Only a module that was created is added, so no name maps to null.
+            if (module != null)
+                this.m_mapModules.Add(name, module);
             return module;
         }
 
