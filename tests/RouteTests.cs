@@ -142,6 +142,20 @@ public class RouteTests
     }
 
     [Fact]
+    public void AForwardRoadOpenedDuringATurnEndsOnTheForwardCamera()
+    {
+        ScenicTests.EnterArea();
+        StubEngine.Frames(60);
+        Assert.True(StubInput.Click(Main + "Bottom/btTurnBack"));
+        StubEngine.Frames(20);
+        Assert.True(StubInput.Click("Canvas/Layer2/UIButtonDefaultScenicPoint/btSwitchScenicPoint"));
+        Assert.True(StubEngine.RunUntil(() => !TCameraController.switching, 300));
+        Assert.True(PlayerState.ForwardState);
+        Assert.Same(Loader.forwardCam.transform.GetChild(0), Cam);
+        Assert.True(Cam.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
     public void AfterATurnTheScenicPointButtonWalksForwardAndTheNextTurnStillTurns()
     {
         ScenicTests.EnterArea();

@@ -73,6 +73,10 @@ namespace RENVARIX.Core.Camera
 
 
         public static bool switching;
+        /// <summary>
+        /// 切换协程是否在运行
+        /// </summary>
+        bool turning;
 
         void Start()
         {
@@ -119,7 +123,9 @@ namespace RENVARIX.Core.Camera
                 curForward = forward;
             }
 
-            StartCoroutine(SwitchCamera(forwardCam, backCam, forward));
+            // A change during a running switch is taken up when that switch ends.
+            switching = true;
+            if (!turning) StartCoroutine(SwitchCamera(forwardCam, backCam, forward));
         }
 
         void ChangeState(bool forward)
@@ -131,6 +137,7 @@ namespace RENVARIX.Core.Camera
 
         IEnumerator SwitchCamera(Transform self, Transform back, bool forward)
         {
+            turning = true;
             // Stops joystick input while the switch runs.
             TLController.ControlState = JoystickSate.Stop;
 
@@ -154,7 +161,10 @@ namespace RENVARIX.Core.Camera
             // affects the old camera until then.
             ChangeState(forward);
 
-            switching = false;
+            turning = false;
+            // The direction changed again meanwhile: the swapped cameras switch back.
+            if (curForward != forward) StartCoroutine(SwitchCamera(forwardCam, backCam, curForward));
+            else switching = false;
         }//切换摄像机
         private void Update()
         {
@@ -191,6 +201,8 @@ namespace RENVARIX.Core.Camera
         private void OnDisable()
         {
             UnRegisterMsg();
+            // A switch cut short by leaving the scene must not block turns in the next one.
+            switching = false;
         }
         public void RegisterMsg()
         {
