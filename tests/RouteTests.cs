@@ -156,6 +156,21 @@ public class RouteTests
     }
 
     [Fact]
+    public void ARoadWithoutAScenicPointAfterOneWithAPointReportsNoneAsPassed()
+    {
+        ScenicTests.EnterArea(before: dir => World.Serve(dir, "scenic/spots@page=1&page_size=40&resort_id=7",
+            "{\"list\":[{\"id\":71,\"name\":\"湖畔亭\",\"video_info\":{\"video_id\":101,\"video_time\":6}}]}"));
+        Stick.StubMove(new Vector2(0, 1));
+        Assert.True(StubEngine.RunUntil(() => StubEngine.Logs.Any(l => l.Contains("走过景点：71")), 100));
+        Stick.StubRelease();
+        StubEngine.Frames(60);
+        MsgCenter.Call(this, "VideoSelector_SelectVideoByVideoID", 102L);
+        Assert.True(StubEngine.RunUntil(() => TLController.currentVideoID == 102 && !UILoadingPanel.isLoading, 300));
+        Walk(0, 1, 60);
+        Assert.DoesNotContain(StubEngine.Logs, l => l.Contains("走过景点：0"));
+    }
+
+    [Fact]
     public void AfterATurnTheScenicPointButtonWalksForwardAndTheNextTurnStillTurns()
     {
         ScenicTests.EnterArea();

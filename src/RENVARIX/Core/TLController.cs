@@ -209,8 +209,8 @@ namespace RENVARIX.Core
             #region 风景点
             // The spots may arrive after the road opened; the window is then worked out again.
             if (curScenicTime != data.GetScenicPointTime(currentVideoID)) ReadyCheckScenic(currentVideoID);
-            // The window defaults to (-1,-1) and is only widened when a scenic time is positive,
-            // so clips without a point never match. The hasAddScenic flag makes the point count
+            // The window is (-1,-1) unless the clip has a point with a positive time, so clips
+            // without a point never match. The hasAddScenic flag makes the point count
             // once per open.
             if (!hasAddScenic&&videoPlayer.CurTime > curScenicTimeMin && videoPlayer.CurTime < curScenicTimeMax) {
                 long pid = data.GetScenicPointID(currentVideoID);
@@ -275,7 +275,9 @@ namespace RENVARIX.Core
         void ReadyCheckScenic(long vid) {
             curScenicTime = data.GetScenicPointTime(currentVideoID);
             hasAddScenic = false;
-            if (curScenicTime > 0) {
+            // A video without a point gets no window, so the last video's window is not kept.
+            curScenicTimeMin = curScenicTimeMax = -1;
+            if (curScenicTime > 0 && data.GetScenicPointID(currentVideoID) != 0) {
                 // The point counts as passed anywhere within ±10 s of its time. A point at 30 s
                 // gives the window 20–40 s.
                 curScenicTimeMin = curScenicTime - 10;
