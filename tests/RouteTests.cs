@@ -116,6 +116,22 @@ public class RouteTests
     }
 
     [Fact]
+    public void UnlockingANewAreaJoystickStopsWalking()
+    {
+        ScenicTests.EnterArea();
+        MsgCenter.Call(this, "JoystickModule_InitNewAreaJoystick", 3333);
+        StubEngine.Frames(2);
+        Stick.StubMove(new Vector2(0, 1));
+        StubInput.Drag(GameObject.Find(Lock), new Vector2(500, 200), new Vector2(500, 700), 4);
+        Stick.StubRelease();
+        Assert.True(AutoLock.Locked);
+        StubEngine.Frames(10);
+        Assert.Equal(JoystickSate.Up, TLController.ControlState);
+        StubInput.Drag(GameObject.Find(Lock + "/UnlockArea"), new Vector2(500, 500), new Vector2(400, 500));
+        Assert.Equal(JoystickSate.Stop, TLController.ControlState);
+    }
+
+    [Fact]
     public void TheTurnButtonFlipsStateCamerasAndCharacter()
     {
         ScenicTests.EnterArea();
