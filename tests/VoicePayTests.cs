@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using Assets.Script;
 using Example;
 using Newtonsoft.Json.Linq;
 using RenderHeads.Media.AVProVideo;
@@ -59,6 +60,9 @@ public class VoicePayTests
     {
         Enter(autoPlay);
         if (bought) Host.Server.MarkPaid("202");
+        var guide = (RENVARIX.Module.Business.GuideVoiceHandler)Singleton<RENVARIX.Module.ModuleMgr>.Instance.GetModule("GuideVoiceHandler");
+        var changed = new System.Collections.Generic.List<string>();
+        guide.OnCurrentVoiceChanged += v => changed.Add(v.url);
         ReachAudioEvent();
         MediaPlayer bgm = Player("https://media.example/bgm/7.mp3");
         if (package == 0)
@@ -68,8 +72,8 @@ public class VoicePayTests
             return;
         }
         MediaPlayer voice = Player(Voice(package, "lake_gate"));
-        var guide = (RENVARIX.Module.Business.GuideVoiceHandler)Singleton<RENVARIX.Module.ModuleMgr>.Instance.GetModule("GuideVoiceHandler");
         Assert.Equal(voice.m_VideoPath, guide.CurrentVoice.url);
+        Assert.Equal(new[] { voice.m_VideoPath }, changed);
         Assert.DoesNotContain(StubEngine.Logs, l => l.Contains("open " + Voice(bought ? 201 : 202, "lake_gate")));
         Assert.True(voice.Control.IsPlaying());
         Assert.False(bgm.Control.IsPlaying());
@@ -77,6 +81,22 @@ public class VoicePayTests
         StubEngine.Frames(30);
         Assert.True(voice.Control.IsFinished());
         Assert.True(bgm.Control.IsPlaying());
+    }
+
+    [Fact]
+    public void VoiceHandlersRegisteredAgainHearTheEndOfAVoiceOnce()
+    {
+        Enter(false);
+        var mgr = Singleton<RENVARIX.Module.ModuleMgr>.Instance;
+        foreach (string m in new[] { "GuideVoiceHandler", "TourVoiceHandler" }) { mgr.ReleaseModule(m); mgr.CreateModule(m); }
+        int paused = 0, finished = 0;
+        GlobalEvent.AddListener("OnGuideVoicePause", () => paused++);
+        GlobalEvent.AddListener("OnVoiceFinished", () => finished++);
+        SoundManager.PlayVoice(Voice(201, "lake_gate"));
+        StubEngine.Frames(3);
+        Player(Voice(201, "lake_gate")).Control.Seek(19900);
+        StubEngine.Frames(30);
+        Assert.Equal((1, 1), (paused, finished));
     }
 
     [Fact]

@@ -71,14 +71,15 @@ namespace RENVARIX.Module.Business
         // Set by PauseVoice, cleared by PlayVoice and ResumeVoice: a paused voice can be resumed.
         public bool voicePaused;
         private List<TimelineEventDataAudio> voiceData = new List<TimelineEventDataAudio>();
+        private Action onVoiceFinished;
 
         public override void Register()
         {
             MsgCenter.RegisterMsg(this, "GuideVoiceHandler_PlaySelectPackage", PlaySelectVoice);
             MsgCenter.RegisterMsg(this, "GuideVoiceHandler_SetCurrentEventVoiceData", SetCurrentEventVoiceData);
             InitData();
-            // A lambda is added on every Register and never removed in UnRegister.
-            Assets.Script.SoundManager.OnVoiceFinished += () =>
+            // The handler is kept so that UnRegister removes it.
+            Assets.Script.SoundManager.OnVoiceFinished += onVoiceFinished = () =>
             {
                 voiceIsPlaying = false;
                 GlobalEvent.Invoke("OnGuideVoicePause");
@@ -102,6 +103,7 @@ namespace RENVARIX.Module.Business
         {
             MsgCenter.UnRegisterMsg(this, "GuideVoiceHandler_SetCurrentEventVoiceData", SetCurrentEventVoiceData);
             MsgCenter.UnRegisterMsg(this, "GuideVoiceHandler_PlaySelectPackage", PlaySelectVoice);
+            Assets.Script.SoundManager.OnVoiceFinished -= onVoiceFinished;
         }
 
         private void PlaySelectVoice(object obj)
@@ -234,14 +236,14 @@ namespace RENVARIX.Module.Business
                 if (currentPackageList[i].price < 0.005)
                 {
                     canPlayVoice.Add(voice);
-                    currentVoice = voice;
+                    CurrentVoice = voice;
                     break;
                 }
                 // Only a paid package reaches here; the purchase check runs before the next
                 // package is tried.
                 yield return CheckHasBoughtOrFree(currentPackageList[finalI].id, PayItemType.Voice, res =>
                 {
-                    if (res) { canPlayVoice.Add(voice); currentVoice = voice; }
+                    if (res) { canPlayVoice.Add(voice); CurrentVoice = voice; }
                 });
 
                 if (canPlayVoice.Count >= 1) break;

@@ -25,6 +25,7 @@ namespace RENVARIX.Module.Business
         List<TimelineEventDataAudio> voiceData  = new List<TimelineEventDataAudio>();
 
         public bool voiceIsPlaying = false;
+        private Action onVoiceFinished;
 
 
         public override void Register()
@@ -33,9 +34,8 @@ namespace RENVARIX.Module.Business
             CoroutineMgr.Start(InitData());
 
             #region 语音播报完成事件
-            // The lambda is never removed in UnRegister, so registering twice adds a second
-            // handler.
-            SoundManager.OnVoiceFinished += () => {
+            // The handler is kept so that UnRegister removes it.
+            SoundManager.OnVoiceFinished += onVoiceFinished = () => {
                 this.voiceIsPlaying = false;
                 Debug.Log("UIVoiceListPanel_OnVoiceFinished");
                 Core.GlobalEvent.Invoke("OnVoiceFinished");
@@ -53,6 +53,7 @@ namespace RENVARIX.Module.Business
         public override void UnRegister()
         {
             MsgCenter.UnRegisterMsg(this, "UIVoiceListPanel_SetCurrentEventVoiceData", SetCurrentEventVoiceData);
+            SoundManager.OnVoiceFinished -= onVoiceFinished;
 
         }
 
