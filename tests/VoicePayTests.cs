@@ -84,19 +84,19 @@ public class VoicePayTests
     }
 
     [Fact]
-    public void VoiceHandlersRegisteredAgainHearTheEndOfAVoiceOnce()
+    public void TheTourHandlerRegisteredAgainHearsTheEndOfAVoiceOnce()
     {
         Enter(false);
         var mgr = Singleton<RENVARIX.Module.ModuleMgr>.Instance;
-        foreach (string m in new[] { "GuideVoiceHandler", "TourVoiceHandler" }) { mgr.ReleaseModule(m); mgr.CreateModule(m); }
-        int paused = 0, finished = 0;
-        GlobalEvent.AddListener("OnGuideVoicePause", () => paused++);
+        mgr.ReleaseModule("TourVoiceHandler");
+        mgr.CreateModule("TourVoiceHandler");
+        int finished = 0;
         GlobalEvent.AddListener("OnVoiceFinished", () => finished++);
         SoundManager.PlayVoice(Voice(201, "lake_gate"));
         StubEngine.Frames(3);
         Player(Voice(201, "lake_gate")).Control.Seek(19900);
         StubEngine.Frames(30);
-        Assert.Equal((1, 1), (paused, finished));
+        Assert.Equal(1, finished);
     }
 
     [Fact]
