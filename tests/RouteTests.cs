@@ -187,6 +187,18 @@ public class RouteTests
     }
 
     [Fact]
+    public void TheScenicPointModuleRegisteredAgainKeepsOneSetOfSpots()
+    {
+        ScenicTests.EnterArea();
+        StubEngine.Frames(40);
+        var mgr = Singleton<ModuleMgr>.Instance;
+        mgr.ReleaseModule("ScenicPointButtonHandler");
+        mgr.CreateModule("ScenicPointButtonHandler");
+        StubEngine.Frames(40);
+        Assert.Equal(3, Singleton<RENVARIX.Data.DataProxy>.Instance.ScenicPointInfos.Count);
+    }
+
+    [Fact]
     public void AfterATurnTheScenicPointButtonWalksForwardAndTheNextTurnStillTurns()
     {
         ScenicTests.EnterArea();

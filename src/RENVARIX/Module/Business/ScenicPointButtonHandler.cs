@@ -20,14 +20,16 @@ namespace RENVARIX.Module.Business
 
         public override void Register()
         {
-            // Clears the points left over from an earlier area before the new request fills them.
+            // Clears the points and infos left over from an earlier area before the new request
+            // fills them.
             data.ScenicPoints.Clear();
+            data.ScenicPointInfos.Clear();
             CoroutineMgr.Start(CheckData());
         }
 
         public override void UnRegister()
         {
-
+            TLController.OnVideoSwitch -= OnVideoChangeAction;
         }
 
 
@@ -37,8 +39,7 @@ namespace RENVARIX.Module.Business
         IEnumerator CheckData()
         {
             yield return new UnityEngine.WaitForSeconds(1f);
-            // Nothing in UnRegister removes this handler, so registering again adds a second
-            // subscription.
+            // UnRegister removes this handler.
             TLController.OnVideoSwitch += OnVideoChangeAction;
   
     
@@ -62,7 +63,7 @@ namespace RENVARIX.Module.Business
                     UnityEngine.Debug.Log("UI:" + 
                         "景区中的景点数目:" + data.ScenicPoints.Count);
 
-                    // ScenicPointInfos is never cleared here, so a second load appends duplicates.
+                    // ScenicPointInfos was cleared in Register, so this load fills it once.
                     for (int i = 0; i < data.ScenicPoints.Count; i++)
                     {
                         ScenicPointInfo scenicPointInfo = new ScenicPointInfo();
