@@ -71,6 +71,18 @@ public class ScenicTests
     }
 
     [Fact]
+    public void AnEmptyExtraInfoLeavesAnEmptyListWithoutAnError()
+    {
+        string dir = World.FreshSample();
+        World.Serve(dir, "scenic/resort/video/extra@resort_id=7", "");
+        PlayerPrefs.SetInt("isFirstTime", 1);
+        Host.Start(Enter);
+        StubEngine.Frames(30);
+        Assert.Empty(Singleton<DataProxy>.Instance.VideoExtraInfo);
+        Assert.DoesNotContain(StubEngine.Errors, e => e.Contains("NativeMsgProcessor"));
+    }
+
+    [Fact]
     public void ANegativeIdEntersTheRoadFromItsEndPlayingBack()
     {
         EnterArea();

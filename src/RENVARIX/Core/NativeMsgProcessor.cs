@@ -145,7 +145,8 @@ namespace RENVARIX.Core
              yield return WebRequestHelper._Get($"https://api.tour-service.example/scenic/resort/video/extra?resort_id={scenicID}", res =>
              {
                  string json = res.downloadHandler.text;
-                 data.VideoExtraInfo = JsonConvert.DeserializeObject<List<VideoExtraInfo>>(json);
+                 // A failed or empty answer leaves an empty list rather than null.
+                 data.VideoExtraInfo = JsonConvert.DeserializeObject<List<VideoExtraInfo>>(json) ?? new List<VideoExtraInfo>();
                   
                  Debug.Log("视频额外信息数目:" + data.VideoExtraInfo.Count);
              });
@@ -155,6 +156,8 @@ namespace RENVARIX.Core
 
             // Needs VideoExtraInfo, so it must run after the extra-info request completes.
             VideoExtraInfo startVideo = data.GetScenicStartRoadInfo();
+            // Without a start road there is nothing to select.
+            if (startVideo == null) yield break;
             long startID = startVideo.id;
             Debug.Log("startID:" + startID);
             MsgCenter.Call(this, "VideoSelector_SelectVideoByVideoID", startID);
