@@ -364,7 +364,7 @@ namespace RENVARIX.Core
                 ready = OpenFromLocalOrNet(url);
                 tryCount++;
                 Debug.Log("UI:<color=red> OpenTry: </color>" + tryCount);
-                if (tryCount >= 3) {//最多重试三次,超过了则跳过此视频.防止视频读取失败
+                if (!ready && tryCount >= 3) {//最多重试三次,超过了则跳过此视频.防止视频读取失败
                     Debug.Log("UI:<color=red> OpenTry  Break </color>");
                     yield break;
                 }
@@ -468,7 +468,7 @@ namespace RENVARIX.Core
                 ready = OpenFromLocalOrNet(url);
                 tryCount++;
                 Debug.Log("UI:<color=red> OpenTry: </color>" + tryCount);
-                if (tryCount >= 3) {//最多重试三次,超过了则跳过此视频.防止视频读取失败
+                if (!ready && tryCount >= 3) {//最多重试三次,超过了则跳过此视频.防止视频读取失败
                     Debug.Log("UI:<color=red> OpenTry  Break </color>");
                     yield break;
                 }

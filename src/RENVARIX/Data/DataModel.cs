@@ -145,7 +145,7 @@ namespace RENVARIX.Data
 
         public int CompareTo(NVideoInfo other)
         {
-            return (int)(this.video_id - other.video_id);
+            return this.video_id.CompareTo(other.video_id);
         }
     }
     /// <summary>

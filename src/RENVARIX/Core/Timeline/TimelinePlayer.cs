@@ -126,7 +126,9 @@ namespace RENVARIX.Core.Timeline
         public void Rewind()
         {
             rewindFlag = true;
-            StartCoroutine(RewindTimeline());
+            // A rewind still running is replaced, so time steps back once a frame.
+            if (rewinding != null) StopCoroutine(rewinding);
+            rewinding = StartCoroutine(RewindTimeline());
         }
 
         /// <summary>
@@ -231,6 +233,7 @@ namespace RENVARIX.Core.Timeline
 
         float curabTime;
         bool rewindFlag;//是不是在倒播
+        Coroutine rewinding;
         /// <summary>
         /// Steps time back by the frame's deltaTime, so one second of timeline passes per real
         /// second. At 60 fps that is about 0.0167 s per step. On passing zero it clamps to 0,

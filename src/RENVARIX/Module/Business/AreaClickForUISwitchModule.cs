@@ -89,7 +89,9 @@ namespace RENVARIX.Module.Business
 
         public override void UnRegister( )
         {
-
+            JoystickManager.Instance.OnSecondClick -= OnOtherFingerTouchScreen;
+            JoystickManager.Instance.OnClickArea -= OnClickArea;
+            JoystickManager.Instance.OnBeginMove -= HideMainUI;
         }
     }
 }

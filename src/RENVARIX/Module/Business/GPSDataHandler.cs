@@ -25,6 +25,8 @@ namespace RENVARIX.Module.Business
 
         public override void UnRegister()
         {
+            TLController.OnVideoSwitch -= OnVideoSwitchAction;
+            if (MapObject) Object.Destroy(MapObject);
         }
 
         /// <summary>

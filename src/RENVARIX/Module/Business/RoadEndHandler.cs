@@ -58,9 +58,9 @@ namespace RENVARIX.Module.Business
         }
         public void OpenRoadEndPanel(object obj)
         {
-            // Removes every visited id from the remaining list before showing it. The inner loop
-            // keeps going after RemoveAt, so the item that moves into slot j is skipped. For
-            // example, remaining [5,5] with visited 5 leaves [5].
+            // Removes every visited id from the remaining list before showing it. The index steps
+            // back after RemoveAt, so the item that moves into slot j is checked too. For
+            // example, remaining [5,5] with visited 5 leaves [].
             for (int i = 0; i < YetScenicPointsList.Count; i++)
             {
                 for (int j = 0; j < RemainScenicPointsList.Count; j++)
@@ -69,6 +69,7 @@ namespace RENVARIX.Module.Business
                     {
 
                         RemainScenicPointsList.RemoveAt(j);
+                        j--;
                
                     }
                 }
