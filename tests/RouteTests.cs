@@ -129,6 +129,22 @@ public class RouteTests
     }
 
     [Fact]
+    public void UnlockingANewAreaJoystickStopsWalking()
+    {
+        ScenicTests.EnterArea();
+        MsgCenter.Call(this, "JoystickModule_InitNewAreaJoystick", 3333);
+        StubEngine.Frames(2);
+        Stick.StubMove(new Vector2(0, 1));
+        StubInput.Drag(GameObject.Find(Lock), new Vector2(500, 200), new Vector2(500, 700), 4);
+        Stick.StubRelease();
+        Assert.True(AutoLock.Locked);
+        StubEngine.Frames(10);
+        Assert.Equal(JoystickSate.Up, TLController.ControlState);
+        StubInput.Drag(GameObject.Find(Lock + "/UnlockArea"), new Vector2(500, 500), new Vector2(400, 500));
+        Assert.Equal(JoystickSate.Stop, TLController.ControlState);
+    }
+
+    [Fact]
     public void TheTurnButtonFlipsStateCamerasAndCharacter()
     {
         ScenicTests.EnterArea();
@@ -152,6 +168,47 @@ public class RouteTests
         Turn();
         Assert.True(forwardCam.gameObject.activeInHierarchy);
         Assert.False(backCam.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void AForwardRoadOpenedDuringATurnEndsOnTheForwardCamera()
+    {
+        ScenicTests.EnterArea();
+        StubEngine.Frames(60);
+        Assert.True(StubInput.Click(Main + "Bottom/btTurnBack"));
+        StubEngine.Frames(20);
+        Assert.True(StubInput.Click("Canvas/Layer2/UIButtonDefaultScenicPoint/btSwitchScenicPoint"));
+        Assert.True(StubEngine.RunUntil(() => !TCameraController.switching, 300));
+        Assert.True(PlayerState.ForwardState);
+        Assert.Same(Loader.forwardCam.transform.GetChild(0), Cam);
+        Assert.True(Cam.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void ARoadWithoutAScenicPointAfterOneWithAPointReportsNoneAsPassed()
+    {
+        ScenicTests.EnterArea(before: dir => World.Serve(dir, "scenic/spots@page=1&page_size=40&resort_id=7",
+            "{\"list\":[{\"id\":71,\"name\":\"湖畔亭\",\"video_info\":{\"video_id\":101,\"video_time\":6}}]}"));
+        Stick.StubMove(new Vector2(0, 1));
+        Assert.True(StubEngine.RunUntil(() => StubEngine.Logs.Any(l => l.Contains("走过景点：71")), 100));
+        Stick.StubRelease();
+        StubEngine.Frames(60);
+        MsgCenter.Call(this, "VideoSelector_SelectVideoByVideoID", 102L);
+        Assert.True(StubEngine.RunUntil(() => TLController.currentVideoID == 102 && !UILoadingPanel.isLoading, 300));
+        Walk(0, 1, 60);
+        Assert.DoesNotContain(StubEngine.Logs, l => l.Contains("走过景点：0"));
+    }
+
+    [Fact]
+    public void TheScenicPointModuleRegisteredAgainKeepsOneSetOfSpots()
+    {
+        ScenicTests.EnterArea();
+        StubEngine.Frames(40);
+        var mgr = Singleton<ModuleMgr>.Instance;
+        mgr.ReleaseModule("ScenicPointButtonHandler");
+        mgr.CreateModule("ScenicPointButtonHandler");
+        StubEngine.Frames(40);
+        Assert.Equal(3, Singleton<RENVARIX.Data.DataProxy>.Instance.ScenicPointInfos.Count);
     }
 
     [Fact]

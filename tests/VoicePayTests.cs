@@ -60,6 +60,9 @@ public class VoicePayTests
     {
         Enter(autoPlay);
         if (bought) Host.Server.MarkPaid("202");
+        var guide = (RENVARIX.Module.Business.GuideVoiceHandler)Singleton<RENVARIX.Module.ModuleMgr>.Instance.GetModule("GuideVoiceHandler");
+        var changed = new System.Collections.Generic.List<string>();
+        guide.OnCurrentVoiceChanged += v => changed.Add(v.url);
         ReachAudioEvent();
         MediaPlayer bgm = Player("https://media.example/bgm/7.mp3");
         if (package == 0)
@@ -69,8 +72,8 @@ public class VoicePayTests
             return;
         }
         MediaPlayer voice = Player(Voice(package, "lake_gate"));
-        var guide = (RENVARIX.Module.Business.GuideVoiceHandler)Singleton<RENVARIX.Module.ModuleMgr>.Instance.GetModule("GuideVoiceHandler");
         Assert.Equal(voice.m_VideoPath, guide.CurrentVoice.url);
+        Assert.Equal(new[] { voice.m_VideoPath }, changed);
         Assert.DoesNotContain(StubEngine.Logs, l => l.Contains("open " + Voice(bought ? 201 : 202, "lake_gate")));
         Assert.True(voice.Control.IsPlaying());
         Assert.False(bgm.Control.IsPlaying());
@@ -83,6 +86,22 @@ public class VoicePayTests
         voice.Control.Seek(19900);
         StubEngine.Frames(30);
         Assert.True(bgm.Control.IsPlaying());
+    }
+
+    [Fact]
+    public void TheTourHandlerRegisteredAgainHearsTheEndOfAVoiceOnce()
+    {
+        Enter(false);
+        var mgr = Singleton<RENVARIX.Module.ModuleMgr>.Instance;
+        mgr.ReleaseModule("TourVoiceHandler");
+        mgr.CreateModule("TourVoiceHandler");
+        int finished = 0;
+        GlobalEvent.AddListener("OnVoiceFinished", () => finished++);
+        SoundManager.PlayVoice(Voice(201, "lake_gate"));
+        StubEngine.Frames(3);
+        Player(Voice(201, "lake_gate")).Control.Seek(19900);
+        StubEngine.Frames(30);
+        Assert.Equal(1, finished);
     }
 
     [Fact]
