@@ -133,4 +133,16 @@ public class ScenicTests
         Assert.Equal("Home", Switcher.msgObjectFromNative.type2);
         Assert.Equal("ShortVideo", Switcher.msgObjectFromNative.type1);
     }
+
+    [Theory]
+    [InlineData("")]
+    [InlineData(null)]
+    public void BackLeavesWhenTheWatchTaskAnswersNothingOrFails(string answer)
+    {
+        EnterArea(before: dir => { if (answer == null) File.Delete(Path.Combine(dir, "user/member/task")); else World.Serve(dir, "user/member/task", answer); });
+        StubEngine.Key(KeyCode.Escape);
+        StubEngine.Frames(3);
+        Assert.Empty(World.Native("NativeToast"));
+        Assert.Equal(new[] { "" }, World.Native("returnAndroidNormal"));
+    }
 }

@@ -317,10 +317,13 @@ namespace RENVARIX.UI.Panel
             WebRequestHelper.Post("https://api.example/user/member/task", json, (request) =>
             {
                 Debug.Log(request.downloadHandler.text);
-                ResponseUserTaskData responseUserTaskData = JsonConvert.DeserializeObject<ResponseUserTaskData>(request.downloadHandler.text);
+                // A failed request or an empty or non-JSON answer gives no task data; the return
+                // still goes ahead.
+                ResponseUserTaskData responseUserTaskData = null;
+                try { responseUserTaskData = JsonConvert.DeserializeObject<ResponseUserTaskData>(request.downloadHandler.text); } catch (JsonException) { }
                 // A toast appears only when experience was actually gained; 0 means nothing was
                 // earned for this video.
-                if (responseUserTaskData.gain_exp != 0)
+                if (responseUserTaskData != null && responseUserTaskData.gain_exp != 0)
                 {
                     UnityAndroidUtil.CallAndroid<string>("NativeToast", string.Format("看全景视频取得{0}经验",responseUserTaskData.gain_exp));
                 }
