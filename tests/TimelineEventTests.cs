@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Assets.Script;
 using Example;
 using Newtonsoft.Json.Linq;
@@ -121,6 +122,28 @@ public class TimelineEventTests
         StubEngine.Frame();
         Assert.Null(Ui("Layer5/UIMinMixedPlayer"));
         Assert.True(SoundManager.IsBgmOn);
+        Assert.Empty(StubEngine.Errors);
+    }
+
+    [Fact]
+    public void TheLargePlayerOpensOnTheSeventhOfSevenPositionVideos()
+    {
+        ScenicTests.EnterArea(before: dir =>
+        {
+            string file = Path.Combine(dir, "scenic/resort/video/extra@resort_id=7");
+            var roads = JArray.Parse(File.ReadAllText(file));
+            JToken mix = roads[0]["tl_evts"].First(e => (string)e["process_type"] == "TimelineEventProcessorPositionVideo")["ext_value"][0];
+            for (int i = 2; i < 7; i++) ((JArray)mix["data"]).Add(new JObject((JObject)mix["data"][1]) { ["name"] = "视频" + i });
+            mix["curIndex"] = 6;
+            File.WriteAllText(file, roads.ToString());
+        });
+        WalkToLabel("UILablePositionVideo");
+        StubInput.Click("Canvas/Layer3/UILablePositionVideo/btPlay");
+        StubInput.Click("Canvas/Layer3/UIMinMixedPlayer/btMax");
+        StubEngine.Frames(2);
+        Assert.Equal("视频6", Text("Layer5/UIMaxPositionPlayer/txtTitle"));
+        StubInput.Click("Canvas/Layer5/UIMaxPositionPlayer/btReturn");
+        StubInput.Click("Canvas/Layer5/UIMinMixedPlayer/btClose");
         Assert.Empty(StubEngine.Errors);
     }
 

@@ -85,8 +85,10 @@ namespace RENVARIX.UI.Panel
 
                 allItem.Add(item);
             }
-            // Index selects one of the six pooled items, so this assumes curIndex is less than 6.
-            allItem[Index].tgSelf.isOn = true;
+            // Index selects one of the six pooled items; a video past the sixth has no item to
+            // select.
+            if (Index < allItem.Count)
+                allItem[Index].tgSelf.isOn = true;
 
             grid.SetDirty();
 
