@@ -28,7 +28,11 @@ public class UiTests
     [Fact]
     public void EnterScenicBuildsTheStoredOrientationsUiRootAndLoadsSceneOne()
     {
+        Screen.orientation = ScreenOrientation.LandscapeLeft;
+        AndroidStatusBar.statusBarState = AndroidStatusBar.States.Hidden;
         EnterScenic(false);
+        Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
+        Assert.Equal(AndroidStatusBar.States.Visible, AndroidStatusBar.statusBarState);
         GameObject root = Mgr.uiroot;
         Assert.Equal("Canvas", root.name);
         Assert.Equal("Portrait", Singleton<ScreenOriginChanger>.Instance.curPath);

@@ -82,8 +82,11 @@ namespace RENVARIX.UI
         public void Init()
         {
             ResetLayer();
-            // Assigning the property to itself runs its setter with the current value.
-            screenOriginChanger.IsLandscape = screenOriginChanger.IsLandscape;
+            // The IsLandscape setter does nothing for the stored value, so the stored orientation
+            // and its status bar are applied here.
+            bool landscape = screenOriginChanger.IsLandscape;
+            AndroidStatusBar.statusBarState = landscape ? AndroidStatusBar.States.Hidden : AndroidStatusBar.States.Visible;
+            Screen.orientation = landscape ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait;
         }
 
         /// <summary>
