@@ -117,6 +117,9 @@ public class TimelineEventTests
         StubInput.Click("Canvas/" + max + "btReturn");
         StubEngine.Frames(2);
         Assert.Equal("2", Text("Layer5/UIMinMixedPlayer/indexGroup/txtCurIndex"));
+        var mp = GameObject.Find("PositionVideoPlayer(Clone)").GetComponent<MediaPlayer>();
+        mp.Events.Invoke(mp, MediaPlayerEvent.EventType.Stalled, ErrorCode.None);
+        Assert.Single(StubEngine.Logs, l => l.Contains("EventType.Stalled"));
         Assert.False(SoundManager.IsBgmOn);
         StubInput.Click("Canvas/Layer5/UIMinMixedPlayer/btClose");
         StubEngine.Frame();

@@ -90,8 +90,8 @@ namespace RENVARIX.UI.Panel
         protected string curPlayerName;
 
         /// <summary>
-        /// Every call adds OnVideoEvent to the media player again, so reopening a cached player
-        /// adds duplicate listeners.
+        /// A cached player serves one panel at a time, so the listener of the panel that used it
+        /// before is replaced by this panel's OnVideoEvent.
         /// </summary>
         protected void CreatePlayer(string prefabName)
         {
@@ -111,6 +111,7 @@ namespace RENVARIX.UI.Panel
             // the same object.
             mediaPlayer = (videoPlayer as MixedAVVideoPlayer).gameObject.GetComponent<MediaPlayer>();
             displayUGUI.CurrentMediaPlayer = mediaPlayer;
+            mediaPlayer.Events.RemoveAllListeners();
             mediaPlayer.Events.AddListener(OnVideoEvent);
         }
 
