@@ -40,6 +40,8 @@ public class ItemGuideVoicePoint : MonoBehaviour,ISelectItemGuideVoicePoint
         if (selfTgValue!=tgName.isOn)
         {
             selfTgValue = tgName.isOn;
+            // Turned off because another sight was selected: that sight scrolls and plays.
+            if (!selfTgValue) return;
             int i = transform.GetSiblingIndex();
             // canMove is set before the page index, so the list will scroll to this item.
             ucocs.canMove = true;

@@ -104,6 +104,11 @@ public class VoicePayTests
         StubEngine.Frames(3);
         Assert.True(voice.Control.IsPlaying());
         Assert.InRange(voice.Control.GetCurrentTimeMs(), at, at + 200);
+
+        Assert.True(StubInput.Click(stops[0].transform.Find("tgName").gameObject));
+        Assert.Single(StubEngine.Logs, l => l.Contains("open " + Voice(201, "stone_bridge")));
+        StubEngine.Frames(3);
+        Assert.True(Player(Voice(201, "lake_gate")).Control.IsPlaying());
     }
 
     /// <summary>Opens the tour voice list through the voice pay prompt's switch button.</summary>
