@@ -111,6 +111,25 @@ public class VoicePayTests
         Assert.True(Player(Voice(201, "lake_gate")).Control.IsPlaying());
     }
 
+    [Fact]
+    public void TheVoicePanelOpensWithoutAPackageListAndWithACurrentPackageOutsideIt()
+    {
+        Enter(false);
+        var guide = (RENVARIX.Module.Business.GuideVoiceHandler)Singleton<RENVARIX.Module.ModuleMgr>.Instance.GetModule("GuideVoiceHandler");
+        var list = guide.currentPackageList;
+        guide.currentPackageList = null;
+        OpenGuidePanel();
+        Assert.Empty(Object.FindObjectsOfType<ItemGuideVoicePackage>());
+        guide.currentPackageList = list;
+        OpenGuidePanel();
+        Assert.Equal(2, Object.FindObjectsOfType<ItemGuideVoicePackage>().Length);
+        guide.currentPackageList = JArray.FromObject(list).ToObject<System.Collections.Generic.List<RENVARIX.Data.VoicePackageInfo>>();
+        OpenGuidePanel();
+        Assert.Equal(2, Object.FindObjectsOfType<ItemGuideVoicePackage>().Length);
+        Assert.Equal(2, Object.FindObjectsOfType<ItemGuideVoicePoint>().Length);
+        Assert.Empty(StubEngine.Errors);
+    }
+
     /// <summary>Opens the tour voice list through the voice pay prompt's switch button.</summary>
     static void OpenTourList()
     {

@@ -101,10 +101,11 @@ namespace RENVARIX.UI.Panel
 
             if (handler.CurrentPackage != null)
             {
-                // Assumes the current package has a matching item in the list just built; a
-                // package outside the list gives null here.
+                // A current package outside the list just built has no item to select; its
+                // voices are still listed.
                 this.currentItemGuideVoicePackage = GetItemPackageByData(handler.CurrentPackage);
-                currentItemGuideVoicePackage.tgPackageItem.isOn = true;
+                if (currentItemGuideVoicePackage != null)
+                    currentItemGuideVoicePackage.tgPackageItem.isOn = true;
                 ShowPackageVoiceList(handler.CurrentPackage);
                 SelectVoiceInList();
             }
@@ -120,7 +121,7 @@ namespace RENVARIX.UI.Panel
         /// </summary>
         private VoicePackageInfo GetFreePackageToShow(List<VoicePackageInfo> list)
         {
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; list != null && i < list.Count; i++)
             {
                 if (list[i].price < 0.005f)
                     return list[i];
@@ -164,8 +165,8 @@ namespace RENVARIX.UI.Panel
 
 
         /// <summary>
-        /// canShow blocks a nested rebuild while one is running; it stays false if packageList is
-        /// null, which blocks all later rebuilds.
+        /// canShow blocks a nested rebuild while one is running; a null packageList shows no
+        /// packages.
         /// </summary>
         private bool canShow = true;
         private void ShowPackageList(List<VoicePackageInfo> packageList)
@@ -179,6 +180,7 @@ namespace RENVARIX.UI.Panel
             ClearItems();
             if (packageList == null)
             {
+                canShow = true;
                 return;
             }
             Debug.Log("语音的数量:" + packageList.Count);
@@ -231,7 +233,8 @@ namespace RENVARIX.UI.Panel
             if (handler.CurrentVoice == null)
             {
                 handler.CurrentVoice = handler.GetFirstVoiceFromPackage(handler.CurrentPackage);
-                currentItemGuideVoicePackage.tgPlay.isOn = false;
+                if (currentItemGuideVoicePackage != null)
+                    currentItemGuideVoicePackage.tgPlay.isOn = false;
             }
             if (handler.CurrentVoice == null)
             {
