@@ -168,6 +168,11 @@ public class TimelineEventTests
         StubEngine.Frames(2);
         Assert.Null(Ui("Layer3/UISpecial360VideoPlayer"));
         Assert.Null(GameObject.Find("SpecialVideoPlayer(Clone)"));
+
+        Singleton<UIMgr>.Instance.Open("UISpecial360VideoPlayer", null, UILayer.Layer3);
+        StubInput.Click("Canvas/Layer3/UISpecial360VideoPlayer/btReturn");
+        StubEngine.Frames(2);
+        Assert.Null(Ui("Layer3/UISpecial360VideoPlayer"));
     }
 
     [Fact]

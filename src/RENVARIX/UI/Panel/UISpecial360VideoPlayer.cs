@@ -93,14 +93,15 @@ namespace RENVARIX.UI.Panel
 
         void OnBtReturnClick()
         {
-            // Return only closes the panel for SpecialVideo events. For any other type the click
-            // does nothing.
-            if (dataMixVideos.eventType == PlayerTimelineEventType.SpecialVideo)
+            // Return only closes the panel for SpecialVideo events or without event data. For any
+            // other type the click does nothing.
+            if (dataMixVideos == null || dataMixVideos.eventType == PlayerTimelineEventType.SpecialVideo)
             {
                 StopVideo();
                 // The flag is stored on the event data, not the panel, so it stays set after the
                 // panel is closed.
-                dataMixVideos.reOpen = true;
+                if (dataMixVideos != null)
+                    dataMixVideos.reOpen = true;
                 Manager.Close("UISpecial360VideoPlayer", true);
             }
         }
