@@ -66,6 +66,7 @@ namespace UnityEngine
         public void StopAllCoroutines() => StubEngine.StopAll(this);
 
         public void Invoke(string methodName, float time) => StubEngine.AddInvoke(this, methodName, time, -1);
+        public void CancelInvoke(string methodName) => StubEngine.CancelInvoke(this, methodName);
 
         public static void print(object message) => Debug.Log(message);
     }

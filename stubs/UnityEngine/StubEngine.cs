@@ -236,6 +236,7 @@ namespace UnityEngine
 
         // ---- Invoke ----
         internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat) => s_Invokes.Add((mb, method, Time.time + time, repeat));
+        internal static void CancelInvoke(MonoBehaviour mb, string method) => s_Invokes.RemoveAll(i => i.mb == mb && i.method == method);
         static void RunInvokes()
         {
             foreach (var i in s_Invokes.ToArray())

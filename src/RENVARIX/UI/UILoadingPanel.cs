@@ -49,7 +49,7 @@ namespace RENVARIX.UI
 
         /// <summary>
         /// Reuses an existing instance, so a second Open sets the title and type again and
-        /// schedules another 9-second close.
+        /// starts the 9-second close again.
         /// </summary>
         public static void Open(LoadingPanelType type, string title)
         {
@@ -86,6 +86,7 @@ namespace RENVARIX.UI
             }
             instance.transform.GetChild(0).gameObject.SetActive(true);
             // Destroys the overlay after nine seconds even if no close message ever arrives.
+            instance.CancelInvoke("CloseN");
             instance.Invoke("CloseN", 9);
         }
 
