@@ -104,6 +104,8 @@ namespace RENVARIX.UI.Panel
         /// </summary>
         private void Awake()
         {
+            // 取得讲解提示信息才能播放讲解
+            uptVoiceTip = txtVoiceTitle.GetComponentInParent<UIPlayTween>();
             MsgCenter.RegisterMsg(this, "UIMainPanel_ShowVoiceTitle", ShowVoiceTitle);
             MsgCenter.RegisterMsg(this, "UIMainPanel_HideVoiceTitle", HideVoiceTitle);
             MsgCenter.RegisterMsg(this, "UIMainPanel_SetVoiceButtonAutoPlayState", SetVoiceButtonAutoPlayState);
@@ -140,9 +142,6 @@ namespace RENVARIX.UI.Panel
             // Subscribing before tgBGM is set means a later mute change from SoundManager keeps
             // the toggle in step.
             SoundManager.OnBgmMute += this.OnBgmMuteChange;
-
-            // 取得讲解提示信息才能播放讲解
-            uptVoiceTip = txtVoiceTitle.GetComponentInParent<UIPlayTween>();
 
             tgBGM.isOn = SoundManager.IsBgmOn;
 

@@ -40,7 +40,8 @@ namespace RENVARIX.UI.Panel
         {
             StopVideo();
 
-            dataMixVideos.reOpen = true;
+            if (dataMixVideos != null)
+                dataMixVideos.reOpen = true;
 
             Manager.Close("UIMaxKnowledgePlayer", true);
         }
