@@ -104,6 +104,8 @@ namespace RENVARIX.UI.Panel
         /// </summary>
         private void Awake()
         {
+            // 取得讲解提示信息才能播放讲解
+            uptVoiceTip = txtVoiceTitle.GetComponentInParent<UIPlayTween>();
             MsgCenter.RegisterMsg(this, "UIMainPanel_ShowVoiceTitle", ShowVoiceTitle);
             MsgCenter.RegisterMsg(this, "UIMainPanel_HideVoiceTitle", HideVoiceTitle);
             MsgCenter.RegisterMsg(this, "UIMainPanel_SetVoiceButtonAutoPlayState", SetVoiceButtonAutoPlayState);
@@ -140,9 +142,6 @@ namespace RENVARIX.UI.Panel
             // Subscribing before tgBGM is set means a later mute change from SoundManager keeps
             // the toggle in step.
             SoundManager.OnBgmMute += this.OnBgmMuteChange;
-
-            // 取得讲解提示信息才能播放讲解
-            uptVoiceTip = txtVoiceTitle.GetComponentInParent<UIPlayTween>();
 
             tgBGM.isOn = SoundManager.IsBgmOn;
 
@@ -317,10 +316,13 @@ namespace RENVARIX.UI.Panel
             WebRequestHelper.Post("https://api.example/user/member/task", json, (request) =>
             {
                 Debug.Log(request.downloadHandler.text);
-                ResponseUserTaskData responseUserTaskData = JsonConvert.DeserializeObject<ResponseUserTaskData>(request.downloadHandler.text);
+                // A failed request or an empty or non-JSON answer gives no task data; the return
+                // still goes ahead.
+                ResponseUserTaskData responseUserTaskData = null;
+                try { responseUserTaskData = JsonConvert.DeserializeObject<ResponseUserTaskData>(request.downloadHandler.text); } catch (JsonException) { }
                 // A toast appears only when experience was actually gained; 0 means nothing was
                 // earned for this video.
-                if (responseUserTaskData.gain_exp != 0)
+                if (responseUserTaskData != null && responseUserTaskData.gain_exp != 0)
                 {
                     UnityAndroidUtil.CallAndroid<string>("NativeToast", string.Format("看全景视频取得{0}经验",responseUserTaskData.gain_exp));
                 }
