@@ -134,6 +134,7 @@ public class RouteTests
         ScenicTests.EnterArea();
         MsgCenter.Call(this, "JoystickModule_InitNewAreaJoystick", 3333);
         StubEngine.Frames(2);
+        Assert.Same(Object.FindObjectOfType<JoystickManager>(), JoystickManager.Instance);
         Stick.StubMove(new Vector2(0, 1));
         StubInput.Drag(GameObject.Find(Lock), new Vector2(500, 200), new Vector2(500, 700), 4);
         Stick.StubRelease();

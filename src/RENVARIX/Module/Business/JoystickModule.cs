@@ -36,8 +36,8 @@ namespace RENVARIX.Module.Business
 
         AutoLockJoystickComponent _autoplay;
         /// <summary>
-        /// Unity's overloaded == treats a destroyed component as null, and a replaced joystick
-        /// drops the cache, so the next get looks the component up again.
+        /// Unity's overloaded == treats a destroyed component as null, so after the joystick is
+        /// replaced the next get looks the component up again.
         /// </summary>
         public AutoLockJoystickComponent AutoLockJoystickComponent
         {
@@ -83,9 +83,7 @@ namespace RENVARIX.Module.Business
         {
             if (joystick)
             {
-                Destroy(joystick);
-                // Destroy waits for the frame's end, so the cached lock component is dropped here.
-                _autoplay = null;
+                DestroyImmediate(joystick);
             }
 
             string type = "DynamicJoystickN";
