@@ -22,6 +22,16 @@ namespace RENVARIX.Core
         }
 
         /// <summary>
+        /// Removes a listener that a destroyed owner added; another owner's listener stays.
+        /// </summary>
+        public static void RemoveListener(string name, UnityAction a) {
+            if (evtMap.ContainsKey(name))
+            {
+                evtMap[name].RemoveListener(a);
+            }
+        }
+
+        /// <summary>
         /// Names never added are ignored silently.
         /// </summary>
         public static void Invoke(string name) {

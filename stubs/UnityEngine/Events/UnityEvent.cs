@@ -58,6 +58,7 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => AddDelegate(call);
+        public void RemoveListener(UnityAction call) => m_Listeners.Remove(call);
         public void Invoke() => InvokeAll();
     }
     [Serializable]

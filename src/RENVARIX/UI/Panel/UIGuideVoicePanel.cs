@@ -33,8 +33,7 @@ namespace RENVARIX.UI.Panel
         void Awake()
         {
             handler = (Singleton<ModuleMgr>.Instance.GetModule("GuideVoiceHandler") as GuideVoiceHandler);
-            // Global listeners are added here but not removed in OnDestroy; only the MsgCenter
-            // messages are unregistered.
+            // Global listeners are added here and removed in OnDestroy.
             GlobalEvent.AddListener("OnGuideVoicePause", OnGuideVoicePause);
             GlobalEvent.AddListener("OnGuideVoicePlay", OnGuideVoicePlay);
             MsgCenter.RegisterMsg(this, "UIGuideVoicePanel_SetCurrentPackageItem", SetCurrentPackageItem);
@@ -45,6 +44,8 @@ namespace RENVARIX.UI.Panel
         {
             MsgCenter.UnRegisterMsg(this, "UIGuideVoicePanel_SetCurrentPackageItem", SetCurrentPackageItem);
             MsgCenter.UnRegisterMsg(this, "UIGuideVoicePanel_ShowVoiceList", ShowVoiceList);
+            GlobalEvent.RemoveListener("OnGuideVoicePause", OnGuideVoicePause);
+            GlobalEvent.RemoveListener("OnGuideVoicePlay", OnGuideVoicePlay);
         }
 
         private void ShowVoiceList(object o)

@@ -46,6 +46,7 @@ namespace RENVARIX.UI.Panel
         private void OnDestroy()
         {
             MsgCenter.UnRegisterMsg(this, "UIVoiceListPanel_PlaySelectVoice", PlaySelectVoice);
+            GlobalEvent.RemoveListener("OnGuideVoicePause", OnVoiceFinished);
 
         }
 
