@@ -77,11 +77,11 @@ public class AutoLockJoystickComponent : MonoBehaviour, IDragHandler
 
     void RePlayAni()
     {
-        var emties = animationObj.GetComponentsInChildren<Animator>();
-        for (int i = 0; i < emties.Length; i++)
+        var animators = animationObj.GetComponentsInChildren<Animator>();
+        for (int i = 0; i < animators.Length; i++)
         {
-            emties[i].playbackTime = 0;
-            emties[i].Play("default");
+            animators[i].playbackTime = 0;
+            animators[i].Play("default");
         }
     }
 
