@@ -73,11 +73,11 @@ public class ConfirmDialog : MonoBehaviour {
 		btCancel.onClick.AddListener (OnCancelClick);
 	}
 
-	IEnumerator Wait(System.Action t)
+	IEnumerator Wait(System.Action action)
 	{
 		// Waits one frame, so the action runs only after the destroy below has taken effect.
 		yield return 0;
-		t ();
+		action ();
 	}
 
 	/// <summary>
