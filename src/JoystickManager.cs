@@ -60,9 +60,9 @@ public class JoystickManager : MonoBehaviour
     /// <summary>
     /// Only shows the stick on switching to landscape; nothing here hides it.
     /// </summary>
-    void OnScreenChangeToLandscape(bool obj)
+    void OnScreenChangeToLandscape(bool isLandscape)
     {
-        if (obj)
+        if (isLandscape)
         {
             ShowMapJoystick(true);
         }
