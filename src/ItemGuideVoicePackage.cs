@@ -52,12 +52,12 @@ public class ItemGuideVoicePackage : MonoBehaviour
         MsgCenter.UnRegisterMsg(this, "AllPanel_HidePriceInfo", CheckBought);
     }
 
-    private void CurrentVoiceChangeTo(ItemVoiceData obj)
+    private void CurrentVoiceChangeTo(ItemVoiceData voice)
     {
         // Every row gets this event, so every row rewrites its point name, but only the row for
         // the current package turns its play toggle on.
-        txtPointName.text = obj.comm_desp;
-        Debug.Log(obj.comm_desp);
+        txtPointName.text = voice.comm_desp;
+        Debug.Log(voice.comm_desp);
         if (handler.CurrentPackage != null && handler.CurrentPackage.Equals(voicePackageData))
         {
             Debug.Log( handler.CurrentPackage.desp);
