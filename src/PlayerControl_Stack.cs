@@ -37,8 +37,8 @@ public class PlayerControl_Stack : MonoBehaviour
     {
         // Taps count only while the menu is not fully opaque; a fading menu already counts as
         // hidden.
-        bool flag = (canvasGroup.alpha == 1) ? false : true;
-        if (flag)
+        bool menuHidden = (canvasGroup.alpha == 1) ? false : true;
+        if (menuHidden)
         {
             // Short-circuit keeps hit.transform from being read when nothing was hit.
             if (MouseRayClicker.ClickRaycast(cam, out hit, 300) && hit.transform.tag == "Player")
@@ -58,7 +58,7 @@ public class PlayerControl_Stack : MonoBehaviour
                 heart.rateOverTime = heartNumber;
             }
         }
-        if (flag)
+        if (menuHidden)
         {
             //未开始时，关闭开始页面的粒子
             startParticle.GetComponent<LegacyParticleManager>().SetEmit(false);
