@@ -37,7 +37,7 @@ public class PlayerControl_Stack : MonoBehaviour
     {
         // Taps count only while the menu is not fully opaque; a fading menu already counts as
         // hidden.
-        bool menuHidden = (canvasGroup.alpha == 1) ? false : true;
+        bool menuHidden = canvasGroup.alpha != 1;
         if (menuHidden)
         {
             // Short-circuit keeps hit.transform from being read when nothing was hit.
