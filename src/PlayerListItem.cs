@@ -14,7 +14,7 @@ public class PlayerListItem : MonoBehaviour
     public RawImage imgRaw;
     public Toggle tgSelf;
     public RENVARIX.UI.Panel.UIMaxMixedPlayer player;
-    private bool flag = false;
+    private bool wasOn = false;
 
     public void InitItem(VPlayerMixData data)
     {
@@ -39,15 +39,15 @@ public class PlayerListItem : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        flag = tgSelf.isOn;
+        wasOn = tgSelf.isOn;
         tgSelf.onValueChanged.AddListener(OnTgSelfClick);
     }
 
-    private void OnTgSelfClick(bool arg0)
+    private void OnTgSelfClick(bool isOn)
     {
         // Reacts only to a switch from off to on, so deselection and repeated on events do not
         // restart playback.
-        if ((flag != arg0) && arg0)
+        if ((wasOn != isOn) && isOn)
         {
             player.StopVideo();
             // ReOpen must be set before CheckPlayType, or a video item would not reopen its file.
@@ -55,6 +55,6 @@ public class PlayerListItem : MonoBehaviour
             player.Index = realIndexInEventDataList;
             player.CheckPlayType();
         }
-        flag = arg0;
+        wasOn = isOn;
     }
 }
