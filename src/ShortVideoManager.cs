@@ -615,18 +615,18 @@ public class ShortVideoManager : MonoBehaviour
     {
         // GetOSType 1 uses offsets of 0 at the top and 100 at the bottom; every other value uses
         // 95 at the top and 20 at the bottom.
-        int type = UnityAndroidUtil.CallAndroid<int>("GetOSType", string.Empty);
-        int value1 = 95;
-        int value2 = 20;
-        if (type == 1)
+        int osType = UnityAndroidUtil.CallAndroid<int>("GetOSType", string.Empty);
+        int topOffset = 95;
+        int bottomOffset = 20;
+        if (osType == 1)
         {
-            value1 = 0;
-            value2 = 100;
+            topOffset = 0;
+            bottomOffset = 100;
         }
         if (uni)
         {
-            fullRect.offsetMax = new Vector2(0f, -value1);
-            fullRect.offsetMin = new Vector2(0f, value2);
+            fullRect.offsetMax = new Vector2(0f, -topOffset);
+            fullRect.offsetMin = new Vector2(0f, bottomOffset);
             uni.ReferenceRectTransform = fullRect;
             uni.UpdateFrame();
         }
