@@ -135,11 +135,11 @@ public class ShortVideoManager_2Player : MonoBehaviour
         // Sends the string as "longitude,latitude"; the literal default above is used until both
         // prefs are saved.
         WebRequestHelper.Get("https://api.shortvideo.example/short-videos/random?gps=" + gpsString,
-            a =>
+            www =>
             {
-                Debug.Log(a.downloadHandler.text);
+                Debug.Log(www.downloadHandler.text);
                 // A missing or empty data list plays nothing.
-                ResponseData rData = JsonConvert.DeserializeObject<ResponseData>(a.downloadHandler.text);
+                ResponseData rData = JsonConvert.DeserializeObject<ResponseData>(www.downloadHandler.text);
                 logoShortVideoInfo = rData.data;
                 if (logoShortVideoInfo == null || logoShortVideoInfo.Count == 0)
                     return;
@@ -172,12 +172,12 @@ public class ShortVideoManager_2Player : MonoBehaviour
             Buttom.SetActive(false);
             StartCoroutine(LoadTitlePicture(curShortVideoInfo.img));
 
-            List<ShortData> l = new List<ShortData>();
-            l.Add(curShortVideoInfo);
+            List<ShortData> target = new List<ShortData>();
+            target.Add(curShortVideoInfo);
 
             // Stopping by name first keeps only one playback loop running.
             CoroutineMgr.Stop("DoOpenShortVideo");
-            CoroutineMgr.Start("DoOpenShortVideo", DoOpenShortVideo(l));
+            CoroutineMgr.Start("DoOpenShortVideo", DoOpenShortVideo(target));
         }
     }
 
