@@ -3,12 +3,12 @@ using UnityEngine;
 public class SwitchCharVisible : MonoBehaviour
 {
     public Renderer[] charRen;
-    public void SwitchCharacterVisible(bool c)
+    public void SwitchCharacterVisible(bool hide)
     {
         for (int i = 0; i < charRen.Length; i++)
         {
             // true hides the renderers and false shows them.
-            charRen[i].enabled = !c;
+            charRen[i].enabled = !hide;
         }        
     }
 }

@@ -6,9 +6,9 @@ public class SwitchTipBarVisible : MonoBehaviour
     public Text txtTip;
 
     //参数:是否是全屏
-    public void SwitchTipBar(bool c)
+    public void SwitchTipBar(bool isFullScreen)
     {
-        // c true means full screen, which hides the tip text.
-        txtTip.enabled = !c;
+        // isFullScreen true means full screen, which hides the tip text.
+        txtTip.enabled = !isFullScreen;
     }
 }
