@@ -31,8 +31,8 @@ public static class UIExtern
     /// 开启和关闭图片的射线碰撞检测
     /// </summary>
     /// <param name="t"></param>
-    /// <param name="tr"></param>
-    public static void SwitchGraphicRaycaster(this Transform t, bool tr)
+    /// <param name="enable"></param>
+    public static void SwitchGraphicRaycaster(this Transform t, bool enable)
     {
         // Includes this object itself but skips inactive children, which keep their current
         // raycastTarget.
@@ -40,7 +40,7 @@ public static class UIExtern
 
         for (int i = 0; i < imgAry.Length; i++)
         {
-            imgAry[i].raycastTarget = tr;
+            imgAry[i].raycastTarget = enable;
         }
 
         CanvasGroup cg = t.GetComponent<CanvasGroup>();
@@ -48,7 +48,7 @@ public static class UIExtern
         {
             // The dimmed look needs a CanvasGroup on this object itself. Disabled shows at 0.4
             // alpha.
-            cg.alpha = tr == true ? 1 : 0.4f;
+            cg.alpha = enable == true ? 1 : 0.4f;
         }
     }
 
