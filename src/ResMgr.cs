@@ -20,7 +20,7 @@ public class ResMgr : Singleton<ResMgr>//资源管理类
     /// <returns></returns>
     public GameObject InstanceGameObject(string path)
     {
-        return GameObject.Instantiate(Resources.Load<GameObject>(path)) as GameObject;
+        return GameObject.Instantiate(Resources.Load<GameObject>(path));
     }
 
 
@@ -54,7 +54,7 @@ public class ResMgr : Singleton<ResMgr>//资源管理类
 
     public GameObject InstanceGameObject(string path, Vector3 position)
     {
-        return GameObject.Instantiate(Resources.Load<GameObject>(path), position, Quaternion.identity) as GameObject;
+        return GameObject.Instantiate(Resources.Load<GameObject>(path), position, Quaternion.identity);
     }
 
     public void ReleaseGameOject(GameObject obj)
