@@ -14,8 +14,7 @@ public class TimelineEventAsset : PlayableAsset
     /// </summary>
     public override Playable CreatePlayable(PlayableGraph graph, GameObject owner)
     {
-        var playable = ScriptPlayable<TimelineEventBehaviour>.Create(graph, template);
-        return playable;
+        return ScriptPlayable<TimelineEventBehaviour>.Create(graph, template);
     }
 }
 

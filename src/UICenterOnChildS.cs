@@ -101,9 +101,7 @@ IBeginDragHandler, IEndDragHandler
     {
         if (canMove)
         {
-            Vector2 tempVec2 = new Vector2(0, Mathf.Lerp(contentRoot.anchoredPosition.y, targetPagePosition, scrollSpeed * Time.deltaTime));
-
-            contentRoot.anchoredPosition = tempVec2;
+            contentRoot.anchoredPosition = new Vector2(0, Mathf.Lerp(contentRoot.anchoredPosition.y, targetPagePosition, scrollSpeed * Time.deltaTime));
         }
 
     }

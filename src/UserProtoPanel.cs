@@ -12,8 +12,7 @@ public class UserProtoPanel : MonoBehaviour
     public GameObject BackButton;
     private void Awake()
     {
-        int num = PlayerPrefs.GetInt("UserAccept", 0);
-        if (num == 0)
+        if (PlayerPrefs.GetInt("UserAccept", 0) == 0)
         {
             // Only the first child is shown, and only while no acceptance is stored; after
             // accepting it stays hidden.

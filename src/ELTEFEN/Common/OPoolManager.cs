@@ -31,8 +31,7 @@ namespace ELTEFEN.Common
                 GameObject go = new GameObject(path);
                 dic[path].transform = go.transform;
             }
-            GameObject _go = dic[path].Instantiate(path);
-            return _go;
+            return dic[path].Instantiate(path);
         }
 
         public static void Destroy(GameObject go)
