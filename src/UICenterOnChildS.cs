@@ -55,8 +55,8 @@ IBeginDragHandler, IEndDragHandler
     {
 
 
-        var children = contentRoot.childCount;
-        for (int i = 0; i < children; i++)
+        var childCount = contentRoot.childCount;
+        for (int i = 0; i < childCount; i++)
         {
             DestroyImmediate(contentRoot.GetChild(0).gameObject);
 

@@ -63,8 +63,8 @@ namespace ZalraZo.Tools
         {
             if (timeDic.ContainsKey(name))
             {
-                var time = timeDic[name];
-                time.Stop();
+                var timer = timeDic[name];
+                timer.Stop();
                 timeDic.Remove(name);
             }
         }
