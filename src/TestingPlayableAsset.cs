@@ -19,13 +19,13 @@ public class TestingPlayableAsset : PlayableAsset
     public override Playable CreatePlayable(PlayableGraph graph, GameObject go)
     {
         Debug.Log("UI:TestingPlayableAsset.CreatePlayable");
-        var temp = new TestingPlayableBehaviour();
-        temp.removeObj = removeObj;
-        temp.prefab = prefab;
-        temp.opType = opType;
-        temp.Name = Name;
-        temp.Msg = this.Msg;
-        return ScriptPlayable<TestingPlayableBehaviour>.Create(graph, temp);
+        var behaviour = new TestingPlayableBehaviour();
+        behaviour.removeObj = removeObj;
+        behaviour.prefab = prefab;
+        behaviour.opType = opType;
+        behaviour.Name = Name;
+        behaviour.Msg = this.Msg;
+        return ScriptPlayable<TestingPlayableBehaviour>.Create(graph, behaviour);
     }
 }
 

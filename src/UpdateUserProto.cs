@@ -8,13 +8,13 @@ public class UpdateUserProto : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        WebRequestHelper.Get(url + "fwxy.txt", (b) => {
+        WebRequestHelper.Get(url + "fwxy.txt", (response) => {
             try
             {
-                var str = b.downloadHandler.text;
+                var str = response.downloadHandler.text;
                 // Shows the downloaded text as it is. If the request fails or reading it throws,
                 // the text field keeps its previous content.
-                if (!b.isNetworkError && !b.isHttpError)
+                if (!response.isNetworkError && !response.isHttpError)
                     txtFWXY.text = str;
             }
             catch (System.Exception e)
@@ -23,11 +23,11 @@ public class UpdateUserProto : MonoBehaviour {
                 Debug.Log(e.Message);
             }
         });
-        WebRequestHelper.Get(url + "yszc.txt", (b) => {
+        WebRequestHelper.Get(url + "yszc.txt", (response) => {
             try
             {
-                var str = b.downloadHandler.text;
-                if (!b.isNetworkError && !b.isHttpError)
+                var str = response.downloadHandler.text;
+                if (!response.isNetworkError && !response.isHttpError)
                     txtYSZC.text = str;
             }
             catch (System.Exception e)
