@@ -55,8 +55,8 @@ IBeginDragHandler, IEndDragHandler
     {
 
 
-        var children = contentRoot.childCount;
-        for (int i = 0; i < children; i++)
+        var childCount = contentRoot.childCount;
+        for (int i = 0; i < childCount; i++)
         {
             DestroyImmediate(contentRoot.GetChild(0).gameObject);
 
@@ -101,9 +101,7 @@ IBeginDragHandler, IEndDragHandler
     {
         if (canMove)
         {
-            Vector2 tempVec2 = new Vector2(0, Mathf.Lerp(contentRoot.anchoredPosition.y, targetPagePosition, scrollSpeed * Time.deltaTime));
-
-            contentRoot.anchoredPosition = tempVec2;
+            contentRoot.anchoredPosition = new Vector2(0, Mathf.Lerp(contentRoot.anchoredPosition.y, targetPagePosition, scrollSpeed * Time.deltaTime));
         }
 
     }
