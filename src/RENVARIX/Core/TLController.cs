@@ -580,31 +580,31 @@ namespace RENVARIX.Core
         /// no '.', everything goes into the tail and the result is "_r" followed by the name.
         /// </summary>
         string GetRewindVideoPath(string str) {//Assets/m_1_a.mp4 => Assets/m_1_a_r.mp4
-            List<char> chList1 = new List<char>();
-            List<char> chList2 = new List<char>();
-            bool b = false;
+            List<char> headChars = new List<char>();
+            List<char> tailChars = new List<char>();
+            bool dotFound = false;
             if (str != string.Empty) {
                 for (int i = str.Length - 1; i >= 0; i--) {
-                    if (b == false) {
+                    if (dotFound == false) {
                         if (str[i] != '.') {
-                            chList2.Add(str[i]);
+                            tailChars.Add(str[i]);
 
                         }
                         else {
-                            b = true;
-                            chList2.Add('.');
+                            dotFound = true;
+                            tailChars.Add('.');
 
                         }
 
                     }
                     else {
-                        chList1.Add(str[i]);
+                        headChars.Add(str[i]);
                     }
                 }
             }
-            chList1.Reverse();
-            chList2.Reverse();
-            string strRlt = new string(chList1.ToArray()) + "_r" + new string(chList2.ToArray());
+            headChars.Reverse();
+            tailChars.Reverse();
+            string strRlt = new string(headChars.ToArray()) + "_r" + new string(tailChars.ToArray());
             return strRlt;
         }
 
