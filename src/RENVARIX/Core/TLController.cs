@@ -317,9 +317,8 @@ namespace RENVARIX.Core
             UILoadingPanel.Open(LoadingPanelType.SwitchVideo, "正在加载中");
             MsgCenter.Call(this, "TimelineController_Turn", vID>0);
 
-            // The cast to object makes this a plain reference check on the event. The GPS route is
-            // only told directly when no handler is subscribed.
-            if ((object)OnVideoSwitch != null) {
+            // The GPS route is only told directly when no handler is subscribed.
+            if (OnVideoSwitch != null) {
                 OnVideoSwitch();
             } else {
                 try {//安卓下可能报错
@@ -400,7 +399,7 @@ namespace RENVARIX.Core
             }
 
             JoystickModule joystickModule = Singleton<ModuleMgr>.Instance.GetModule("JoystickModule") as JoystickModule;
-            if (!(joystickModule).AutoLockJoystickComponent.Locked)
+            if (!joystickModule.AutoLockJoystickComponent.Locked)
                 MsgCenter.Call(this, "JoystickModule_OnControll", (int)OperationType.LockFollowPath);
 
             MsgCenter.Call(this, "LoadingPanel_Close", null);
@@ -435,7 +434,7 @@ namespace RENVARIX.Core
 
             MsgCenter.Call(this, "TimelineController_Turn", vid>0);
 
-            if ((object)OnVideoSwitch != null) {
+            if (OnVideoSwitch != null) {
                 OnVideoSwitch();
             }
 
