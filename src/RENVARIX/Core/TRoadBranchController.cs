@@ -72,15 +72,15 @@ namespace RENVARIX.Core
             {
                 long tempTargetId = System.Math.Abs(evtVideoData[j].targetVideoID);
                 Debug.Log("tid,nid" + tempTargetId + "__" + next);
-                string path = minStyle;
+                string style = minStyle;
                 // The default next branch gets the big style and the rest get the small one.
                 if (tempTargetId == next)
                 {
-                    path = bigStyle;
+                    style = bigStyle;
                 }
-                string styleName = "UI/" + UIManager.screenOriginChanger.curPath + "/" + path;
+                string stylePath = "UI/" + UIManager.screenOriginChanger.curPath + "/" + style;
                 Transform parent = UIManager.GetLayer(1);
-                GameObject go = UIManager.AddUI(styleName, parent);
+                GameObject go = UIManager.AddUI(stylePath, parent);
                 branchChild.Add(go);
                 // Buttons are created hidden; something else has to activate them.
                 go.SetActive(false);
