@@ -43,9 +43,7 @@ namespace RENVARIX.Core.Timeline
             // config host under /tland.
             if (Switcher.useNativeTestTimeline)
             {
-                string s_ip = string.Empty;
-                s_ip = "/tland";
-                path = path.Replace("https://", "http://").Replace("oss.media.example", "www.config.example" + s_ip);
+                path = path.Replace("https://", "http://").Replace("oss.media.example", "www.config.example/tland");
             }
             Debug.Log("======>=====>tlpath:" + path);
             // The asset inside the bundle must be named like the file. For example,
