@@ -104,7 +104,7 @@ namespace RENVARIX.Core
             if (!f) {
                 return;
             }
-            Transform MaskLayer = UIMgr.Instance.GetLayer(4);
+            Transform MaskLayer = UIMgr.Instance.GetLayer(UILayer.Layer4);
             var ui = UIMgr.Instance.AddUI("UI/TestTime", MaskLayer);
             testTime = ui.GetComponentInChildren<Text>();
         }

@@ -79,7 +79,7 @@ namespace RENVARIX.Core
                     style = bigStyle;
                 }
                 string stylePath = "UI/" + UIManager.screenOriginChanger.curPath + "/" + style;
-                Transform parent = UIManager.GetLayer(1);
+                Transform parent = UIManager.GetLayer(UILayer.Layer1);
                 GameObject go = UIManager.AddUI(stylePath, parent);
                 branchChild.Add(go);
                 // Buttons are created hidden; something else has to activate them.
