@@ -24,9 +24,7 @@ namespace RENVARIX.Module.Business
             get
             {
                 Debug.Log("downPath:" + Application.persistentDataPath);
-                bool flag = File.Exists(VideoDownloadHandler.downloadFilePath);
-                bool result;
-                if (flag)
+                if (File.Exists(VideoDownloadHandler.downloadFilePath))
                 {
                     string[] array = File.ReadAllText(VideoDownloadHandler.downloadFilePath).Split(new char[]
                     {
@@ -34,17 +32,13 @@ namespace RENVARIX.Module.Business
                     });
                     for (int i = 0; i < array.Length; i++)
                     {
-                        string text = array[i];
-                        bool flag2 = text.Equals(Singleton<DataProxy>.Instance.enterScenicPara.ScenicID.ToString());
-                        if (flag2)
+                        if (array[i].Equals(Singleton<DataProxy>.Instance.enterScenicPara.ScenicID.ToString()))
                         {
-                            result = true;
-                            return result;
+                            return true;
                         }
                     }
                 }
-                result = false;
-                return result;
+                return false;
             }
         }
 
@@ -74,9 +68,7 @@ namespace RENVARIX.Module.Business
         /// </summary>
         public void DownloadVideo(object o)
         {
-            string text = o as string;
-            bool downloadOK = this.DownloadOK;
-            if (downloadOK)
+            if (this.DownloadOK)
             {
                 ConfirmDialog.Show(string.Empty, "这个视频已经下载过啦~", delegate
                 {
@@ -84,8 +76,7 @@ namespace RENVARIX.Module.Business
             }
             else
             {
-                bool downloaded = this.Downloaded;
-                if (downloaded)
+                if (this.Downloaded)
                 {
                     ConfirmDialog.Show(string.Empty, "不要重复往下载列表添加该景区哦~", delegate
                     {
@@ -93,8 +84,7 @@ namespace RENVARIX.Module.Business
                 }
                 else
                 {
-                    bool flag = Application.internetReachability == NetworkReachability.NotReachable;
-                    if (flag)
+                    if (Application.internetReachability == NetworkReachability.NotReachable)
                     {
                         ConfirmDialog.Show(string.Empty, "没有联网,请重试!", delegate
                         {
@@ -102,8 +92,7 @@ namespace RENVARIX.Module.Business
                     }
                     else
                     {
-                        bool flag2 = Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork;
-                        if (flag2)
+                        if (Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork)
                         {
                             // On mobile data the ID is written only when the user picks "下载";
                             // cancelling leaves the list unchanged.
@@ -132,10 +121,8 @@ namespace RENVARIX.Module.Business
         /// </summary>
         private void CreateDownloadFlagFile()
         {
-            string str = Application.persistentDataPath + "/" + Singleton<DataProxy>.Instance.enterScenicPara.ScenicID + ".txt";
             Debug.Log(Singleton<DataProxy>.Instance.enterScenicPara.ScenicID);
-            bool flag = File.Exists(VideoDownloadHandler.downloadFilePath);
-            if (flag)
+            if (File.Exists(VideoDownloadHandler.downloadFilePath))
             {
                 File.AppendAllText(VideoDownloadHandler.downloadFilePath, Singleton<DataProxy>.Instance.enterScenicPara.ScenicID + ",");
             }
