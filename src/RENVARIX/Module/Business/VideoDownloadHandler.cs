@@ -136,12 +136,12 @@ namespace RENVARIX.Module.Business
         {
             // Name and handler must match the pair passed in Register, or the handler stays
             // attached.
-            MsgCenter.UnRegisterMsg(this, "VideoDownloadHandler_Download", new Action<object>(this.DownloadVideo));
+            MsgCenter.UnRegisterMsg(this, "VideoDownloadHandler_Download", DownloadVideo);
         }
 
         public override void Register()
         {
-            MsgCenter.RegisterMsg(this, "VideoDownloadHandler_Download", new Action<object>(this.DownloadVideo));
+            MsgCenter.RegisterMsg(this, "VideoDownloadHandler_Download", DownloadVideo);
         }
     }
 }

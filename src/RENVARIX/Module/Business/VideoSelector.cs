@@ -19,14 +19,14 @@ namespace RENVARIX.Module.Business
         }
         public override void Register()
         {
-            MsgCenter.RegisterMsg(this, "VideoSelector_SelectVideoByVideoID", new Action<object>(this.SelectVideoByVideoID));
-            MsgCenter.RegisterMsg(this, "VideoSelector_SelectVideoByVideoIDSeek", new Action<object>(this.SelectVideoByVideoIDSeek));
+            MsgCenter.RegisterMsg(this, "VideoSelector_SelectVideoByVideoID", SelectVideoByVideoID);
+            MsgCenter.RegisterMsg(this, "VideoSelector_SelectVideoByVideoIDSeek", SelectVideoByVideoIDSeek);
         }
 
         public override void UnRegister()
         {
-            MsgCenter.UnRegisterMsg(this, "VideoSelector_SelectVideoByVideoID", new Action<object>(this.SelectVideoByVideoID));
-            MsgCenter.UnRegisterMsg(this, "VideoSelector_SelectVideoByVideoIDSeek", new Action<object>(this.SelectVideoByVideoIDSeek));
+            MsgCenter.UnRegisterMsg(this, "VideoSelector_SelectVideoByVideoID", SelectVideoByVideoID);
+            MsgCenter.UnRegisterMsg(this, "VideoSelector_SelectVideoByVideoIDSeek", SelectVideoByVideoIDSeek);
         }
 
         /// <summary>
