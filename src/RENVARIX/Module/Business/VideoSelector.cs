@@ -44,17 +44,15 @@ namespace RENVARIX.Module.Business
             }
             else
             {
-                float num = Time.time - this.lastTime;
-                Debug.Log(string.Concat(new object[] { "UI:<color=red>视频切换Span:</color>", num, " videoID:", videoID }));
-                bool flag = this.firstEnter;
-                if (flag)
+                float span = Time.time - this.lastTime;
+                Debug.Log(string.Concat(new object[] { "UI:<color=red>视频切换Span:</color>", span, " videoID:", videoID }));
+                if (this.firstEnter)
                 {
                     this.firstEnter = false;
                 }
                 else
                 {
-                    bool flag2 = num < 2.5f;
-                    if (flag2)
+                    if (span < 2.5f)
                     {
                         Debug.Log("UI:<color=red>视频切换间隔太短,不切换视频 !</color>");
                         result = false;
