@@ -170,10 +170,10 @@ namespace RENVARIX.Module.Business
             {
                 case 1:
                     reachedDown = false;
-                    float angleClampedLeft = Mathf.Clamp(angle, UpLeftAngle, UpRightAngle);
+                    float clampedAngle = Mathf.Clamp(angle, UpLeftAngle, UpRightAngle);
                     // Example: angle 37.5 gives 37.5 * 88 / 75 = 44. At 75 or more it gives 88.
-                    float ratio = angleClampedLeft * MaxCameraAngle / UpRightAngle;
-                    MsgCenter.Call(this, "CameraController_Rotate", new float[] { 1, ratio });
+                    float cameraAngle = clampedAngle * MaxCameraAngle / UpRightAngle;
+                    MsgCenter.Call(this, "CameraController_Rotate", new float[] { 1, cameraAngle });
                     break;
                 case -2:
                     if (!reachedDown)
