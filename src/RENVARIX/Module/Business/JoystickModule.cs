@@ -352,7 +352,7 @@ namespace RENVARIX.Module.Business
         void OnUnlock()
         {
             // Sent through MsgCenter so it arrives via OnControll like any other sender.
-            MsgCenter.Call(this, "JoystickModule_OnControll", 5);
+            MsgCenter.Call(this, "JoystickModule_OnControll", (int)OperationType.LockFollowPath);
         }
 
         void OnTouchUp()
@@ -370,7 +370,7 @@ namespace RENVARIX.Module.Business
                 return;
             }
 
-            MsgCenter.Call(this, "JoystickModule_OnControll", 5);
+            MsgCenter.Call(this, "JoystickModule_OnControll", (int)OperationType.LockFollowPath);
         }
     }
 }
