@@ -78,11 +78,11 @@ public class DevTests
         string data = World.Fresh();
         Singleton<ModuleMgr>.Instance.ReleaseModule("RoadEndHandler");
         Singleton<UIMgr>.Instance.panels.Clear();
-        RoadEndHandler.oo = null;
+        RoadEndHandler.scenicPointResponse = null;
         World.Serve(data, "scenic/spots@page=1&page_size=40&resort_id=1",
             "{\"list\":[{\"id\":90,\"name\":\"A\",\"video_info\":{\"video_id\":3,\"video_time\":2}},{\"id\":91,\"name\":\"B\",\"video_info\":{\"video_id\":4,\"video_time\":5}}]}");
         Host.Step("add:Test");
-        Assert.True(StubEngine.RunUntil(() => RoadEndHandler.oo != null, 100));
+        Assert.True(StubEngine.RunUntil(() => RoadEndHandler.scenicPointResponse != null, 100));
         Assert.NotNull(GameObject.Find("Canvas/Layer5"));
         Host.Step("click:Test/RoadEndBtnClick");
         Assert.True(Logged("[Log] 你刚游览完景点：90现在已游览总数：1"));

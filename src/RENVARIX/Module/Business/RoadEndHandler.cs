@@ -19,7 +19,7 @@ namespace RENVARIX.Module.Business
         /// Static, so the last downloaded response is shared by every instance and stays after
         /// UnRegister.
         /// </summary>
-        public static ScenicPointResponse oo;
+        public static ScenicPointResponse scenicPointResponse;
       
         /// <summary>
         /// Filled from the web response; entries for visited spots are removed when the end panel
@@ -93,11 +93,11 @@ namespace RENVARIX.Module.Business
 
                 // The result is not checked; a null response or a null list throws inside the
                 // callback.
-                oo = JsonConvert.DeserializeObject<ScenicPointResponse>(json);
+                scenicPointResponse = JsonConvert.DeserializeObject<ScenicPointResponse>(json);
 
-                for (int i = 0; i < oo.list.Count; i++)
+                for (int i = 0; i < scenicPointResponse.list.Count; i++)
                 {
-                    RemainScenicPointsList.Add(oo.list[i].id);
+                    RemainScenicPointsList.Add(scenicPointResponse.list[i].id);
 
                 }
             });

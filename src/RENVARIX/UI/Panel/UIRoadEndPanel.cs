@@ -29,20 +29,20 @@ namespace RENVARIX.UI.Panel
                 {
                     Debug.Log("接收到未游景点ID:" + RemainScenicPointsList[i]);
                     // One item is created for every remaining id, even when no matching entry
-                    // exists in RoadEndHandler.oo.list, in which case its fields stay unset.
+                    // exists in RoadEndHandler.scenicPointResponse.list, in which case its fields stay unset.
                     GameObject prefab = (GameObject)Instantiate(Resources.Load("UI/UnTourItem"), Content);
                     UnTourItem unTourItem = prefab.GetComponent<UnTourItem>();
-                    for (int j = 0; j < RoadEndHandler.oo.list.Count; j++)
+                    for (int j = 0; j < RoadEndHandler.scenicPointResponse.list.Count; j++)
                     {
 
                         // If an id appears more than once in the list, the last match wins.
-                        if (RemainScenicPointsList[i] == RoadEndHandler.oo.list[j].id)
+                        if (RemainScenicPointsList[i] == RoadEndHandler.scenicPointResponse.list[j].id)
                         {
-                            unTourItem.sName = RoadEndHandler.oo.list[j].name;
-                            unTourItem.sID = RoadEndHandler.oo.list[j].id;
+                            unTourItem.sName = RoadEndHandler.scenicPointResponse.list[j].name;
+                            unTourItem.sID = RoadEndHandler.scenicPointResponse.list[j].id;
                             unTourItem.sNameTex.text = unTourItem.sName;
-                            unTourItem.videoID = RoadEndHandler.oo.list[j].video_info.video_id;
-                            unTourItem.videoTime = RoadEndHandler.oo.list[j].video_info.video_time;                                                       
+                            unTourItem.videoID = RoadEndHandler.scenicPointResponse.list[j].video_info.video_id;
+                            unTourItem.videoTime = RoadEndHandler.scenicPointResponse.list[j].video_info.video_time;                                                       
                         }                       
                     }                    
                 }
