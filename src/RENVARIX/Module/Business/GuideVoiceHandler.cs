@@ -108,8 +108,8 @@ namespace RENVARIX.Module.Business
 
         private void PlaySelectVoice(object obj)
         {
-            ItemVoiceData pak = obj as ItemVoiceData;
-            PlayVoice(pak);
+            ItemVoiceData voice = obj as ItemVoiceData;
+            PlayVoice(voice);
         }
 
         /// <summary>
