@@ -93,8 +93,8 @@ namespace RENVARIX.Module.Business
                 // and the count below is final.
                 yield return WebRequestHelper._Get(gpsUrl, b =>
                 {
-                    string json1 = b.downloadHandler.text;
-                    List<GPSData> gpsData = JsonConvert.DeserializeObject<List<GPSData>>(json1);
+                    string json = b.downloadHandler.text;
+                    List<GPSData> gpsData = JsonConvert.DeserializeObject<List<GPSData>>(json);
                     RoutePoint point = new RoutePoint()
                     {
                         dotTimes = gpsData,
