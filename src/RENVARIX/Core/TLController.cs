@@ -104,7 +104,7 @@ namespace RENVARIX.Core
             if (!f) {
                 return;
             }
-            Transform MaskLayer = UIMgr.Instance.GetLayer(4);
+            Transform MaskLayer = UIMgr.Instance.GetLayer(UILayer.Layer4);
             var ui = UIMgr.Instance.AddUI("UI/TestTime", MaskLayer);
             testTime = ui.GetComponentInChildren<Text>();
         }
@@ -317,9 +317,8 @@ namespace RENVARIX.Core
             UILoadingPanel.Open(LoadingPanelType.SwitchVideo, "正在加载中");
             MsgCenter.Call(this, "TimelineController_Turn", vID>0);
 
-            // The cast to object makes this a plain reference check on the event. The GPS route is
-            // only told directly when no handler is subscribed.
-            if ((object)OnVideoSwitch != null) {
+            // The GPS route is only told directly when no handler is subscribed.
+            if (OnVideoSwitch != null) {
                 OnVideoSwitch();
             } else {
                 try {//安卓下可能报错
@@ -400,7 +399,7 @@ namespace RENVARIX.Core
             }
 
             JoystickModule joystickModule = Singleton<ModuleMgr>.Instance.GetModule("JoystickModule") as JoystickModule;
-            if (!(joystickModule).AutoLockJoystickComponent.Locked)
+            if (!joystickModule.AutoLockJoystickComponent.Locked)
                 MsgCenter.Call(this, "JoystickModule_OnControll", (int)OperationType.LockFollowPath);
 
             MsgCenter.Call(this, "LoadingPanel_Close", null);
@@ -435,7 +434,7 @@ namespace RENVARIX.Core
 
             MsgCenter.Call(this, "TimelineController_Turn", vid>0);
 
-            if ((object)OnVideoSwitch != null) {
+            if (OnVideoSwitch != null) {
                 OnVideoSwitch();
             }
 
@@ -580,31 +579,31 @@ namespace RENVARIX.Core
         /// no '.', everything goes into the tail and the result is "_r" followed by the name.
         /// </summary>
         string GetRewindVideoPath(string str) {//Assets/m_1_a.mp4 => Assets/m_1_a_r.mp4
-            List<char> chList1 = new List<char>();
-            List<char> chList2 = new List<char>();
-            bool b = false;
+            List<char> headChars = new List<char>();
+            List<char> tailChars = new List<char>();
+            bool dotFound = false;
             if (str != string.Empty) {
                 for (int i = str.Length - 1; i >= 0; i--) {
-                    if (b == false) {
+                    if (dotFound == false) {
                         if (str[i] != '.') {
-                            chList2.Add(str[i]);
+                            tailChars.Add(str[i]);
 
                         }
                         else {
-                            b = true;
-                            chList2.Add('.');
+                            dotFound = true;
+                            tailChars.Add('.');
 
                         }
 
                     }
                     else {
-                        chList1.Add(str[i]);
+                        headChars.Add(str[i]);
                     }
                 }
             }
-            chList1.Reverse();
-            chList2.Reverse();
-            string strRlt = new string(chList1.ToArray()) + "_r" + new string(chList2.ToArray());
+            headChars.Reverse();
+            tailChars.Reverse();
+            string strRlt = new string(headChars.ToArray()) + "_r" + new string(tailChars.ToArray());
             return strRlt;
         }
 
