@@ -150,9 +150,9 @@ namespace RENVARIX.UI
             }
             else
             {
-                BasePanel pAnel = screenOriginChanger.Open(panelName, o, layer);
-                panels[panelName] = pAnel;
-                return pAnel;
+                BasePanel panel = screenOriginChanger.Open(panelName, o, layer);
+                panels[panelName] = panel;
+                return panel;
             }
         }
 
