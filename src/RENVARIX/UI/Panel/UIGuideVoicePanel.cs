@@ -74,9 +74,9 @@ namespace RENVARIX.UI.Panel
         private void ClearItems()
         {
             currentItemGuideVoicePackageList.Clear();
-            foreach (Transform VARIABLE in PackageItemContentRoot)
+            foreach (Transform child in PackageItemContentRoot)
             {
-                Destroy(VARIABLE.gameObject);
+                Destroy(child.gameObject);
             }
 
         }
@@ -187,8 +187,8 @@ namespace RENVARIX.UI.Panel
             Debug.Log("语音的数量:" + packageList.Count);
             for (int i = 0; i < packageList.Count; i++)
             {
-                GameObject ok = Manager.AddUI("UI/" + origin.curPath + "/ItemGuideVoicePackage", PackageItemContentRoot);
-                ItemGuideVoicePackage item = ok.GetComponent<ItemGuideVoicePackage>();
+                GameObject itemObject = Manager.AddUI("UI/" + origin.curPath + "/ItemGuideVoicePackage", PackageItemContentRoot);
+                ItemGuideVoicePackage item = itemObject.GetComponent<ItemGuideVoicePackage>();
                 currentItemGuideVoicePackageList.Add(item);
                 bool isPlaying = false;
                 // Only the current package item takes the handler's playing state; every other
@@ -216,9 +216,9 @@ namespace RENVARIX.UI.Panel
             for (int i = 0; i < VoicesList.Count; i++)
             {
                 ItemVoiceData item = VoicesList[i];
-                GameObject element1 = Manager.AddUI("UI/" + origin.curPath + "/ItemGuideVoicePoint", uiCenterScrollView.contentRoot);
-                element1.name = lastRandom + "ItemGuideVoicePoint" + i;
-                ItemGuideVoicePoint itemGuideVoicePoint = element1.GetComponent<ItemGuideVoicePoint>();
+                GameObject itemObject = Manager.AddUI("UI/" + origin.curPath + "/ItemGuideVoicePoint", uiCenterScrollView.contentRoot);
+                itemObject.name = lastRandom + "ItemGuideVoicePoint" + i;
+                ItemGuideVoicePoint itemGuideVoicePoint = itemObject.GetComponent<ItemGuideVoicePoint>();
                 itemGuideVoicePoint.Init(uiCenterScrollView, VoicesList[i]);
             }
             // Pages are rebuilt only after every item has been added.
