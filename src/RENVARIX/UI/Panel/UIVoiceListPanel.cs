@@ -190,10 +190,10 @@ namespace RENVARIX.UI.Panel
                     GameObject go = UnityEngine.Object.Instantiate(Resources.Load("UI/" + origin.curPath + "/TourVoiceItem")) as GameObject;
                     go.transform.SetParent(ContentRoot, false);
 
-                    var env = go.GetComponent<ItemTourVoice>();
-                    currentItemTourVoiceList.Add(env);
+                    var item = go.GetComponent<ItemTourVoice>();
+                    currentItemTourVoiceList.Add(item);
 
-                    env.Init(handler.currentVoice, handler.currentVoiceList[i], handler.voiceIsPlaying);
+                    item.Init(handler.currentVoice, handler.currentVoiceList[i], handler.voiceIsPlaying);
 
                 }
 
