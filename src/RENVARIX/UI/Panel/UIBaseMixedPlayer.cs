@@ -176,9 +176,9 @@ namespace RENVARIX.UI.Panel
                 videoPlayer.Seek(sdTimeBar.value * videoPlayer.DurationTime);
             }
         }
-        private void OnTgPlayClick(bool arg0)
+        private void OnTgPlayClick(bool isOn)
         {
-            if (arg0)
+            if (isOn)
             {
                 PlayVideo();
             }

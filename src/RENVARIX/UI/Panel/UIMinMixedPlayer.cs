@@ -59,14 +59,14 @@ namespace RENVARIX.UI.Panel
 
         Vector2 dragBeginVector;
 
-        private void OnBeginDrag(GameObject arg0, PointerEventData arg1)
+        private void OnBeginDrag(GameObject go, PointerEventData eventData)
         {
-            dragBeginVector = arg1.position;
+            dragBeginVector = eventData.position;
         }
 
-        private void OnEndDrag(GameObject arg0, PointerEventData arg1)
+        private void OnEndDrag(GameObject go, PointerEventData eventData)
         {
-            Vector2 dir = arg1.position - dragBeginVector;
+            Vector2 dir = eventData.position - dragBeginVector;
             StopVideo();
 
             dataMixVideos.reOpen = true;

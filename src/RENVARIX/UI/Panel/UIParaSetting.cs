@@ -18,9 +18,9 @@ namespace RENVARIX.UI.Panel
         private GuideVoiceHandler guideVoiceHandler;
 
 
-        private void OnAutoPlayStateChanged(bool arg0)
+        private void OnAutoPlayStateChanged(bool autoPlay)
         {
-            guideVoiceHandler.AutoPlayState = arg0;
+            guideVoiceHandler.AutoPlayState = autoPlay;
             UnityEngine.Debug.Log(guideVoiceHandler.AutoPlayState);
         }
 
@@ -77,20 +77,20 @@ namespace RENVARIX.UI.Panel
             Manager.Close("UIParaSetting", true);
         }
 
-        void onScreenOriginChange(bool arg0)
+        void onScreenOriginChange(bool usePortrait)
         {
             // The portrait toggle is the inverse of IsLandscape.
-            origin.IsLandscape = !arg0;
+            origin.IsLandscape = !usePortrait;
         }
 
-        void onPlayerSwitchChange(bool arg0)
+        void onPlayerSwitchChange(bool useYYPlayer)
         {
-            playerSwitchModule.UseYYPlayer = arg0;
+            playerSwitchModule.UseYYPlayer = useYYPlayer;
         }
 
-        void onMapChange(bool arg0)
+        void onMapChange(bool hideMap)
         {
-            this.HideMap = arg0;
+            this.HideMap = hideMap;
         }
     }
 }

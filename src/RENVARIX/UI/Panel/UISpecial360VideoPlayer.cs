@@ -119,9 +119,9 @@ namespace RENVARIX.UI.Panel
             }
         }
 
-        void OnTgPlayClick(bool arg0)
+        void OnTgPlayClick(bool isOn)
         {
-            if (arg0)
+            if (isOn)
             {
                 videoPlayer.Control.Play();
             }

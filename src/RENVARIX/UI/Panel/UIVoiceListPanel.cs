@@ -69,9 +69,9 @@ namespace RENVARIX.UI.Panel
         }
 
 
-        void OnAutoPlayStateChanged(bool arg0)
+        void OnAutoPlayStateChanged(bool autoPlay)
         {
-            handler.AutoPlayState = arg0;
+            handler.AutoPlayState = autoPlay;
         }
 
         void ClearItems()
