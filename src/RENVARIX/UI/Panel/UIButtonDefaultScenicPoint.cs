@@ -52,9 +52,9 @@ namespace RENVARIX.UI.Panel
             gameObject.GetComponent<RectTransform>().anchoredPosition = pos;
         }
 
-        private void SetPositionWithOrigin(bool l)
+        private void SetPositionWithOrigin(bool landscape)
         {
-            if (l)
+            if (landscape)
             {
                 GetComponent<RectTransform>().anchoredPosition = new Vector2(0,227);
             }
