@@ -53,7 +53,7 @@ namespace RENVARIX.UI.Panel
         {   
            
             // The joystick module is sent code 5 before the share panel opens.
-            MsgCenter.Call(this, "JoystickModule_OnControll", 5);
+            MsgCenter.Call(this, "JoystickModule_OnControll", (int)OperationType.LockFollowPath);
 
 
 
