@@ -203,9 +203,7 @@ namespace RENVARIX.UI.Panel
         {
             // The message payload must be a boxed bool; any other type throws
             // InvalidCastException.
-            bool b= (bool)flag;
-
-            btVoice.GetComponentInChildren<UIButtonVoiceState>().ShowTrue(b);
+            btVoice.GetComponentInChildren<UIButtonVoiceState>().ShowTrue((bool)flag);
         }
 
         public void OnBGMToggle(bool v)
