@@ -97,8 +97,8 @@ namespace RENVARIX.UI.Panel
         {
             if (!openPlayers.ContainsKey(prefabName))
             {
-                GameObject pref = Singleton<ResMgr>.Instance.InstanceGameObject(prefabName);
-                videoPlayer = pref.GetComponent<IMixedPlayer>();
+                GameObject playerObject = Singleton<ResMgr>.Instance.InstanceGameObject(prefabName);
+                videoPlayer = playerObject.GetComponent<IMixedPlayer>();
                 openPlayers.Add(prefabName, videoPlayer);
             }
             else

@@ -30,8 +30,8 @@ namespace RENVARIX.UI.Panel
                     Debug.Log("接收到未游景点ID:" + RemainScenicPointsList[i]);
                     // One item is created for every remaining id, even when no matching entry
                     // exists in RoadEndHandler.oo.list, in which case its fields stay unset.
-                    GameObject prefab = (GameObject)Instantiate(Resources.Load("UI/UnTourItem"), Content);
-                    UnTourItem unTourItem = prefab.GetComponent<UnTourItem>();
+                    GameObject itemObject = (GameObject)Instantiate(Resources.Load("UI/UnTourItem"), Content);
+                    UnTourItem unTourItem = itemObject.GetComponent<UnTourItem>();
                     for (int j = 0; j < RoadEndHandler.oo.list.Count; j++)
                     {
 
