@@ -18,20 +18,20 @@ namespace RENVARIX.UI.Panel
     {
         public Button btPlay;
 
-        private TimelineEventDataGameEntry mixData;
+        private TimelineEventDataGameEntry entryData;
 
         public override void InitPanel(object o)
         {
-            mixData = o as TimelineEventDataGameEntry;
+            entryData = o as TimelineEventDataGameEntry;
             // Only a three-element position places the label; otherwise it keeps its prefab
             // position.
-            if (mixData.localPosition != null && mixData.localPosition.Length == 3)
+            if (entryData.localPosition != null && entryData.localPosition.Length == 3)
             {
                 Vector3 point = new Vector3()
                 {
-                    x = mixData.localPosition[0],
-                    y = mixData.localPosition[1],
-                    z = mixData.localPosition[2]
+                    x = entryData.localPosition[0],
+                    y = entryData.localPosition[1],
+                    z = entryData.localPosition[2]
                 };
                 SetFollowPosition(point);
             }
