@@ -52,17 +52,17 @@ namespace RENVARIX.UI.Panel
             {
                 // A hot value of 0 is replaced by a random 80 to 90, so the shown popularity
                 // changes on each Init.
-                float data = evtData.hot == 0?Random.Range(80f,90f):evtData.hot;//0 ~ 100
-                data /= 100f;
+                float hot = evtData.hot == 0?Random.Range(80f,90f):evtData.hot;//0 ~ 100
+                hot /= 100f;
 
                 if (hotColor != null)
                 {
                     // 80% maps to blue and 90% to red; 85% gives the mid colour. Values outside
                     // the range are clamped by Lerp.
-                    hotColor.color = Color.Lerp(Color.blue, Color.red, (data - .8f) / .1f);
+                    hotColor.color = Color.Lerp(Color.blue, Color.red, (hot - .8f) / .1f);
                 }
                 // "p0" shows 0.85 as "85%".
-                txtPercent.text = data.ToString("p0");
+                txtPercent.text = hot.ToString("p0");
             }
         }
         public virtual void Init(TimelineEventDataVideo evtData)
