@@ -69,9 +69,9 @@ namespace RENVARIX.UI.Panel
         }
 
 
-        void OnAutoPlayStateChanged(bool arg0)
+        void OnAutoPlayStateChanged(bool autoPlay)
         {
-            handler.AutoPlayState = arg0;
+            handler.AutoPlayState = autoPlay;
         }
 
         void ClearItems()
@@ -190,10 +190,10 @@ namespace RENVARIX.UI.Panel
                     GameObject go = UnityEngine.Object.Instantiate(Resources.Load("UI/" + origin.curPath + "/TourVoiceItem")) as GameObject;
                     go.transform.SetParent(ContentRoot, false);
 
-                    var env = go.GetComponent<ItemTourVoice>();
-                    currentItemTourVoiceList.Add(env);
+                    var item = go.GetComponent<ItemTourVoice>();
+                    currentItemTourVoiceList.Add(item);
 
-                    env.Init(handler.currentVoice, handler.currentVoiceList[i], handler.voiceIsPlaying);
+                    item.Init(handler.currentVoice, handler.currentVoiceList[i], handler.voiceIsPlaying);
 
                 }
 
