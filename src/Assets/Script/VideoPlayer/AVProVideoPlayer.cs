@@ -57,7 +57,7 @@ namespace Assets.Script.VideoPlayer
         {
             mp.m_VideoPath = path;
             // The video opens without autoplay, and path2 is ignored.
-            return mp.OpenVideoFromFile(MediaPlayer.FileLocation.AbsolutePathOrURL, path, false); ;
+            return mp.OpenVideoFromFile(MediaPlayer.FileLocation.AbsolutePathOrURL, path, false);
         }
 
         /// <summary>
