@@ -60,27 +60,27 @@ namespace Assets.Script.VideoPlayer
                 // In dual mode, a seek or a not-ready state in either player counts as buffering.
                 if (dual)
                 {
-                    bool isSeeking = false;
+                    bool forwardSeeking = false;
                     if (forwardPlayer != null)
                     {
-                        isSeeking = forwardPlayer.Control.IsSeeking();
+                        forwardSeeking = forwardPlayer.Control.IsSeeking();
                     }
-                    bool isSeeking1 = false;
+                    bool backwardSeeking = false;
                     if (backwardPlayer != null)
                     {
-                        isSeeking1 = backwardPlayer.Control.IsSeeking();
+                        backwardSeeking = backwardPlayer.Control.IsSeeking();
                     }
-                    bool isSeeking2 = false;
+                    bool forwardNotReady = false;
                     if (forwardPlayer != null)
                     {
-                        isSeeking2 = !forwardPlayer.Control.CanPlay();
+                        forwardNotReady = !forwardPlayer.Control.CanPlay();
                     }
-                    bool isSeeking3 = false;
+                    bool backwardNotReady = false;
                     if (backwardPlayer != null)
                     {
-                        isSeeking3 = !backwardPlayer.Control.CanPlay();
+                        backwardNotReady = !backwardPlayer.Control.CanPlay();
                     }
-                    return isSeeking || isSeeking1 || isSeeking2 || isSeeking3;
+                    return forwardSeeking || backwardSeeking || forwardNotReady || backwardNotReady;
                 }
                 else
                 {
@@ -91,12 +91,12 @@ namespace Assets.Script.VideoPlayer
                     {
                         isSeeking = forwardPlayer.Control.IsSeeking();
                     }
-                    bool isSeeking2 = false;
+                    bool notReady = false;
                     if (forwardPlayer != null)
                     {
-                        isSeeking2 = !forwardPlayer.Control.CanPlay();
+                        notReady = !forwardPlayer.Control.CanPlay();
                     }
-                    return isSeeking || isSeeking2;
+                    return isSeeking || notReady;
                 }
             }
         }
@@ -106,17 +106,17 @@ namespace Assets.Script.VideoPlayer
             {
                 if (dual)
                 {
-                    bool isSeeking = false;
+                    bool forwardSeeking = false;
                     if (forwardPlayer != null)
                     {
-                        isSeeking = forwardPlayer.Control.IsSeeking();
+                        forwardSeeking = forwardPlayer.Control.IsSeeking();
                     }
-                    bool isSeeking1 = false;
+                    bool backwardSeeking = false;
                     if (backwardPlayer != null)
                     {
-                        isSeeking1 = backwardPlayer.Control.IsSeeking();
+                        backwardSeeking = backwardPlayer.Control.IsSeeking();
                     }
-                    return isSeeking || isSeeking1;
+                    return forwardSeeking || backwardSeeking;
                 }
                 else
                 {
