@@ -794,8 +794,8 @@ namespace Assets.Script.VideoPlayer
         /// </summary>
         public static string GetSecondUrl(string str)
         {
-            List<char> list0 = new List<char>();
-            List<char> list1 = new List<char>();
+            List<char> stem = new List<char>();
+            List<char> extension = new List<char>();
             bool getSecondStr = false;
             if (str != string.Empty)
             {
@@ -807,25 +807,25 @@ namespace Assets.Script.VideoPlayer
                     {
                         if (str[i] != '.')
                         {
-                            list1.Add(str[i]);
+                            extension.Add(str[i]);
                         }
                         else
                         {
                             getSecondStr = true;
-                            list1.Add('.');
+                            extension.Add('.');
                         }
                     }
                     else
                     {
-                        list0.Add(str[i]);
+                        stem.Add(str[i]);
                     }
                 }
             }
-            list0.Reverse();
-            list1.Reverse();
+            stem.Reverse();
+            extension.Reverse();
             // With no dot the whole string goes to the extension, so "_r" ends up in front: "abc"
             // becomes "_rabc".
-            string secondStr = new string(list0.ToArray()) + "_r" + new string(list1.ToArray());
+            string secondStr = new string(stem.ToArray()) + "_r" + new string(extension.ToArray());
             return secondStr;
         }
     }
