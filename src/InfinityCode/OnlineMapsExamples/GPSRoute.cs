@@ -57,7 +57,7 @@ namespace InfinityCode.OnlineMapsExamples
         public MapType nowMapType;
 
         //提示框控制相关
-        private float T = 0f;
+        private float nextFocusTime = 0f;
         public GameObject tooltipPrefab;
         Dictionary<OnlineMapsMarker, GameObject> marker_tips = new Dictionary<OnlineMapsMarker, GameObject>();
         Canvas ttipCanvas;
@@ -94,13 +94,13 @@ namespace InfinityCode.OnlineMapsExamples
         {
             // Throttles refocusing to once per intervalTime. At 0.5 that is at most twice a
             // second, and only on the small map.
-            if (Time.time > T)
+            if (Time.time > nextFocusTime)
             {
                 if (playerMarker != null && nowMapType == MapType.SmallMap)
                 {
                     LocateMarker.FocusToMarker(playerMarker);
                 }
-                T = Time.time + intervalTime;
+                nextFocusTime = Time.time + intervalTime;
             }
 
             if (lastZoom != OnlineMaps.instance.zoom)
