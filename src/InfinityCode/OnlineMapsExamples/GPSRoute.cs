@@ -315,12 +315,11 @@ namespace InfinityCode.OnlineMapsExamples
                     col = new Color(140.0f / 255, 216.0f / 255, 255.0f / 255, 1);
                     col_bg = new Color(97.0f / 255, 191.0f / 255, 239.0f / 255, 1);
                 }
-                // The 1.7-wide col_bg line is added first so the 1.3 line draws over it. The
-                // variable names are the reverse of these roles.
-                var tmplinebg = new OnlineMapsDrawingLine(GPSDataToVec2(dotTimes), col, 1.3f);
-                var tmplinefg = new OnlineMapsDrawingLine(GPSDataToVec2(dotTimes), col_bg, 1.7f);
-                OnlineMapsDrawingElementManager.AddItem(tmplinefg);
+                // The 1.7-wide col_bg line is added first so the 1.3 line draws over it.
+                var tmplinefg = new OnlineMapsDrawingLine(GPSDataToVec2(dotTimes), col, 1.3f);
+                var tmplinebg = new OnlineMapsDrawingLine(GPSDataToVec2(dotTimes), col_bg, 1.7f);
                 OnlineMapsDrawingElementManager.AddItem(tmplinebg);
+                OnlineMapsDrawingElementManager.AddItem(tmplinefg);
             }
 
             // Waits another frame before reading the marker position and centring on it.
@@ -370,10 +369,10 @@ namespace InfinityCode.OnlineMapsExamples
                     col = new Color(140.0f / 255, 216.0f / 255, 255.0f / 255, 1);
                     col_bg = new Color(97.0f / 255, 191.0f / 255, 239.0f / 255, 1);
                 }
-                var tmplinebg = new OnlineMapsDrawingLine(GPSDataToVec2(dotTimes), col, 1.3f);
-                var tmplinefg = new OnlineMapsDrawingLine(GPSDataToVec2(dotTimes), col_bg, 1.7f);
-                OnlineMapsDrawingElementManager.AddItem(tmplinefg);
+                var tmplinefg = new OnlineMapsDrawingLine(GPSDataToVec2(dotTimes), col, 1.3f);
+                var tmplinebg = new OnlineMapsDrawingLine(GPSDataToVec2(dotTimes), col_bg, 1.7f);
                 OnlineMapsDrawingElementManager.AddItem(tmplinebg);
+                OnlineMapsDrawingElementManager.AddItem(tmplinefg);
             }
 
             OnlineMapsMarker marker = null;
