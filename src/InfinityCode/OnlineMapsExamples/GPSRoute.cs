@@ -376,9 +376,9 @@ namespace InfinityCode.OnlineMapsExamples
             }
 
             OnlineMapsMarker marker = null;
-            for (int scenicID = 0; scenicID < scenePoints.Count; scenicID++)
+            for (int i = 0; i < scenePoints.Count; i++)
             {
-                var s_Point = scenePoints[scenicID];
+                var s_Point = scenePoints[i];
                 // geog_point must hold at least two values, read as lng then lat.
                 double x = s_Point.geog_point[0];
                 double y = s_Point.geog_point[1];
