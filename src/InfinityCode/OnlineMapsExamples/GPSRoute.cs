@@ -592,7 +592,7 @@ namespace InfinityCode.OnlineMapsExamples
             List<Vector2> result = new List<Vector2>();
             foreach (GPSData gpsData in list)
             {
-                result.Add(new Vector3((float)gpsData.x, (float)gpsData.y));
+                result.Add(new Vector2((float)gpsData.x, (float)gpsData.y));
             }
             return result;
         }
