@@ -57,7 +57,7 @@ namespace InfinityCode.OnlineMapsExamples
         public MapType nowMapType;
 
         //提示框控制相关
-        private float T = 0f;
+        private float nextFocusTime = 0f;
         public GameObject tooltipPrefab;
         Dictionary<OnlineMapsMarker, GameObject> marker_tips = new Dictionary<OnlineMapsMarker, GameObject>();
         Canvas ttipCanvas;
@@ -94,13 +94,13 @@ namespace InfinityCode.OnlineMapsExamples
         {
             // Throttles refocusing to once per intervalTime. At 0.5 that is at most twice a
             // second, and only on the small map.
-            if (Time.time > T)
+            if (Time.time > nextFocusTime)
             {
                 if (playerMarker != null && nowMapType == MapType.SmallMap)
                 {
                     LocateMarker.FocusToMarker(playerMarker);
                 }
-                T = Time.time + intervalTime;
+                nextFocusTime = Time.time + intervalTime;
             }
 
             if (lastZoom != OnlineMaps.instance.zoom)
@@ -315,12 +315,11 @@ namespace InfinityCode.OnlineMapsExamples
                     col = new Color(140.0f / 255, 216.0f / 255, 255.0f / 255, 1);
                     col_bg = new Color(97.0f / 255, 191.0f / 255, 239.0f / 255, 1);
                 }
-                // The 1.7-wide col_bg line is added first so the 1.3 line draws over it. The
-                // variable names are the reverse of these roles.
-                var tmplinebg = new OnlineMapsDrawingLine(GPSDataToVec2(dotTimes), col, 1.3f);
-                var tmplinefg = new OnlineMapsDrawingLine(GPSDataToVec2(dotTimes), col_bg, 1.7f);
-                OnlineMapsDrawingElementManager.AddItem(tmplinefg);
+                // The 1.7-wide col_bg line is added first so the 1.3 line draws over it.
+                var tmplinefg = new OnlineMapsDrawingLine(GPSDataToVec2(dotTimes), col, 1.3f);
+                var tmplinebg = new OnlineMapsDrawingLine(GPSDataToVec2(dotTimes), col_bg, 1.7f);
                 OnlineMapsDrawingElementManager.AddItem(tmplinebg);
+                OnlineMapsDrawingElementManager.AddItem(tmplinefg);
             }
 
             // Waits another frame before reading the marker position and centring on it.
@@ -370,16 +369,16 @@ namespace InfinityCode.OnlineMapsExamples
                     col = new Color(140.0f / 255, 216.0f / 255, 255.0f / 255, 1);
                     col_bg = new Color(97.0f / 255, 191.0f / 255, 239.0f / 255, 1);
                 }
-                var tmplinebg = new OnlineMapsDrawingLine(GPSDataToVec2(dotTimes), col, 1.3f);
-                var tmplinefg = new OnlineMapsDrawingLine(GPSDataToVec2(dotTimes), col_bg, 1.7f);
-                OnlineMapsDrawingElementManager.AddItem(tmplinefg);
+                var tmplinefg = new OnlineMapsDrawingLine(GPSDataToVec2(dotTimes), col, 1.3f);
+                var tmplinebg = new OnlineMapsDrawingLine(GPSDataToVec2(dotTimes), col_bg, 1.7f);
                 OnlineMapsDrawingElementManager.AddItem(tmplinebg);
+                OnlineMapsDrawingElementManager.AddItem(tmplinefg);
             }
 
             OnlineMapsMarker marker = null;
-            for (int scenicID = 0; scenicID < scenePoints.Count; scenicID++)
+            for (int i = 0; i < scenePoints.Count; i++)
             {
-                var s_Point = scenePoints[scenicID];
+                var s_Point = scenePoints[i];
                 // geog_point must hold at least two values, read as lng then lat.
                 double x = s_Point.geog_point[0];
                 double y = s_Point.geog_point[1];
@@ -593,7 +592,7 @@ namespace InfinityCode.OnlineMapsExamples
             List<Vector2> result = new List<Vector2>();
             foreach (GPSData gpsData in list)
             {
-                result.Add(new Vector3((float)gpsData.x, (float)gpsData.y));
+                result.Add(new Vector2((float)gpsData.x, (float)gpsData.y));
             }
             return result;
         }

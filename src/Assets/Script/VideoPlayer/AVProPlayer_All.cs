@@ -60,27 +60,27 @@ namespace Assets.Script.VideoPlayer
                 // In dual mode, a seek or a not-ready state in either player counts as buffering.
                 if (dual)
                 {
-                    bool isSeeking = false;
+                    bool forwardSeeking = false;
                     if (forwardPlayer != null)
                     {
-                        isSeeking = forwardPlayer.Control.IsSeeking();
+                        forwardSeeking = forwardPlayer.Control.IsSeeking();
                     }
-                    bool isSeeking1 = false;
+                    bool backwardSeeking = false;
                     if (backwardPlayer != null)
                     {
-                        isSeeking1 = backwardPlayer.Control.IsSeeking();
+                        backwardSeeking = backwardPlayer.Control.IsSeeking();
                     }
-                    bool isSeeking2 = false;
+                    bool forwardNotReady = false;
                     if (forwardPlayer != null)
                     {
-                        isSeeking2 = !forwardPlayer.Control.CanPlay();
+                        forwardNotReady = !forwardPlayer.Control.CanPlay();
                     }
-                    bool isSeeking3 = false;
+                    bool backwardNotReady = false;
                     if (backwardPlayer != null)
                     {
-                        isSeeking3 = !backwardPlayer.Control.CanPlay();
+                        backwardNotReady = !backwardPlayer.Control.CanPlay();
                     }
-                    return isSeeking || isSeeking1 || isSeeking2 || isSeeking3;
+                    return forwardSeeking || backwardSeeking || forwardNotReady || backwardNotReady;
                 }
                 else
                 {
@@ -91,12 +91,12 @@ namespace Assets.Script.VideoPlayer
                     {
                         isSeeking = forwardPlayer.Control.IsSeeking();
                     }
-                    bool isSeeking2 = false;
+                    bool notReady = false;
                     if (forwardPlayer != null)
                     {
-                        isSeeking2 = !forwardPlayer.Control.CanPlay();
+                        notReady = !forwardPlayer.Control.CanPlay();
                     }
-                    return isSeeking || isSeeking2;
+                    return isSeeking || notReady;
                 }
             }
         }
@@ -106,17 +106,17 @@ namespace Assets.Script.VideoPlayer
             {
                 if (dual)
                 {
-                    bool isSeeking = false;
+                    bool forwardSeeking = false;
                     if (forwardPlayer != null)
                     {
-                        isSeeking = forwardPlayer.Control.IsSeeking();
+                        forwardSeeking = forwardPlayer.Control.IsSeeking();
                     }
-                    bool isSeeking1 = false;
+                    bool backwardSeeking = false;
                     if (backwardPlayer != null)
                     {
-                        isSeeking1 = backwardPlayer.Control.IsSeeking();
+                        backwardSeeking = backwardPlayer.Control.IsSeeking();
                     }
-                    return isSeeking || isSeeking1;
+                    return forwardSeeking || backwardSeeking;
                 }
                 else
                 {
@@ -794,8 +794,8 @@ namespace Assets.Script.VideoPlayer
         /// </summary>
         public static string GetSecondUrl(string str)
         {
-            List<char> list0 = new List<char>();
-            List<char> list1 = new List<char>();
+            List<char> stem = new List<char>();
+            List<char> extension = new List<char>();
             bool getSecondStr = false;
             if (str != string.Empty)
             {
@@ -807,25 +807,25 @@ namespace Assets.Script.VideoPlayer
                     {
                         if (str[i] != '.')
                         {
-                            list1.Add(str[i]);
+                            extension.Add(str[i]);
                         }
                         else
                         {
                             getSecondStr = true;
-                            list1.Add('.');
+                            extension.Add('.');
                         }
                     }
                     else
                     {
-                        list0.Add(str[i]);
+                        stem.Add(str[i]);
                     }
                 }
             }
-            list0.Reverse();
-            list1.Reverse();
+            stem.Reverse();
+            extension.Reverse();
             // With no dot the whole string goes to the extension, so "_r" ends up in front: "abc"
             // becomes "_rabc".
-            string secondStr = new string(list0.ToArray()) + "_r" + new string(list1.ToArray());
+            string secondStr = new string(stem.ToArray()) + "_r" + new string(extension.ToArray());
             return secondStr;
         }
     }
